@@ -32,7 +32,7 @@ namespace cyviRel
             displayModeTabCtrl.Appearance = TabAppearance.Normal;
 
             //Tab page for the graph. 
-            graphViewTabPage = new CompareGraphViewTabPage(parent, Words.GetText(Words.GRAPH), displayModeTabCtrl);
+            graphViewTabPage = new CompareGraphViewTabPage(parent, Words.GetText((int)textIndex.GraphView), displayModeTabCtrl);
             displayModeTabCtrl.TabPages.Add(graphViewTabPage);
 
             Controls.Add(displayModeTabCtrl);
@@ -100,7 +100,7 @@ namespace cyviRel
 
         public void BeginPrint()
         {
-                string headerStr = Words.GetText(Words.VALUE);
+                string headerStr = Words.GetText((int)textIndex.Value);
                 graphViewTabPage.listViewEx1.BeginPrint(headerStr);
         }
     }

@@ -43,7 +43,7 @@ namespace cyviRel
             displayModeTabCtrl.Appearance = TabAppearance.Normal;
 
             //Tab page for the graph. 
-            graphViewTabPage = new CrossCorrelationGraphViewTabPage(parent, Words.GetText(Words.GRAPH), displayModeTabCtrl);
+            graphViewTabPage = new CrossCorrelationGraphViewTabPage(parent, Words.GetText((int)textIndex.GraphView), displayModeTabCtrl);
             displayModeTabCtrl.TabPages.Add(graphViewTabPage);
 
             Controls.Add(displayModeTabCtrl);

@@ -229,9 +229,9 @@ namespace cyviRel
                     // UpdateDerivedMenuItemsForCurrentGraph needs it to exist first.
                     propertiesMenuItems = new MenuItem[2];
 
-                    propertiesMenuItems[0] = new MenuItem(Words.GetTextButton(Words.TIMES), new EventHandler(graphMenuPropertiesTimes));
-                    propertiesMenuItems[1] = new MenuItem(Words.GetTextButton(Words.CALIBRATION), new EventHandler(graphMenuPropertiesCalibration));
-                    derivedMenuItem = new MenuItem(Words.GetText(Words.PROPERTIES), propertiesMenuItems);
+                    propertiesMenuItems[0] = new MenuItem(Words.GetTextButton((int)textIndex.Times), new EventHandler(graphMenuPropertiesTimes));
+                    propertiesMenuItems[1] = new MenuItem(Words.GetTextButton((int)textIndex.Calibration), new EventHandler(graphMenuPropertiesCalibration));
+                    derivedMenuItem = new MenuItem(Words.GetText((int)textIndex.DataProperties), propertiesMenuItems);
                     break;
                 case 2:
                     derivedMenuItem = new MenuItem("-");

@@ -181,12 +181,12 @@ namespace cyviRel
 				if( sourceNodeType == tagFileString)
                 {
 					doDrag = false;
-					MessageBox.Show(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDCannotDragFiles), WordFiles.Words.GetText(WordFiles.Words.TextIdMRPTWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(WordFiles.Words.GetText((int)textIndex.DataFilesCannotBeMoved), WordFiles.Words.GetText((int)textIndex.MoveError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				else if (sourceNodeType == tagRootString)
 				{
 					doDrag = false;
-					MessageBox.Show(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDCannotDragRoot), WordFiles.Words.GetText(WordFiles.Words.TextIdMRPTWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(WordFiles.Words.GetText((int)textIndex.ThisItemCannotBeMoved), WordFiles.Words.GetText((int)textIndex.MoveError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 
 				if (doDrag)
@@ -211,7 +211,7 @@ namespace cyviRel
 						case tagSiteString:
 						case tagFileString:
 							doDrag = false;
-							MessageBox.Show(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDCannotDragOntoLocation), WordFiles.Words.GetText(WordFiles.Words.TextIdMRPTWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show(WordFiles.Words.GetText((int)textIndex.ItemsCannotBeMovedIntoALocation), WordFiles.Words.GetText((int)textIndex.MoveError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 							break;
 						default:
 							break;
@@ -331,7 +331,7 @@ namespace cyviRel
 			if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().CyvirelMode.mode == ConfigurationStore.Configuration.SoftwareModes.Archive)
 				isArchive = true;
 
-			string mergeToString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdMRMergeNode, mergeToDatabaseTabName);
+			string mergeToString = WordFiles.Words.GetTextS((int)textIndex.MergeIntos, mergeToDatabaseTabName);
 
 			// 15 fixed root entries, plus archive and remove-empty-locations in archive mode. The
 			// count must match the idx++ assignments below, or the array holds a null entry or
@@ -340,10 +340,10 @@ namespace cyviRel
 
 			int idx = 0;
 
-			MenuItem newGroupItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewGroup), new System.EventHandler(treeMenuNewGroupClicked));
+			MenuItem newGroupItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.NewGroup), new System.EventHandler(treeMenuNewGroupClicked));
 			rootMenuItems[idx++] = newGroupItem;
 
-			MenuItem newSiteItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewLocation), new System.EventHandler(treeMenuNewSiteClicked));
+			MenuItem newSiteItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.NewLocation), new System.EventHandler(treeMenuNewSiteClicked));
 			rootMenuItems[idx++] = newSiteItem;
 
 			MenuItem rootSeparator1 = new MenuItem("-");
@@ -357,7 +357,7 @@ namespace cyviRel
 			rootSeparator2.Visible = this.parentForm.IsFullVersion;
 			rootMenuItems[idx++] = rootSeparator2;
 
-			MenuItem exportItem = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMexportButton), new System.EventHandler(treeMenuExportClicked));
+			MenuItem exportItem = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.Export), new System.EventHandler(treeMenuExportClicked));
 			exportItem.Visible = this.parentForm.IsFullVersion;
 			rootMenuItems[idx++] = exportItem;
 
@@ -365,37 +365,37 @@ namespace cyviRel
 			rootSeparator3.Visible = this.parentForm.IsFullVersion;
 			rootMenuItems[idx++] = rootSeparator3;
 
-			MenuItem expandItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMExpandAll), new System.EventHandler(treeMenuExpandClicked));
+			MenuItem expandItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.ExpandList), new System.EventHandler(treeMenuExpandClicked));
 			rootMenuItems[idx++] = expandItem;
 
-			MenuItem collapseItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMCollapseAll), new System.EventHandler(treeMenuCollapseClicked));
+			MenuItem collapseItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.CollapseList), new System.EventHandler(treeMenuCollapseClicked));
 			rootMenuItems[idx++] = collapseItem;
 
 			MenuItem rootSeparator4 = new MenuItem("-");
 			rootMenuItems[idx++] = rootSeparator4;
 
-			MenuItem refreshItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRefreshDatabase), new System.EventHandler(treeMenuRefreshClicked));
+			MenuItem refreshItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.Refresh), new System.EventHandler(treeMenuRefreshClicked));
 			rootMenuItems[idx++] = refreshItem;
 
 			MenuItem rootSeparator5 = new MenuItem("-");
 			rootMenuItems[idx++] = rootSeparator5;
 
-			MenuItem restoreItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRestoreDatatree), new System.EventHandler(treeMenuRestoreClicked));
+			MenuItem restoreItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.RestoreDatabaseTree), new System.EventHandler(treeMenuRestoreClicked));
 			rootMenuItems[idx++] = restoreItem;
 
 			if (isArchive)
 			{
-				MenuItem archiveItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMNAArchiveDatabase), new System.EventHandler(treeMenuArchiveClicked));
+				MenuItem archiveItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.ArchiveData), new System.EventHandler(treeMenuArchiveClicked));
 				rootMenuItems[idx++] = archiveItem;
 
-				MenuItem removeEmptyLocationsItem= new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMNARemoveEmptyLocations), new System.EventHandler(treeMenuRemoveEmptyLocationsClicked));
+				MenuItem removeEmptyLocationsItem= new MenuItem(WordFiles.Words.GetText((int)textIndex.RemoveEmptyLocations), new System.EventHandler(treeMenuRemoveEmptyLocationsClicked));
 				rootMenuItems[idx++] = removeEmptyLocationsItem;
 			}
 
 			MenuItem rootSeparator8 = new MenuItem("-");
 			rootMenuItems[idx++] = rootSeparator8;
 
-			MenuItem databaseReportItem = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdRDReportButton), new System.EventHandler(treeMenuDatabaseReportClicked));
+			MenuItem databaseReportItem = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DatabaseReport), new System.EventHandler(treeMenuDatabaseReportClicked));
 			rootMenuItems[idx++] = databaseReportItem;
 
 			treeRootMenu = new ContextMenu(rootMenuItems);
@@ -404,19 +404,19 @@ namespace cyviRel
 			// the highest index used plus one.
 			MenuItem[] groupMenuItems = new MenuItem[9];
 
-			MenuItem newSubGroupItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewSubGroup), new System.EventHandler(treeMenuNewSubGroupClicked));
+			MenuItem newSubGroupItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.NewSubGroup), new System.EventHandler(treeMenuNewSubGroupClicked));
 			groupMenuItems[0] = newSubGroupItem;
 
-			MenuItem newLocationItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewLocation), new System.EventHandler(treeMenuNewSiteClicked));
+			MenuItem newLocationItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.NewLocation), new System.EventHandler(treeMenuNewSiteClicked));
 			groupMenuItems[1] = newLocationItem;
 
 			MenuItem groupSeparator1 = new MenuItem("-");
 			groupMenuItems[2] = groupSeparator1;
 
-			MenuItem renameItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRenameGroup), new System.EventHandler(treeMenuRenameClicked));
+			MenuItem renameItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.Rename), new System.EventHandler(treeMenuRenameClicked));
 			groupMenuItems[3] = renameItem;
 
-			MenuItem deleteItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMDeleteGroup), new System.EventHandler(treeMenuDeleteClicked));
+			MenuItem deleteItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.DeleteItem), new System.EventHandler(treeMenuDeleteClicked));
 			groupMenuItems[4] = deleteItem;
 
 			MenuItem groupSeparator2 = new MenuItem("-");
@@ -430,7 +430,7 @@ namespace cyviRel
 			groupSeparator22.Visible = this.parentForm.IsFullVersion;
 			groupMenuItems[7] = groupSeparator22;
 
-			MenuItem exportItem1 = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMexportButton), new System.EventHandler(treeMenuExportClicked));
+			MenuItem exportItem1 = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.Export), new System.EventHandler(treeMenuExportClicked));
 			exportItem1.Visible = this.parentForm.IsFullVersion;
 			groupMenuItems[8] = exportItem1;
 
@@ -438,19 +438,19 @@ namespace cyviRel
 
 			MenuItem[] subGroupMenuItems = new MenuItem[9];
 
-			MenuItem newSubGroup1Item = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewSubGroup), new System.EventHandler(treeMenuNewSubGroupClicked));
+			MenuItem newSubGroup1Item = new MenuItem(WordFiles.Words.GetText((int)textIndex.NewSubGroup), new System.EventHandler(treeMenuNewSubGroupClicked));
 			subGroupMenuItems[0] = newSubGroup1Item;
 
-			MenuItem newLocation1Item = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewLocation), new System.EventHandler(treeMenuNewSiteClicked));
+			MenuItem newLocation1Item = new MenuItem(WordFiles.Words.GetText((int)textIndex.NewLocation), new System.EventHandler(treeMenuNewSiteClicked));
 			subGroupMenuItems[1] = newLocation1Item;
 
 			MenuItem subGroupSeparator1 = new MenuItem("-");
 			subGroupMenuItems[2] = subGroupSeparator1;
 
-			MenuItem rename1Item = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRenameGroup), new System.EventHandler(treeMenuRenameClicked));
+			MenuItem rename1Item = new MenuItem(WordFiles.Words.GetText((int)textIndex.Rename), new System.EventHandler(treeMenuRenameClicked));
 			subGroupMenuItems[3] = rename1Item;
 
-			MenuItem delete1Item = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMDeleteGroup), new System.EventHandler(treeMenuDeleteClicked));
+			MenuItem delete1Item = new MenuItem(WordFiles.Words.GetText((int)textIndex.DeleteItem), new System.EventHandler(treeMenuDeleteClicked));
 			subGroupMenuItems[4] = delete1Item;
 
 			MenuItem subGroupSeparator2 = new MenuItem("-");
@@ -464,7 +464,7 @@ namespace cyviRel
 			subGroupSeparator4.Visible = this.parentForm.IsFullVersion;
 			subGroupMenuItems[7] = subGroupSeparator4;
 
-			MenuItem exportItem3 = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMexportButton), new System.EventHandler(treeMenuExportClicked));
+			MenuItem exportItem3 = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.Export), new System.EventHandler(treeMenuExportClicked));
 			exportItem3.Visible = this.parentForm.IsFullVersion;
 			subGroupMenuItems[8] = exportItem3;
 
@@ -480,7 +480,7 @@ namespace cyviRel
 			siteSeparator1.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[1] = siteSeparator1;
 
-			MenuItem exportItem4 = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMexportButton), new System.EventHandler(treeMenuExportClicked));
+			MenuItem exportItem4 = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.Export), new System.EventHandler(treeMenuExportClicked));
 			exportItem4.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[2] = exportItem4;
 
@@ -488,7 +488,7 @@ namespace cyviRel
 			siteSeparator1a.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[3] = siteSeparator1a;
 
-			MenuItem locationPropertiesItem = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNALocationSettings), new System.EventHandler(treeMenuLocationPropertiesClicked));
+			MenuItem locationPropertiesItem = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LocationProperties), new System.EventHandler(treeMenuLocationPropertiesClicked));
 			locationPropertiesItem.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[4] = locationPropertiesItem;
 
@@ -496,7 +496,7 @@ namespace cyviRel
 			siteSeparator2.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[5] = siteSeparator2;
 
-			MenuItem loggerItem = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdViewLoggerParametersButtonLabel), new System.EventHandler(treeMenuLoggerParametersClicked));
+			MenuItem loggerItem = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LoggerParameters), new System.EventHandler(treeMenuLoggerParametersClicked));
 			loggerItem.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[6] = loggerItem;
 
@@ -506,16 +506,16 @@ namespace cyviRel
 
 			MenuItem[] logger2Items = new MenuItem[5];
 
-			logger2Items[0] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdLoggerConfigureButton), new System.EventHandler(treeMenuLoggerConfigureLoggerClicked));
+			logger2Items[0] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.ConfigureLogger), new System.EventHandler(treeMenuLoggerConfigureLoggerClicked));
 			logger2Items[0].Visible = this.parentForm.IsFullVersion;
 			MenuItem loggerSeparator2 = new MenuItem("-");
 			loggerSeparator2.Visible = this.parentForm.IsFullVersion;
 			logger2Items[1] = loggerSeparator2;
-			logger2Items[2] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdLoggerDownloadButton), new System.EventHandler(treeMenuLoggerDownloadDataClicked));
-			logger2Items[3] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdENDIncrementalDownload), new System.EventHandler(treeMenuLoggerDownloadIncrementalDataClicked));
-			logger2Items[4] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdDownloadRepeatButton), new System.EventHandler(treeMenuLoggerDownloadRepeatDataClicked));
+			logger2Items[2] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadData), new System.EventHandler(treeMenuLoggerDownloadDataClicked));
+			logger2Items[3] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadIncrementalData), new System.EventHandler(treeMenuLoggerDownloadIncrementalDataClicked));
+			logger2Items[4] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.RepeatDownload), new System.EventHandler(treeMenuLoggerDownloadRepeatDataClicked));
 
-			MenuItem loggerItem2 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDCommunicationsMenu), logger2Items);
+			MenuItem loggerItem2 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Communications), logger2Items);
 			loggerItem2.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[8] = loggerItem2;
 
@@ -525,10 +525,10 @@ namespace cyviRel
 
 			MenuItem[] logger3Items = new MenuItem[2];
 
-			logger3Items[0] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdLoggerOptionRequestDataButton), new System.EventHandler(treeMenuLoggerRequestGPRSDataClicked));
-			logger3Items[1] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdSMSSendDataUpdateRequest), new System.EventHandler(treeMenuLoggerSendSMSDataUpdateRequestClicked));
+			logger3Items[0] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.RequestData), new System.EventHandler(treeMenuLoggerRequestGPRSDataClicked));
+			logger3Items[1] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.SendSMSDataUpdateRequest), new System.EventHandler(treeMenuLoggerSendSMSDataUpdateRequestClicked));
 
-			MenuItem loggerItem3 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdLoggerOptionMenu), logger3Items);
+			MenuItem loggerItem3 = new MenuItem(WordFiles.Words.GetText((int)textIndex.MenuOptions), logger3Items);
 			loggerItem3.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[10] = loggerItem3;
 
@@ -540,16 +540,16 @@ namespace cyviRel
 			mergeItem5.Visible = this.parentForm.IsFullVersion;
 			siteNoDataMenuItems[0] = mergeItem5;
 
-			MenuItem renameItem1 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRenameGroup), new System.EventHandler(treeMenuRenameClicked));
+			MenuItem renameItem1 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Rename), new System.EventHandler(treeMenuRenameClicked));
 			siteNoDataMenuItems[1] = renameItem1;
 
-			MenuItem deleteItem1 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMDeleteGroup), new System.EventHandler(treeMenuDeleteClicked));
+			MenuItem deleteItem1 = new MenuItem(WordFiles.Words.GetText((int)textIndex.DeleteItem), new System.EventHandler(treeMenuDeleteClicked));
 			siteNoDataMenuItems[2] = deleteItem1;
 
 			MenuItem siteNoDataSeparator1 = new MenuItem("-");
 			siteNoDataMenuItems[3] = siteNoDataSeparator1;
 
-			MenuItem locationPropertiesItem2 = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNALocationSettings), new System.EventHandler(treeMenuLocationPropertiesClicked));
+			MenuItem locationPropertiesItem2 = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LocationProperties), new System.EventHandler(treeMenuLocationPropertiesClicked));
 			locationPropertiesItem2.Visible = this.parentForm.IsFullVersion;
 			siteNoDataMenuItems[4] = locationPropertiesItem2;
 
@@ -557,7 +557,7 @@ namespace cyviRel
 			siteNoDataSeparator2.Visible = this.parentForm.IsFullVersion;
 			siteNoDataMenuItems[5] = siteNoDataSeparator2;
 
-			MenuItem loggerSiteNoDataItem = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdViewLoggerParametersButtonLabel), new System.EventHandler(treeMenuLoggerParametersClicked));
+			MenuItem loggerSiteNoDataItem = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LoggerParameters), new System.EventHandler(treeMenuLoggerParametersClicked));
 			siteNoDataMenuItems[6] = loggerSiteNoDataItem;
 
 			MenuItem loggerSiteNoDataSeparator1 = new MenuItem("-");
@@ -566,15 +566,15 @@ namespace cyviRel
 
 			MenuItem[] logger4Items = new MenuItem[5];
 
-			logger4Items[0] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdLoggerConfigureButton), new System.EventHandler(treeMenuLoggerConfigureLoggerClicked));
+			logger4Items[0] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.ConfigureLogger), new System.EventHandler(treeMenuLoggerConfigureLoggerClicked));
 			logger4Items[0].Visible = this.parentForm.IsFullVersion;
 			MenuItem loggerSiteNoDataSeparator2 = new MenuItem("-");
 			logger4Items[1] = loggerSiteNoDataSeparator2;
-			logger4Items[2] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdLoggerDownloadAllDataButton), new System.EventHandler(treeMenuLoggerDownloadDataClicked));
-			logger4Items[3] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdENDIncrementalDownload), new System.EventHandler(treeMenuLoggerDownloadIncrementalDataClicked));
-			logger4Items[4] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdDownloadRepeatButton), new System.EventHandler(treeMenuLoggerDownloadRepeatDataClicked));
+			logger4Items[2] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadAllData), new System.EventHandler(treeMenuLoggerDownloadDataClicked));
+			logger4Items[3] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadIncrementalData), new System.EventHandler(treeMenuLoggerDownloadIncrementalDataClicked));
+			logger4Items[4] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.RepeatDownload), new System.EventHandler(treeMenuLoggerDownloadRepeatDataClicked));
 
-			MenuItem loggerItem4 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDCommunicationsMenu), logger4Items);
+			MenuItem loggerItem4 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Communications), logger4Items);
 			loggerItem4.Visible = this.parentForm.IsFullVersion;
 			siteNoDataMenuItems[8] = loggerItem4;
 
@@ -582,11 +582,11 @@ namespace cyviRel
 
 			MenuItem[] fileMenuItems = new MenuItem[12];
 
-			MenuItem graphFileItem1 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdHFile) + ") - " + WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMRGraphButton), new System.EventHandler(treeMenuGraphFileClicked));
+			MenuItem graphFileItem1 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByFile) + ") - " + WordFiles.Words.GetTextButton((int)textIndex.File), new System.EventHandler(treeMenuGraphFileClicked));
 			graphFileItem1.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[0] = graphFileItem1;
 
-			MenuItem graphFileItem2 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdHFile) +") - " + WordFiles.Words.GetTextButton(WordFiles.Words.TextIdHRecording), new System.EventHandler(treeMenuGraphRecordingClicked));
+			MenuItem graphFileItem2 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByFile) +") - " + WordFiles.Words.GetTextButton((int)textIndex.Recording), new System.EventHandler(treeMenuGraphRecordingClicked));
 			graphFileItem2.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[1] = graphFileItem2;
 
@@ -596,33 +596,33 @@ namespace cyviRel
 
 			MenuItem[] graphFile1Items = new MenuItem[9];
 
-			graphFile1Items[0] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastHoursData), new System.EventHandler(treeMenuGraphFileLast24HoursDataClicked));
-			graphFile1Items[1] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRLast7DaysDataButton), new System.EventHandler(treeMenuGraphFileLast7DaysDataClicked));
-			graphFile1Items[2] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdRDDLast28DaysData), new System.EventHandler(treeMenuGraphFileLast28DayDataClicked));
-			graphFile1Items[3] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDYesterdayData), new System.EventHandler(treeMenuGraphFileYesterdayDataClicked));
-			graphFile1Items[4] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastWeekData), new System.EventHandler(treeMenuGraphFileLastWeekDataClicked));
-			graphFile1Items[5] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastMonthData), new System.EventHandler(treeMenuGraphFileLastMonthDataClicked));
-			graphFile1Items[6] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromDate_Label), new System.EventHandler(treeMenuGraphFileLastDaysFromDateDataClicked));
-			graphFile1Items[7] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDData_ButtonStartToEnd), new System.EventHandler(treeMenuGraphFileStartDateToEndDateDataClicked));
-			graphFile1Items[8] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromEnd_Label), new System.EventHandler(treeMenuGraphFileLastDaysFromEndDataClicked));
+			graphFile1Items[0] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last24HoursFromNow), new System.EventHandler(treeMenuGraphFileLast24HoursDataClicked));
+			graphFile1Items[1] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last7DaysFromNow), new System.EventHandler(treeMenuGraphFileLast7DaysDataClicked));
+			graphFile1Items[2] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last28DaysFromNow), new System.EventHandler(treeMenuGraphFileLast28DayDataClicked));
+			graphFile1Items[3] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Yesterday), new System.EventHandler(treeMenuGraphFileYesterdayDataClicked));
+			graphFile1Items[4] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastWeek), new System.EventHandler(treeMenuGraphFileLastWeekDataClicked));
+			graphFile1Items[5] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastMonth), new System.EventHandler(treeMenuGraphFileLastMonthDataClicked));
+			graphFile1Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromDate), new System.EventHandler(treeMenuGraphFileLastDaysFromDateDataClicked));
+			graphFile1Items[7] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StartDatetoEndDate), new System.EventHandler(treeMenuGraphFileStartDateToEndDateDataClicked));
+			graphFile1Items[8] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromEndOfFile), new System.EventHandler(treeMenuGraphFileLastDaysFromEndDataClicked));
 
-			MenuItem graphFileItem3 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdMDBTimeSelection) + ") - " + WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMRGraphButton), graphFile1Items);
+			MenuItem graphFileItem3 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByTimeSelection) + ") - " + WordFiles.Words.GetTextButton((int)textIndex.File), graphFile1Items);
 			graphFileItem3.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[3] = graphFileItem3;
 
 			MenuItem[] graphFile2Items = new MenuItem[9];
 
-			graphFile2Items[0] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastHoursData), new System.EventHandler(treeMenuGraphRecordingLast24HoursDataClicked));
-			graphFile2Items[1] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRLast7DaysDataButton), new System.EventHandler(treeMenuGraphRecordingLast7DaysDataClicked));
-			graphFile2Items[2] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdRDDLast28DaysData), new System.EventHandler(treeMenuGraphRecordingLast28DayDataClicked));
-			graphFile2Items[3] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDYesterdayData), new System.EventHandler(treeMenuGraphRecordingYesterdayDataClicked));
-			graphFile2Items[4] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastWeekData), new System.EventHandler(treeMenuGraphRecordingLastWeekDataClicked));
-			graphFile2Items[5] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastMonthData), new System.EventHandler(treeMenuGraphRecordingLastMonthDataClicked));
-			graphFile2Items[6] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromDate_Label), new System.EventHandler(treeMenuGraphRecordingLastDaysFromDateDataClicked));
-			graphFile2Items[7] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDData_ButtonStartToEnd), new System.EventHandler(treeMenuGraphRecordingStartDateToEndDateDataClicked));
-			graphFile2Items[8] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromEnd_Label), new System.EventHandler(treeMenuGraphRecordingLastDaysFromEndDataClicked));
+			graphFile2Items[0] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last24HoursFromNow), new System.EventHandler(treeMenuGraphRecordingLast24HoursDataClicked));
+			graphFile2Items[1] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last7DaysFromNow), new System.EventHandler(treeMenuGraphRecordingLast7DaysDataClicked));
+			graphFile2Items[2] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last28DaysFromNow), new System.EventHandler(treeMenuGraphRecordingLast28DayDataClicked));
+			graphFile2Items[3] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Yesterday), new System.EventHandler(treeMenuGraphRecordingYesterdayDataClicked));
+			graphFile2Items[4] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastWeek), new System.EventHandler(treeMenuGraphRecordingLastWeekDataClicked));
+			graphFile2Items[5] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastMonth), new System.EventHandler(treeMenuGraphRecordingLastMonthDataClicked));
+			graphFile2Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromDate), new System.EventHandler(treeMenuGraphRecordingLastDaysFromDateDataClicked));
+			graphFile2Items[7] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StartDatetoEndDate), new System.EventHandler(treeMenuGraphRecordingStartDateToEndDateDataClicked));
+			graphFile2Items[8] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromEndOfFile), new System.EventHandler(treeMenuGraphRecordingLastDaysFromEndDataClicked));
 
-			MenuItem graphFileItem4 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdMDBTimeSelection) + ") - " + WordFiles.Words.GetTextButton(WordFiles.Words.TextIdHRecording), graphFile2Items);
+			MenuItem graphFileItem4 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByTimeSelection) + ") - " + WordFiles.Words.GetTextButton((int)textIndex.Recording), graphFile2Items);
 			graphFileItem4.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[4] = graphFileItem4;
 
@@ -638,7 +638,7 @@ namespace cyviRel
 			graphFileSeparator3.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[7] = graphFileSeparator3;
 
-			MenuItem exportItem6 = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMexportButton), new System.EventHandler(treeMenuExportClicked));
+			MenuItem exportItem6 = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.Export), new System.EventHandler(treeMenuExportClicked));
 			exportItem6.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[8] = exportItem6;
 
@@ -646,13 +646,13 @@ namespace cyviRel
 			graphFileSeparator4.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[9] = graphFileSeparator4;
 
-			MenuItem fileParameters = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdViewFileParametersButtonLabel), new System.EventHandler(treeMenuFileParametersClicked));
+			MenuItem fileParameters = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.FileParameters), new System.EventHandler(treeMenuFileParametersClicked));
 			fileParameters.Visible = this.parentForm.IsFullVersion;
 			fileMenuItems[10] = fileParameters;
 
 			// In the basic file menu, delete is offered only when the full-version items are
 			// hidden.
-			MenuItem deleteFileItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMDeleteGroup), new System.EventHandler(treeMenuDeleteClicked));
+			MenuItem deleteFileItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.DeleteItem), new System.EventHandler(treeMenuDeleteClicked));
 			deleteFileItem.Visible = !this.parentForm.IsFullVersion;
 			fileMenuItems[11] = deleteFileItem;
 
@@ -660,11 +660,11 @@ namespace cyviRel
 
 			MenuItem[] advancedFileMenuItems = new MenuItem[13];
 
-			MenuItem graphFileItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu)+ " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdHFile) + ") - " + WordFiles.Words.GetText(WordFiles.Words.TextIdMRGraphButton), new System.EventHandler(treeMenuGraphFileClicked));
+			MenuItem graphFileItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph)+ " (" + WordFiles.Words.GetText((int)textIndex.ByFile) + ") - " + WordFiles.Words.GetText((int)textIndex.File), new System.EventHandler(treeMenuGraphFileClicked));
 			graphFileItem.Visible = this.parentForm.IsFullVersion;
 			advancedFileMenuItems[0] = graphFileItem;
 
-			MenuItem graph2FileRecordingItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu)+ " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdHFile) +") - " + WordFiles.Words.GetText(WordFiles.Words.TextIdHRecording), new System.EventHandler(treeMenuGraphRecordingClicked));
+			MenuItem graph2FileRecordingItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph)+ " (" + WordFiles.Words.GetText((int)textIndex.ByFile) +") - " + WordFiles.Words.GetText((int)textIndex.Recording), new System.EventHandler(treeMenuGraphRecordingClicked));
 			graph2FileRecordingItem.Visible = this.parentForm.IsFullVersion;
 			advancedFileMenuItems[1] = graph2FileRecordingItem;
 
@@ -674,32 +674,32 @@ namespace cyviRel
 
 			MenuItem[] graphAdvancedFile1Items = new MenuItem[9];
 
-			graphAdvancedFile1Items[0] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastHoursData), new System.EventHandler(treeMenuGraphFileLast24HoursDataClicked));
-			graphAdvancedFile1Items[1] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRLast7DaysDataButton), new System.EventHandler(treeMenuGraphFileLast7DaysDataClicked));
-			graphAdvancedFile1Items[2] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdRDDLast28DaysData), new System.EventHandler(treeMenuGraphFileLast28DayDataClicked));
-			graphAdvancedFile1Items[3] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDYesterdayData), new System.EventHandler(treeMenuGraphFileYesterdayDataClicked));
-			graphAdvancedFile1Items[4] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastWeekData), new System.EventHandler(treeMenuGraphFileLastWeekDataClicked));
-			graphAdvancedFile1Items[5] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastMonthData), new System.EventHandler(treeMenuGraphFileLastMonthDataClicked));
-			graphAdvancedFile1Items[6] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromDate_Label), new System.EventHandler(treeMenuGraphFileLastDaysFromDateDataClicked));
-			graphAdvancedFile1Items[7] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDData_ButtonStartToEnd), new System.EventHandler(treeMenuGraphFileStartDateToEndDateDataClicked));
-			graphAdvancedFile1Items[8] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromEnd_Label), new System.EventHandler(treeMenuGraphFileLastDaysFromEndDataClicked));
+			graphAdvancedFile1Items[0] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last24HoursFromNow), new System.EventHandler(treeMenuGraphFileLast24HoursDataClicked));
+			graphAdvancedFile1Items[1] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last7DaysFromNow), new System.EventHandler(treeMenuGraphFileLast7DaysDataClicked));
+			graphAdvancedFile1Items[2] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last28DaysFromNow), new System.EventHandler(treeMenuGraphFileLast28DayDataClicked));
+			graphAdvancedFile1Items[3] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Yesterday), new System.EventHandler(treeMenuGraphFileYesterdayDataClicked));
+			graphAdvancedFile1Items[4] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastWeek), new System.EventHandler(treeMenuGraphFileLastWeekDataClicked));
+			graphAdvancedFile1Items[5] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastMonth), new System.EventHandler(treeMenuGraphFileLastMonthDataClicked));
+			graphAdvancedFile1Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromDate), new System.EventHandler(treeMenuGraphFileLastDaysFromDateDataClicked));
+			graphAdvancedFile1Items[7] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StartDatetoEndDate), new System.EventHandler(treeMenuGraphFileStartDateToEndDateDataClicked));
+			graphAdvancedFile1Items[8] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromEndOfFile), new System.EventHandler(treeMenuGraphFileLastDaysFromEndDataClicked));
 
-			MenuItem graphAdvancedFileItem3 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdMDBTimeSelection) + ") - " + WordFiles.Words.GetText(WordFiles.Words.TextIdMRGraphButton), graphAdvancedFile1Items);
+			MenuItem graphAdvancedFileItem3 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByTimeSelection) + ") - " + WordFiles.Words.GetText((int)textIndex.File), graphAdvancedFile1Items);
 			advancedFileMenuItems[3] = graphAdvancedFileItem3;
 
 			MenuItem[] graphAdvancedFile2Items = new MenuItem[9];
 
-			graphAdvancedFile2Items[0] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastHoursData), new System.EventHandler(treeMenuGraphRecordingLast24HoursDataClicked));
-			graphAdvancedFile2Items[1] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRLast7DaysDataButton), new System.EventHandler(treeMenuGraphRecordingLast7DaysDataClicked));
-			graphAdvancedFile2Items[2] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdRDDLast28DaysData), new System.EventHandler(treeMenuGraphRecordingLast28DayDataClicked));
-			graphAdvancedFile2Items[3] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDYesterdayData), new System.EventHandler(treeMenuGraphRecordingYesterdayDataClicked));
-			graphAdvancedFile2Items[4] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastWeekData), new System.EventHandler(treeMenuGraphRecordingLastWeekDataClicked));
-			graphAdvancedFile2Items[5] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastMonthData), new System.EventHandler(treeMenuGraphRecordingLastMonthDataClicked));
-			graphAdvancedFile2Items[6] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromDate_Label), new System.EventHandler(treeMenuGraphRecordingLastDaysFromDateDataClicked));
-			graphAdvancedFile2Items[7] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDData_ButtonStartToEnd), new System.EventHandler(treeMenuGraphRecordingStartDateToEndDateDataClicked));
-			graphAdvancedFile2Items[8] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromEnd_Label), new System.EventHandler(treeMenuGraphRecordingLastDaysFromEndDataClicked));
+			graphAdvancedFile2Items[0] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last24HoursFromNow), new System.EventHandler(treeMenuGraphRecordingLast24HoursDataClicked));
+			graphAdvancedFile2Items[1] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last7DaysFromNow), new System.EventHandler(treeMenuGraphRecordingLast7DaysDataClicked));
+			graphAdvancedFile2Items[2] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last28DaysFromNow), new System.EventHandler(treeMenuGraphRecordingLast28DayDataClicked));
+			graphAdvancedFile2Items[3] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Yesterday), new System.EventHandler(treeMenuGraphRecordingYesterdayDataClicked));
+			graphAdvancedFile2Items[4] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastWeek), new System.EventHandler(treeMenuGraphRecordingLastWeekDataClicked));
+			graphAdvancedFile2Items[5] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastMonth), new System.EventHandler(treeMenuGraphRecordingLastMonthDataClicked));
+			graphAdvancedFile2Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromDate), new System.EventHandler(treeMenuGraphRecordingLastDaysFromDateDataClicked));
+			graphAdvancedFile2Items[7] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StartDatetoEndDate), new System.EventHandler(treeMenuGraphRecordingStartDateToEndDateDataClicked));
+			graphAdvancedFile2Items[8] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromEndOfFile), new System.EventHandler(treeMenuGraphRecordingLastDaysFromEndDataClicked));
 
-			MenuItem graphAdvancedFileItem4 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdMDBTimeSelection) + ") - " + WordFiles.Words.GetText(WordFiles.Words.TextIdHRecording), graphAdvancedFile2Items);
+			MenuItem graphAdvancedFileItem4 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByTimeSelection) + ") - " + WordFiles.Words.GetText((int)textIndex.Recording), graphAdvancedFile2Items);
 			advancedFileMenuItems[4] = graphAdvancedFileItem4;
 
 			MenuItem advancedGraphFileSeparator2 = new MenuItem("-");
@@ -713,7 +713,7 @@ namespace cyviRel
 			advancedGraphFileSeparator3.Visible = this.parentForm.IsFullVersion;
 			advancedFileMenuItems[7] = advancedGraphFileSeparator3;
 
-			MenuItem advancedExportItem = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMexportButton), new System.EventHandler(treeMenuExportClicked));
+			MenuItem advancedExportItem = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.Export), new System.EventHandler(treeMenuExportClicked));
 			advancedExportItem.Visible = this.parentForm.IsFullVersion;
 			advancedFileMenuItems[8] = advancedExportItem;
 
@@ -721,13 +721,13 @@ namespace cyviRel
 			advancedGraphFileSeparator4.Visible = this.parentForm.IsFullVersion;
 			advancedFileMenuItems[9] = advancedGraphFileSeparator4;
 
-			MenuItem advancedDeleteFileItem = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMDeleteGroup), new System.EventHandler(treeMenuDeleteClicked));
+			MenuItem advancedDeleteFileItem = new MenuItem(WordFiles.Words.GetText((int)textIndex.DeleteItem), new System.EventHandler(treeMenuDeleteClicked));
 			advancedFileMenuItems[10] = advancedDeleteFileItem;
 
 			MenuItem advancedGraphFileSeparator5 = new MenuItem("-");
 			advancedFileMenuItems[11] = advancedGraphFileSeparator5;
 
-			MenuItem advancedFileParameters = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdViewFileParametersButtonLabel), new System.EventHandler(treeMenuFileParametersClicked));
+			MenuItem advancedFileParameters = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.FileParameters), new System.EventHandler(treeMenuFileParametersClicked));
 			advancedFileParameters.Visible = this.parentForm.IsFullVersion;
 			advancedFileMenuItems[12] = advancedFileParameters;
 
@@ -735,11 +735,11 @@ namespace cyviRel
 
 			MenuItem[] fileTimeMenuItems = new MenuItem[5];
 
-			MenuItem graphFileTimeItem1 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdHTime) + ") - " + WordFiles.Words.GetText(WordFiles.Words.TextIdMRGraphButton), new System.EventHandler(treeMenuGraphFileClicked));
+			MenuItem graphFileTimeItem1 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByTime) + ") - " + WordFiles.Words.GetText((int)textIndex.File), new System.EventHandler(treeMenuGraphFileClicked));
 			graphFileTimeItem1.Visible = this.parentForm.IsFullVersion;
 			fileTimeMenuItems[0] = graphFileTimeItem1;
 
-			MenuItem graphFileTimeItem2 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (" + WordFiles.Words.GetText(WordFiles.Words.TextIdHTime) + ") - " + WordFiles.Words.GetText(WordFiles.Words.TextIdHRecording), new System.EventHandler(treeMenuGraphRecordingClicked));
+			MenuItem graphFileTimeItem2 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (" + WordFiles.Words.GetText((int)textIndex.ByTime) + ") - " + WordFiles.Words.GetText((int)textIndex.Recording), new System.EventHandler(treeMenuGraphRecordingClicked));
 			graphFileTimeItem2.Visible = this.parentForm.IsFullVersion;
 			fileTimeMenuItems[1] = graphFileTimeItem2;
 
@@ -749,32 +749,32 @@ namespace cyviRel
 
 			MenuItem[] graphFileTime1Items = new MenuItem[9];
 
-			graphFileTime1Items[0] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastHoursData), new System.EventHandler(treeMenuGraphFileLast24HoursDataClicked));
-			graphFileTime1Items[1] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRLast7DaysDataButton), new System.EventHandler(treeMenuGraphFileLast7DaysDataClicked));
-			graphFileTime1Items[2] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdRDDLast28DaysData), new System.EventHandler(treeMenuGraphFileLast28DayDataClicked));
-			graphFileTime1Items[3] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDYesterdayData), new System.EventHandler(treeMenuGraphFileYesterdayDataClicked));
-			graphFileTime1Items[4] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastWeekData), new System.EventHandler(treeMenuGraphFileLastWeekDataClicked));
-			graphFileTime1Items[5] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastMonthData), new System.EventHandler(treeMenuGraphFileLastMonthDataClicked));
-			graphFileTime1Items[6] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromDate_Label), new System.EventHandler(treeMenuGraphFileLastDaysFromDateDataClicked));
-			graphFileTime1Items[7] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDData_ButtonStartToEnd), new System.EventHandler(treeMenuGraphFileStartDateToEndDateDataClicked));
-			graphFileTime1Items[8] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromEnd_Label), new System.EventHandler(treeMenuGraphFileLastDaysFromEndDataClicked));
+			graphFileTime1Items[0] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last24HoursFromNow), new System.EventHandler(treeMenuGraphFileLast24HoursDataClicked));
+			graphFileTime1Items[1] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last7DaysFromNow), new System.EventHandler(treeMenuGraphFileLast7DaysDataClicked));
+			graphFileTime1Items[2] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last28DaysFromNow), new System.EventHandler(treeMenuGraphFileLast28DayDataClicked));
+			graphFileTime1Items[3] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Yesterday), new System.EventHandler(treeMenuGraphFileYesterdayDataClicked));
+			graphFileTime1Items[4] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastWeek), new System.EventHandler(treeMenuGraphFileLastWeekDataClicked));
+			graphFileTime1Items[5] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastMonth), new System.EventHandler(treeMenuGraphFileLastMonthDataClicked));
+			graphFileTime1Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromDate), new System.EventHandler(treeMenuGraphFileLastDaysFromDateDataClicked));
+			graphFileTime1Items[7] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StartDatetoEndDate), new System.EventHandler(treeMenuGraphFileStartDateToEndDateDataClicked));
+			graphFileTime1Items[8] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromEndOfFile), new System.EventHandler(treeMenuGraphFileLastDaysFromEndDataClicked));
 
-			MenuItem graphFileTimeItem3 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (By Time Selection) - " + WordFiles.Words.GetText(WordFiles.Words.TextIdMRGraphButton), graphFileTime1Items);
+			MenuItem graphFileTimeItem3 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (By Time Selection) - " + WordFiles.Words.GetText((int)textIndex.File), graphFileTime1Items);
 			fileTimeMenuItems[3] = graphFileTimeItem3;
 
 			MenuItem[] graphFileTime2Items = new MenuItem[9];
 
-			graphFileTime2Items[0] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastHoursData), new System.EventHandler(treeMenuGraphRecordingLast24HoursDataClicked));
-			graphFileTime2Items[1] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRLast7DaysDataButton), new System.EventHandler(treeMenuGraphRecordingLast7DaysDataClicked));
-			graphFileTime2Items[2] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdRDDLast28DaysData), new System.EventHandler(treeMenuGraphRecordingLast28DayDataClicked));
-			graphFileTime2Items[3] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDYesterdayData), new System.EventHandler(treeMenuGraphRecordingYesterdayDataClicked));
-			graphFileTime2Items[4] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastWeekData), new System.EventHandler(treeMenuGraphRecordingLastWeekDataClicked));
-			graphFileTime2Items[5] = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDLastMonthData), new System.EventHandler(treeMenuGraphRecordingLastMonthDataClicked));
-			graphFileTime2Items[6] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromDate_Label), new System.EventHandler(treeMenuGraphRecordingLastDaysFromDateDataClicked));
-			graphFileTime2Items[7] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDData_ButtonStartToEnd), new System.EventHandler(treeMenuGraphRecordingStartDateToEndDateDataClicked));
-			graphFileTime2Items[8] = new MenuItem(WordFiles.Words.GetTextButton(WordFiles.Words.TextIdMNADDLast_Day_FromEnd_Label), new System.EventHandler(treeMenuGraphRecordingLastDaysFromEndDataClicked));
+			graphFileTime2Items[0] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last24HoursFromNow), new System.EventHandler(treeMenuGraphRecordingLast24HoursDataClicked));
+			graphFileTime2Items[1] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last7DaysFromNow), new System.EventHandler(treeMenuGraphRecordingLast7DaysDataClicked));
+			graphFileTime2Items[2] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Last28DaysFromNow), new System.EventHandler(treeMenuGraphRecordingLast28DayDataClicked));
+			graphFileTime2Items[3] = new MenuItem(WordFiles.Words.GetText((int)textIndex.Yesterday), new System.EventHandler(treeMenuGraphRecordingYesterdayDataClicked));
+			graphFileTime2Items[4] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastWeek), new System.EventHandler(treeMenuGraphRecordingLastWeekDataClicked));
+			graphFileTime2Items[5] = new MenuItem(WordFiles.Words.GetText((int)textIndex.LastMonth), new System.EventHandler(treeMenuGraphRecordingLastMonthDataClicked));
+			graphFileTime2Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromDate), new System.EventHandler(treeMenuGraphRecordingLastDaysFromDateDataClicked));
+			graphFileTime2Items[7] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StartDatetoEndDate), new System.EventHandler(treeMenuGraphRecordingStartDateToEndDateDataClicked));
+			graphFileTime2Items[8] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LastDaysFromEndOfFile), new System.EventHandler(treeMenuGraphRecordingLastDaysFromEndDataClicked));
 
-			MenuItem graphFileTimeItem4 = new MenuItem(WordFiles.Words.GetText(WordFiles.Words.TextIdMRDDGraphMenu) + " (By Time Selection) - " + WordFiles.Words.GetText(WordFiles.Words.TextIdHRecording), graphFileTime2Items);
+			MenuItem graphFileTimeItem4 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Graph) + " (By Time Selection) - " + WordFiles.Words.GetText((int)textIndex.Recording), graphFileTime2Items);
 			fileTimeMenuItems[4] = graphFileTimeItem4;
 
 			treeFileTimeMenu = new ContextMenu(fileTimeMenuItems);
@@ -882,15 +882,15 @@ namespace cyviRel
 				switch (itemTag)
 				{
 					case tagGroupString:
-						newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewGroup);
+						newItemName = WordFiles.Words.GetText((int)textIndex.NewGroup);
 						imageId = 0;
 						break;
 					case tagSubGroupString:
-						newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewSubGroup);
+						newItemName = WordFiles.Words.GetText((int)textIndex.NewSubGroup);
 						imageId = 0;
 						break;
 					case tagSiteString:
-						newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewLocation);
+						newItemName = WordFiles.Words.GetText((int)textIndex.NewLocation);
 						imageId = 1;
 						break;
 					default:
@@ -914,13 +914,13 @@ namespace cyviRel
 					switch (itemTag)
 					{
 						case tagGroupString:
-							newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewGroup);
+							newItemName = WordFiles.Words.GetText((int)textIndex.NewGroup);
 							break;
 						case tagSubGroupString:
-							newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewSubGroup);
+							newItemName = WordFiles.Words.GetText((int)textIndex.NewSubGroup);
 							break;
 						case tagSiteString:
-							newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewLocation);
+							newItemName = WordFiles.Words.GetText((int)textIndex.NewLocation);
 							break;
 						default:
 							break;
@@ -957,15 +957,15 @@ namespace cyviRel
 				switch (itemTag)
 				{
 					case tagGroupString:
-						newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewGroup);
+						newItemName = WordFiles.Words.GetText((int)textIndex.NewGroup);
 						imageId = 0;
 						break;
 					case tagSubGroupString:
-						newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewSubGroup);
+						newItemName = WordFiles.Words.GetText((int)textIndex.NewSubGroup);
 						imageId = 0;
 						break;
 					case tagSiteString:
-						newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewLocation);
+						newItemName = WordFiles.Words.GetText((int)textIndex.NewLocation);
 						imageId = 1;
 						break;
 					default:
@@ -986,7 +986,7 @@ namespace cyviRel
 				{
 					idx++;
 
-					newItemName = WordFiles.Words.GetText(WordFiles.Words.TextIdMRNewLocation);
+					newItemName = WordFiles.Words.GetText((int)textIndex.NewLocation);
 					
 					newItemName += idx.ToString();
 					newNode.Text = newItemName;
@@ -1059,13 +1059,13 @@ namespace cyviRel
 						switch (nodeType)
 						{
 							case tagGroupString:
-								messageString = WordFiles.Words.GetTextSS(WordFiles.Words.TextIdERRMRenameGroup, node.Text, newTreeName);
+								messageString = WordFiles.Words.GetTextSS((int)textIndex.OKToRenameGroupsTos, node.Text, newTreeName);
 								break;
 							case tagSubGroupString:
-								messageString = WordFiles.Words.GetTextSS(WordFiles.Words.TextIdERRMRenameSubGroup, node.Text, newTreeName);
+								messageString = WordFiles.Words.GetTextSS((int)textIndex.OKToRenameSubGroupsTos, node.Text, newTreeName);
 								break;
 							case tagSiteString:
-								messageString = WordFiles.Words.GetTextSS(WordFiles.Words.TextIdERRMRenameLocation, node.Text, newTreeName);
+								messageString = WordFiles.Words.GetTextSS((int)textIndex.OKToRenameSitesTos, node.Text, newTreeName);
 								break;
 							default:
 								e.CancelEdit = true;
@@ -1074,7 +1074,7 @@ namespace cyviRel
 
 						if (e.CancelEdit == false && renameMode == RenameMode.ExistingItem)
 						{
-							if (MessageBox.Show(messageString, WordFiles.Words.GetText(WordFiles.Words.TextIdMRenameGroup), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) != DialogResult.OK)
+							if (MessageBox.Show(messageString, WordFiles.Words.GetText((int)textIndex.Rename), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) != DialogResult.OK)
 							{
 								e.CancelEdit = true;
 							}
@@ -1088,20 +1088,20 @@ namespace cyviRel
 						switch (nodeType)
 						{
 							case tagGroupString:
-								existsString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdERRMGroupAlreadyExists, newTreeName);
+								existsString = WordFiles.Words.GetTextS((int)textIndex.AGroupWithNamesAlreadyExists, newTreeName);
 								break;
 							case tagSubGroupString:
-								existsString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdERRMSubGroupAlreadyExists, newTreeName);
+								existsString = WordFiles.Words.GetTextS((int)textIndex.ASubGroupWithNamesAlreadyExists, newTreeName);
 								break;
 							case tagSiteString:
-								existsString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdERRMLocationAlreadyExists, newTreeName);
+								existsString = WordFiles.Words.GetTextS((int)textIndex.ASiteWithNamesAlreadyExists, newTreeName);
 								break;
 							default:
 								e.CancelEdit = true;
 								break;
 						}
 
-						MessageBox.Show(existsString, WordFiles.Words.GetText(WordFiles.Words.TextIdERRTWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show(existsString, WordFiles.Words.GetText((int)textIndex.RenameError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 				}																												 
 				else
@@ -1277,7 +1277,7 @@ namespace cyviRel
 					}
 					else
 					{
-						MessageBox.Show(WordFiles.Words.GetText(WordFiles.Words.TextIdERRHeaderFileAccess), WordFiles.Words.GetText(WordFiles.Words.TextIdCWParameterWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show(WordFiles.Words.GetText((int)textIndex.FileParametersNotFound), WordFiles.Words.GetText((int)textIndex.FileParameters), MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 				}
             }
@@ -1302,22 +1302,22 @@ namespace cyviRel
 					switch (nodeType)
 					{
 						case tagGroupString:
-							confirmString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdMNADeleteGroup, selectedNode.Text);
+							confirmString = WordFiles.Words.GetTextS((int)textIndex.OKToDeleteGroups1, selectedNode.Text);
 							break;
 						case tagSubGroupString:
-							confirmString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdMNADeleteSubGroup, selectedNode.Text);
+							confirmString = WordFiles.Words.GetTextS((int)textIndex.OKToDeleteSubGroups1, selectedNode.Text);
 							break;
 						case tagSiteString:
-							confirmString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdMNADeleteLocationNamed, selectedNode.Text);
+							confirmString = WordFiles.Words.GetTextS((int)textIndex.OKToDeleteLocations1, selectedNode.Text);
 							break;
 						case tagFileString:
-							confirmString = WordFiles.Words.GetTextS(WordFiles.Words.TextIdMNADeleteFile, selectedNode.Text);
+							confirmString = WordFiles.Words.GetTextS((int)textIndex.OKToDeleteFiles1, selectedNode.Text);
 							break;
 						default:
 							break;
 					}
 
-					if (MessageBox.Show((IWin32Window)this, confirmString, WordFiles.Words.GetText(WordFiles.Words.TextIdCWConfirmDelete), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+					if (MessageBox.Show((IWin32Window)this, confirmString, WordFiles.Words.GetText((int)textIndex.Delete), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
 						// treeUpdated serves as the success flag for the disk step below.
 						treeUpdated = true;
@@ -1328,7 +1328,7 @@ namespace cyviRel
 								if (!SYBEVANDatabase.DeleteLoggerFolder(databasePath, selectedNode.Text))
 								{
 									treeUpdated = false;
-									MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText(WordFiles.Words.TextIdERRFailedToDeleteLocation), WordFiles.Words.GetText(WordFiles.Words.TextIdERRDTWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+									MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText((int)textIndex.UnableToDeleteLocationFolder), WordFiles.Words.GetText((int)textIndex.DeleteError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 								}
 								break;
 							case tagFileString:
@@ -1338,7 +1338,7 @@ namespace cyviRel
 								if (SYBEVANDatabase.DeleteDataFile(databasePath, selectedNode.Parent.Text, filename) == false)
 								{
 									treeUpdated = false;
-									MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText(WordFiles.Words.TextIdERRUnableToDeleteFile), WordFiles.Words.GetText(WordFiles.Words.TextIdERRDTWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+									MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText((int)textIndex.CannotDeleteDataFile), WordFiles.Words.GetText((int)textIndex.DeleteError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 								}
 								break;
 							default:
@@ -1353,7 +1353,7 @@ namespace cyviRel
 				}
 				else
                 {
-					MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText(WordFiles.Words.TextIdERRCannotDeleteNode), WordFiles.Words.GetText(WordFiles.Words.TextIdERRDTWarning), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText((int)textIndex.UnableToDeleteItemBecauseItContainsSubItems), WordFiles.Words.GetText((int)textIndex.DeleteError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}		
@@ -1670,7 +1670,7 @@ namespace cyviRel
 
 			if (retValue == false)
 			{
-				MessageBox.Show(WordFiles.Words.GetText(WordFiles.Words.TextIdERRSavingTreeFile), WordFiles.Words.GetText(530), MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(WordFiles.Words.GetText((int)textIndex.UnableToSaveLocationTree), WordFiles.Words.GetText(530), MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			
 			return retValue;
@@ -1888,7 +1888,7 @@ namespace cyviRel
 								if (filenameString.Length > 0)
 								{
 									filenameString += " (";
-									filenameString += WordFiles.Words.GetText(WordFiles.Words.TextIdHUser);
+									filenameString += WordFiles.Words.GetText((int)textIndex.UserFile);
 									filenameString += ")";
 									fileTreeNode = new TreeNode(filenameString);
 									fileTreeNode.Tag = CreateFileNodeTagString(locationFileInfo.Name);
@@ -2578,9 +2578,9 @@ namespace cyviRel
 
 		private void treeMenuRestoreClicked(object sender, System.EventArgs e)
 		{
-			string confirmString = WordFiles.Words.GetText(WordFiles.Words.TextIdMRestoreTreeConfirm) + "\n\n" + WordFiles.Words.GetText(WordFiles.Words.TextIdMRestoreTreeConfirmDetail);
+			string confirmString = WordFiles.Words.GetText((int)textIndex.RestoreTreeWarning) + "\n\n" + WordFiles.Words.GetText((int)textIndex.SelectOKToContinue);
 
-			if (MessageBox.Show(confirmString, WordFiles.Words.GetText(WordFiles.Words.TextIdMRestoreDatatree), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
+			if (MessageBox.Show(confirmString, WordFiles.Words.GetText((int)textIndex.RestoreDatabaseTree), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
             {
 				// Adds a tree entry for each site folder that has no site node. It does not remove
 				// nodes.
@@ -2595,19 +2595,19 @@ namespace cyviRel
 		/// </summary>
 		private void treeMenuArchiveClicked(object sender, System.EventArgs e)
         {
-			string message = WordFiles.Words.GetTextPrompt(WordFiles.Words.TextIdMNAArchiveDatabasePrompt) + "\n\n";
+			string message = WordFiles.Words.GetTextPrompt((int)textIndex.ArchiveFilesOlderThan) + "\n\n";
 			message += ConfigurationStore.Configuration.GetInstance().GetArchiveAgeDays().ToString();
 			message += " ";
-			message += WordFiles.Words.GetText(WordFiles.Words.TextIdMNAArchiveDatabasePrompt1);
+			message += WordFiles.Words.GetText((int)textIndex.Days);
 			message += "\n\n";
 
-			message += WordFiles.Words.GetTextPrompt(WordFiles.Words.TextIdSettingsGeneralArchiveFolder);
+			message += WordFiles.Words.GetTextPrompt((int)textIndex.ArchiveFilePath);
 			message += "\n\n";
 			message += ConfigurationStore.Configuration.GetInstance().GetArchivePath();
 			message += "\n\n";
-			message += WordFiles.Words.GetText(WordFiles.Words.TextIdMRestoreTreeConfirmDetail);
+			message += WordFiles.Words.GetText((int)textIndex.SelectOKToContinue);
 
-			if (MessageBox.Show(message, WordFiles.Words.GetText(WordFiles.Words.TextIdMNAArchiveDatabase), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
+			if (MessageBox.Show(message, WordFiles.Words.GetText((int)textIndex.ArchiveData), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
 			{
 				ArchiveData();
 
@@ -2617,11 +2617,11 @@ namespace cyviRel
 
 		private void treeMenuRemoveEmptyLocationsClicked(object sender, System.EventArgs e)
 		{
-			string message = WordFiles.Words.GetTextPrompt(WordFiles.Words.TextIdMNARemoveEmptyLocations);
+			string message = WordFiles.Words.GetTextPrompt((int)textIndex.RemoveEmptyLocations);
 			message += "\n\n";
-			message += WordFiles.Words.GetText(WordFiles.Words.TextIdMRestoreTreeConfirmDetail);
+			message += WordFiles.Words.GetText((int)textIndex.SelectOKToContinue);
 
-			if (MessageBox.Show(message, WordFiles.Words.GetText(WordFiles.Words.TextIdMNARemoveEmptyLocations), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
+			if (MessageBox.Show(message, WordFiles.Words.GetText((int)textIndex.RemoveEmptyLocations), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
 			{
 				RemoveEmptyLocations();
 

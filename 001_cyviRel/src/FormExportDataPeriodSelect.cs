@@ -53,15 +53,15 @@ namespace cyviRel
 
             if (includeGCRExport)
             {
-                this.Text = WordFiles.Words.GetText(WordFiles.Words.Label.ExportGCRData);
-                this.ExportHeader.GroupTextBoxTitle = WordFiles.Words.GetText(WordFiles.Words.Label.ExportGCRData);
-                this.ExportHeader.GroupTextDescriptionBoxTitle = WordFiles.Words.GetText(WordFiles.Words.Label.SelectGCRExportTimePeriodType);
+                this.Text = WordFiles.Words.GetText((int)textIndex.ExportData);
+                this.ExportHeader.GroupTextBoxTitle = WordFiles.Words.GetText((int)textIndex.ExportData);
+                this.ExportHeader.GroupTextDescriptionBoxTitle = WordFiles.Words.GetText((int)textIndex.SelectTimePeriodToExport);
             }
             else
             {
-                this.Text = WordFiles.Words.GetText(WordFiles.Words.Label.ExportGraphData);
-                this.ExportHeader.GroupTextBoxTitle = WordFiles.Words.GetText(WordFiles.Words.Label.ExportGraphData);
-                this.ExportHeader.GroupTextDescriptionBoxTitle = WordFiles.Words.GetText(WordFiles.Words.Label.ExportTimePeriodDescription);
+                this.Text = WordFiles.Words.GetText((int)textIndex.ExportData);
+                this.ExportHeader.GroupTextBoxTitle = WordFiles.Words.GetText((int)textIndex.ExportData);
+                this.ExportHeader.GroupTextDescriptionBoxTitle = WordFiles.Words.GetText((int)textIndex.SelectTimePeriodToExport);
             }
 
             // PIT gets a list of its own with one entry, so the dialog never lets a PIT export be
@@ -99,11 +99,11 @@ namespace cyviRel
                 comboBoxExportDataType.SelectedIndex = (int)this.ExportType;
             }
 
-            grouperExportTimePeriod.GroupTextBoxTitle = WordFiles.Words.GetText(WordFiles.Words.Label.ExportDataTimePeriod);
-            radioButtonAllData.Text = WordFiles.Words.GetText(WordFiles.Words.Label.All);
-            this.radioButtonVisibleData.Text = WordFiles.Words.GetText(WordFiles.Words.Label.VisibleData);
-            this.OKButton.Text = WordFiles.Words.GetText(WordFiles.Words.Label.OK);
-            this.Cancelbutton.Text = WordFiles.Words.GetText(WordFiles.Words.Label.Cancel);
+            grouperExportTimePeriod.GroupTextBoxTitle = WordFiles.Words.GetText((int)textIndex.ExportDataTimePeriod);
+            radioButtonAllData.Text = WordFiles.Words.GetText((int)textIndex.AllData);
+            this.radioButtonVisibleData.Text = WordFiles.Words.GetText((int)textIndex.VisibleData);
+            this.OKButton.Text = WordFiles.Words.GetText((int)textIndex.OK);
+            this.Cancelbutton.Text = WordFiles.Words.GetText((int)textIndex.Cancel);
 
             // All three are cleared first so that exactly one ends up checked by the switch below.
             this.radioButtonAllData.Checked = false;

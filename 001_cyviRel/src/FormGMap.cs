@@ -33,7 +33,7 @@ namespace cyviRel
 			InitializeComponent();
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.ShowInTaskbar = false;
-			this.GMapOKButton.Text = WordFiles.Words.GetText(WordFiles.Words.Label.OK);
+			this.GMapOKButton.Text = WordFiles.Words.GetText((int)textIndex.OK);
 
 			//Added for stats (gmap usage)
 			ConfigurationStore.Configuration config = ConfigurationStore.Configuration.GetInstance();
@@ -48,11 +48,11 @@ namespace cyviRel
 		/// </summary>
 		public void DisplayMap(string googleMapsKey, double latitude, double longitude, string sitName, string siteInfo)
 		{
-			this.Text = WordFiles.Words.GetText(WordFiles.Words.Label.Location) + " " + sitName;
+			this.Text = WordFiles.Words.GetText((int)textIndex.Location) + " " + sitName;
 
-			this.graphMapCoordinatesLabel.Text = WordFiles.Words.GetTextPrompt(WordFiles.Words.Label.LocationCoordinates);
-			this.graphMapLatitudeLabel.Text = WordFiles.Words.GetTextPrompt(WordFiles.Words.Label.Latitude);
-			this.graphmapLongitudeLabel.Text = WordFiles.Words.GetTextPrompt(WordFiles.Words.Label.Longitude);
+			this.graphMapCoordinatesLabel.Text = WordFiles.Words.GetTextPrompt((int)textIndex.LocationCoordinates);
+			this.graphMapLatitudeLabel.Text = WordFiles.Words.GetTextPrompt((int)textIndex.Latitude);
+			this.graphmapLongitudeLabel.Text = WordFiles.Words.GetTextPrompt((int)textIndex.Longitude);
 			this.graphMapLatitudeValueLabel.Text = latitude.ToString();
 			this.graphmapLongitudeValueLabel.Text = longitude.ToString();
 

@@ -26,17 +26,17 @@ namespace cyviRel
 	
 		private void OnFormUploadTypeSelectLoad (object sender, EventArgs e)
 		{
-			this.Text = Words.GetText(Words.WORDS.uploadconnection);
-			this.uploadTypeHeader.GroupTextBoxTitle = Words.GetText(Words.WORDS.uploadconnection);
-			this.uploadTypeHeader.GroupTextDescriptionBoxTitle = Words.GetText(Words.WORDS.uploadconnectinoselect);
-			this.cancelButton.Text = Words.GetText(Words.WORDS.cancel);
-			this.uploadButton.Text = Words.GetText(Words.WORDS.upload);
-			this.connectionLable.Text = Words.GetTextPrompt(Words.WORDS.connection);
-			this.telNumberlabel.Text = Words.GetTextPrompt(Words.WORDS.telnumber);
+			this.Text = Words.GetText((int)textIndex.UploadMethod);
+			this.uploadTypeHeader.GroupTextBoxTitle = Words.GetText((int)textIndex.UploadMethod);
+			this.uploadTypeHeader.GroupTextDescriptionBoxTitle = Words.GetText((int)textIndex.SelectHowToConfigureTheLogger);
+			this.cancelButton.Text = Words.GetText((int)textIndex.Cancel);
+			this.uploadButton.Text = Words.GetText((int)textIndex.Upload);
+			this.connectionLable.Text = Words.GetTextPrompt((int)textIndex.ConnectionType);
+			this.telNumberlabel.Text = Words.GetTextPrompt((int)textIndex.Number);
 			// Items.Add returns the new position, so these indexes stay right if the order of the
 			// entries changes.
-			this.connectionIndexDirect = this.connectionComboBox.Items.Add(Words.GetText(Words.WORDS.direct));
-			this.connectionIndexRemoteGPRSFTP = this.connectionComboBox.Items.Add(Words.GetText(Words.WORDS.directsms));
+			this.connectionIndexDirect = this.connectionComboBox.Items.Add(Words.GetText((int)textIndex.DirectCable));
+			this.connectionIndexRemoteGPRSFTP = this.connectionComboBox.Items.Add(Words.GetText((int)textIndex.RemoteGPRSFTP));
 			this.UploadType = uploadTypes.direct;
 		    // Selecting Direct raises SelectedIndexChanged, which hides the number row; the text
 		    // box still gets TelNumber afterwards.
@@ -103,7 +103,7 @@ namespace cyviRel
 				if (this.TelNumber.Length == 0)
 				{
 					ok = false;
-					DialogResult answer = MessageBox.Show(Words.GetText(Words.WORDS.notelnumber), Words.GetText(Words.WORDS.warning), MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+					DialogResult answer = MessageBox.Show(Words.GetText((int)textIndex.AValidTelephoneNumberMustBeEntered), Words.GetText((int)textIndex.Error), MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
 					if (answer != DialogResult.OK)
 					{
 						cancel = true;

@@ -73,23 +73,23 @@ namespace cyviRel
         private void FormZoomTimeRegion_Load(object sender, EventArgs e)
         {
 
-            this.Text = Words.GetText((int)RenbeLiaMain.WordFileIDS.ZOOM_TIMES_PERIOD);
-            zoomTimePeriodHeaderGrouper.GroupTextBoxTitle = Words.GetText((int)RenbeLiaMain.WordFileIDS.ZOOM_TIMES_PERIOD);
+            this.Text = Words.GetText((int)textIndex.ZoomTimePeriod);
+            zoomTimePeriodHeaderGrouper.GroupTextBoxTitle = Words.GetText((int)textIndex.ZoomTimePeriod);
             zoomTimePeriodHeaderGrouper.GroupTextDescriptionBoxTitle = graphNameString;
 
-            grouperDataTimes.GroupTextBoxTitle = Words.GetText((int)RenbeLiaMain.WordFileIDS.DATA_LIMIT_TIMES);
+            grouperDataTimes.GroupTextBoxTitle = Words.GetText((int)textIndex.GraphTimeSpan);
 
-            labelGraphLimits.Text = Words.GetTextPrompt((int)RenbeLiaMain.WordFileIDS.GRAPH_LIMITS);
-            labelCurrentGraphLimits.Text = Words.GetTextPrompt((int)RenbeLiaMain.WordFileIDS.CURRENT_GRAPHED_LIMITS);
+            labelGraphLimits.Text = Words.GetTextPrompt((int)textIndex.ZoomLimits);
+            labelCurrentGraphLimits.Text = Words.GetTextPrompt((int)textIndex.CurrentGraphLimits);
 
-            grouperZoomTimesUpdate.GroupTextBoxTitle = Words.GetText((int)RenbeLiaMain.WordFileIDS.ZOOM_TIMES);
-            labelStartTime.Text = Words.GetTextPrompt((int)RenbeLiaMain.WordFileIDS.START_TIME);
-            labelEndTime.Text = Words.GetTextPrompt((int)RenbeLiaMain.WordFileIDS.END_TIME);
+            grouperZoomTimesUpdate.GroupTextBoxTitle = Words.GetText((int)textIndex.ZoomPeriod);
+            labelStartTime.Text = Words.GetTextPrompt((int)textIndex.StartTime);
+            labelEndTime.Text = Words.GetTextPrompt((int)textIndex.EndTime);
 
 
 
-            buttonCancel.Text	= Words.GetText((int)RenbeLiaMain.WordFileIDS.CANCEL);
-            buttonOK.Text		= Words.GetText((int)RenbeLiaMain.WordFileIDS.OK);
+            buttonCancel.Text	= Words.GetText((int)textIndex.Cancel);
+            buttonOK.Text		= Words.GetText((int)textIndex.OK);
             
 
             // SET THE Graph limit times (min and max)

@@ -43,11 +43,11 @@ namespace cyviRel
             displayModeTabCtrl.Appearance = TabAppearance.Normal;
 
             //Tab page for the graph. 
-            graphViewTabPage = new GraphViewTabPage(parent, Words.GetText(Words.GRAPH), displayModeTabCtrl);
+            graphViewTabPage = new GraphViewTabPage(parent, Words.GetText((int)textIndex.GraphView), displayModeTabCtrl);
             displayModeTabCtrl.TabPages.Add(graphViewTabPage);
 
             //Tab page for the data table.
-            reportViewTabPage = new ReportViewTabPage(parent, Words.GetText(Words.REPORT), displayModeTabCtrl);
+            reportViewTabPage = new ReportViewTabPage(parent, Words.GetText((int)textIndex.ReportView), displayModeTabCtrl);
             displayModeTabCtrl.TabPages.Add(reportViewTabPage);
 
             //Pass pointer to the data graph over to the data table.
@@ -191,7 +191,7 @@ namespace cyviRel
                 case CurrentPageType.Graph:
                     // The graph page prints its list view with a value header; the report page
                     // supplies its own header.
-                    string headerStr = Words.GetText(Words.VALUE);
+                    string headerStr = Words.GetText((int)textIndex.Value);
                     graphViewTabPage.listViewEx1.BeginPrint(headerStr);
                     break;
                 case CurrentPageType.Report:

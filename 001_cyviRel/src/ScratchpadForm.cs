@@ -62,8 +62,8 @@ namespace cyviRel
             scratchPadTextBox.MaxLength = this.scratchPadEditStringMaxLength;
 
             // These captions replace the placeholder texts set in InitializeComponent.
-            oKButton.Text = Words.GetText((int)Words.Resource.OK);
-            cancelButton.Text = Words.GetText((int)Words.Resource.CANCEL);
+            oKButton.Text = Words.GetText((int)textIndex.OK);
+            cancelButton.Text = Words.GetText((int)textIndex.Cancel);
             this.CenterToParent();
         }
 

@@ -138,8 +138,8 @@ namespace cyviRel
             {
                 // Answering No discards the built buffer and leaves the dialog open. Nothing is
                 // sent.
-                if (MessageBox.Show(Words.GetTextPrompt((int)Words.Resource.STOP_RECORDINGS_CONFIRM) + " " + recordingText,
-                        Words.GetText((int)Words.Resource.STOP_RECORDINGS),
+                if (MessageBox.Show(Words.GetTextPrompt((int)textIndex.StopSelectedFilesConfirm) + " " + recordingText,
+                        Words.GetText((int)textIndex.StopRecording),
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Question) ==
                     DialogResult.Yes)
@@ -198,8 +198,8 @@ namespace cyviRel
             else
             {
                     // With nothing checked, the dialog shows a notice and stays open.
-                    MessageBox.Show(Words.GetText((int)Words.Resource.STOP_RECORDING_NONE),
-                         Words.GetText((int)Words.Resource.STOP_RECORDINGS));
+                    MessageBox.Show(Words.GetText((int)textIndex.NoFilesSelectedToStop),
+                         Words.GetText((int)textIndex.StopRecording));
             }
 
             // The dialog closes with OK only after a successful send. After No, or after a failed
@@ -214,21 +214,21 @@ namespace cyviRel
         private void StopRecordingForm_Load(object sender, System.EventArgs e)
         {
             this.CenterToParent();
-            Text = Words.GetText((int)Words.Resource.STOP_RECORDINGS);
-            this.stopRecordingHeader.GroupTextBoxTitle = Words.GetText((int)Words.Resource.STOP_RECORDINGS);
-            this.stopRecordingHeader.GroupTextDescriptionBoxTitle = Words.GetText((int)Words.Resource.SELECT_RECORDINGS_STOP);
+            Text = Words.GetText((int)textIndex.StopRecording);
+            this.stopRecordingHeader.GroupTextBoxTitle = Words.GetText((int)textIndex.StopRecording);
+            this.stopRecordingHeader.GroupTextDescriptionBoxTitle = Words.GetText((int)textIndex.StopRecordingDescription);
 
-            this.OKButton.Text = Words.GetText((int)Words.Resource.OK);
-            this.cancelButton.Text = Words.GetText((int)Words.Resource.CANCEL);
+            this.OKButton.Text = Words.GetText((int)textIndex.OK);
+            this.cancelButton.Text = Words.GetText((int)textIndex.Cancel);
 
             int numberOfRecordings = this.header.GetLoggerDataHeaderCount();
 
             this.stopRecordingFilesListViewEx.ClearAllItems();
             this.stopRecordingFilesListViewEx.GridLines = false;
 
-            this.stopRecordingFilesListViewEx.Columns.Add(Words.GetText((int)Words.Resource.RECORDINGS), 100, HorizontalAlignment.Left);
-            this.stopRecordingFilesListViewEx.Columns.Add(Words.GetText((int)Words.Resource.STATUS), 100, HorizontalAlignment.Left);
-            this.stopRecordingFilesListViewEx.Columns.Add(Words.GetText((int)Words.Resource.STOP_RECORDINGS), 150, HorizontalAlignment.Left);
+            this.stopRecordingFilesListViewEx.Columns.Add(Words.GetText((int)textIndex.Recordings), 100, HorizontalAlignment.Left);
+            this.stopRecordingFilesListViewEx.Columns.Add(Words.GetText((int)textIndex.Status), 100, HorizontalAlignment.Left);
+            this.stopRecordingFilesListViewEx.Columns.Add(Words.GetText((int)textIndex.StopRecording), 150, HorizontalAlignment.Left);
 
             // The array is recreated on each Load, sized to the current recording count.
             this.cellFileEnabled = new long[numberOfRecordings];
@@ -249,17 +249,17 @@ namespace cyviRel
                 switch (recordingStatus)
                 {
                     case RecordingStatus.STOPPED:
-                        statusText = Words.GetText((int)Words.Resource.STOPPED);
+                        statusText = Words.GetText((int)textIndex.Stopped);
                         break;
                     case RecordingStatus.RECORDING:
-                        statusText = Words.GetText((int)Words.Resource.RECORDING_ACTIVE);
+                        statusText = Words.GetText((int)textIndex.Recording);
                         break;
                     case RecordingStatus.RECORDING_FULL:
-                        statusText = Words.GetText((int)Words.Resource.RECORDING_FULL);
+                        statusText = Words.GetText((int)textIndex.Recording);
                         break;
                     case RecordingStatus.DISABLED:
                     default:
-                        statusText = Words.GetText((int)Words.Resource.NONE);
+                        statusText = Words.GetText((int)textIndex.Disabled);
                         break;
                 }
 
@@ -267,12 +267,12 @@ namespace cyviRel
                 // The label number is the index plus 1.
                 if ((recordingStatus == RecordingStatus.RECORDING) || (recordingStatus == RecordingStatus.RECORDING_FULL))
                 {
-                    itemText = Words.GetTextDPrompt((int)Words.Resource.RECORDING, (long)(index + 1));
+                    itemText = Words.GetTextDPrompt((int)textIndex.Filed, (long)(index + 1));
                     fileItem = this.stopRecordingFilesListViewEx.CreateListItem(itemText);
                     long currentConfigCellIndex = this.stopRecordingFilesListViewEx.CreateListPromptSubItem(ref fileItem, statusText, 1, "");
                     // The status cell is display only. Only the check cell is meant to be edited.
                     this.stopRecordingFilesListViewEx.MakeCellEditable(currentConfigCellIndex, false);
-                    string testingText = Words.GetText((int)Words.Resource.TESTING);
+                    string testingText = Words.GetText((int)textIndex.Stop);
                     testingText = testingText.ToUpper();
                     // The check cell starts unchecked, and its cell index is kept for the OK
                     // handler.

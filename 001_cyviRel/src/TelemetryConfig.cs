@@ -147,14 +147,14 @@ namespace cyviRel
 
         private void CreateSIMGroup()
         {
-            ListViewItem winSeperator = listViewExTelemetryConfig.CreateListSeperatorItem(Words.GetText((int)wordFile.textTypes.SIM_Number_Prompt), 2);
+            ListViewItem winSeperator = listViewExTelemetryConfig.CreateListSeperatorItem(Words.GetText((int)textIndex.SIMNumber), 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperator, 3);
             // Upload checks start unticked on every rebuild, so nothing is uploaded until the user
             // edits or ticks a group. They are also excluded from printing.
-            cellSIMUploadCheck = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator, Words.GetText((int)wordFile.textTypes.Upload_CheckText), false, 1, "Check to upload these parameters");
+            cellSIMUploadCheck = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator, Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExTelemetryConfig.MakeCellPrintable(cellSIMUploadCheck, false);
 
-            ListViewItem loggerSIMNumberItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.SIM_Number_Prompt));
+            ListViewItem loggerSIMNumberItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.SIMNumber));
             cellSIMNumber = listViewExTelemetryConfig.CreateListTelNumberSubItem(ref loggerSIMNumberItem, telemetryHeader.GetLoggerSimNumberString(), 20, 4);
             listViewExTelemetryConfig.CreateListItem("");
 
@@ -170,16 +170,16 @@ namespace cyviRel
 
             ListViewItem winSeperator = listViewExTelemetryConfig.CreateListSeperatorItem("APN", 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperator, 3);
-            cellAPNUploadCheck = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator, Words.GetText((int)wordFile.textTypes.Upload_CheckText), false, 1, "Check to upload these parameters");
+            cellAPNUploadCheck = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator, Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExTelemetryConfig.MakeCellPrintable(cellAPNUploadCheck, false);
 
             ListViewItem apnItem = listViewExTelemetryConfig.CreateListItem("APN:");
             cellAPN = listViewExTelemetryConfig.CreateListEditSubItem(ref apnItem, strAPN, 50, 4);
 
-            ListViewItem apnUsernameItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.APN_Username_Prompt));
+            ListViewItem apnUsernameItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.Username));
             cellAPNUsername = listViewExTelemetryConfig.CreateListEditSubItem(ref apnUsernameItem, strUsername, 50, 4);
 
-            ListViewItem apnPasswordItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.APN_Password_Prompt));
+            ListViewItem apnPasswordItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.Password));
             cellAPNPassword = listViewExTelemetryConfig.CreateListEditSubItem(ref apnPasswordItem, strPassword, 50, 4);
 
             listViewExTelemetryConfig.CreateListItem("");
@@ -187,7 +187,7 @@ namespace cyviRel
         }
         private void CreateTelemetryConfigModeGroup()
         {
-            string[] packetEncodingStrings = {Words.GetText((int)wordFile.textTypes.Combo_None),
+            string[] packetEncodingStrings = {Words.GetText((int)textIndex.None),
                                           "SMS",
                                           "FTP.xml", 
                                           "FTP.bin", 
@@ -204,9 +204,9 @@ namespace cyviRel
 
             int[] callModeValues = { 0, 1 };
 
-            string[] callPeriodStrings = {Words.GetText((int)wordFile.textTypes.Combo_None),
-                                          Words.GetText((int)wordFile.textTypes.Telemetry_Frequency_Prompt),
-                                          Words.GetText((int)wordFile.textTypes.Combo_Timed)  };
+            string[] callPeriodStrings = {Words.GetText((int)textIndex.None),
+                                          Words.GetText((int)textIndex.CallFrequency),
+                                          Words.GetText((int)textIndex.CallTimes)  };
 
             // The values are paired by position with callPeriodStrings and are deliberately not in
             // display order. The second label stores 2 and the third stores 1. The stored value is
@@ -214,18 +214,18 @@ namespace cyviRel
             // label with its value if the order changes.
             int[] callPeriodValues = { 0, 2, 1 };
 
-            string[] callFrequencyStrings = {Words.GetTextD((int)wordFile.textTypes.Combo_Minutes, 15), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Minutes, 30), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hour, 1), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 2), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 4), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 6), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 12),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Day, 1),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Days, 2),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Days, 3),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Days, 7),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Days, 30) };
+            string[] callFrequencyStrings = {Words.GetTextD((int)textIndex.dMinutes, 15), 
+                                          Words.GetTextD((int)textIndex.dMinutes, 30), 
+                                          Words.GetTextD((int)textIndex.dHour, 1), 
+                                          Words.GetTextD((int)textIndex.dHours, 2), 
+                                          Words.GetTextD((int)textIndex.dHours, 4), 
+                                          Words.GetTextD((int)textIndex.dHours, 6), 
+                                          Words.GetTextD((int)textIndex.dHours, 12),
+                                          Words.GetTextD((int)textIndex.dDay, 1),
+                                          Words.GetTextD((int)textIndex.dDays, 2),
+                                          Words.GetTextD((int)textIndex.dDays, 3),
+                                          Words.GetTextD((int)textIndex.dDays, 7),
+                                          Words.GetTextD((int)textIndex.dDays, 30) };
 
 
             // These values are paired by position with callFrequencyStrings, so both arrays must
@@ -248,32 +248,32 @@ namespace cyviRel
             ushort uintDur = 0;
             bool boolCheck;
 
-            string tmpText1 = Words.GetText((int)wordFile.textTypes.Telemetry_Mode_Prompt);
+            string tmpText1 = Words.GetText((int)textIndex.ConfigurationMode);
             tmpText1 += " 1";
             ListViewItem winSeperator1 = listViewExTelemetryConfig.CreateListSeperatorItem(tmpText1, 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperator1, 3);
             cellTelemetryModeUpload1 = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator1, 
-                                                                                                Words.GetText((int)wordFile.textTypes.Upload_CheckText), 
+                                                                                                Words.GetText((int)textIndex.Upload), 
                                                                                                 false, 
                                                                                                 1,
                                                                                                 "Check to upload these parameters");
             listViewExTelemetryConfig.MakeCellPrintable(cellTelemetryModeUpload1, false);
 
-            ListViewItem loggerCallOutTypeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Type_Prompt));
+            ListViewItem loggerCallOutTypeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.ConnectionType));
             cellTelemetryTypeCombo1 = listViewExTelemetryConfig.CreateListComboSubItem(ref loggerCallOutTypeItem,
                                                                                           packetEncodingStrings,
                                                                                           packetEncodingValues,
                                                                                           (int)telemetryHeader.GetCallOutModeType1(),
                                                                                           2);
 
-            ListViewItem loggerCallOutAddressModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Address_Prompt));
+            ListViewItem loggerCallOutAddressModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.CallAddress));
             cellTelemetryAddressCombo1 = listViewExTelemetryConfig.CreateListComboSubItem(ref loggerCallOutAddressModeItem,
                                                                                               callModeStrings,
                                                                                               callModeValues,
                                                                                               (int)telemetryHeader.GetCalloutAddress1(),
                                                                                               2);
 
-            ListViewItem loggerCallOutModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Call_Mode_Prompt));
+            ListViewItem loggerCallOutModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.CallMode));
             cellTelemetryCallModeCombo1 = listViewExTelemetryConfig.CreateListComboSubItem(ref loggerCallOutModeItem,
                                                                                                callPeriodStrings,
                                                                                                callPeriodValues,
@@ -281,7 +281,7 @@ namespace cyviRel
                                                                                                2);
 
 
-            ListViewItem maxCalloutsItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Max_Callouts_PerDay_Prompt));
+            ListViewItem maxCalloutsItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.MaxCalloutsPerDay));
             cellMaxCallouts1 = listViewExTelemetryConfig.CreateListEditSubItem(ref maxCalloutsItem, 
                                                                                    telemetryHeader.GetMaxCalloutsPerDay().ToString(), 
                                                                                    64, 
@@ -290,7 +290,7 @@ namespace cyviRel
             // mode 2 shows the same value.
             listViewExTelemetryConfig.MakeCellEditable(cellMaxCallouts1, false);
 
-            ListViewItem loggerCallOutPeriodItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Frequency_Prompt));
+            ListViewItem loggerCallOutPeriodItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.CallFrequency));
             cellTelemetryFrequencyCombo1 = listViewExTelemetryConfig.CreateListComboSubItem(ref loggerCallOutPeriodItem,
                                                                                                 callFrequencyStrings,
                                                                                                 callFrequencyValues,
@@ -300,33 +300,33 @@ namespace cyviRel
 
             // The hour, minute and active flag come from the header for slot 0 to 3 of mode 1. The
             // row labels are numbered from 1.
-            ListViewItem loggerCallOutTime_1_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt , 1));
+            ListViewItem loggerCallOutTime_1_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed , 1));
             telemetryHeader.GetCalloutTime1(0,out hour,out minute,out boolCheck);
             cellTelemetryCallout1_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_1_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck1_1 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_1_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck1_1 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_1_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
             
-            ListViewItem loggerCallOutTime_2_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt, 2));
+            ListViewItem loggerCallOutTime_2_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 2));
             telemetryHeader.GetCalloutTime1(1, out hour, out minute, out boolCheck);
             cellTelemetryCallout1_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_2_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck1_2 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_2_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck1_2 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_2_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
-            ListViewItem loggerCallOutTime_3_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt, 3));
+            ListViewItem loggerCallOutTime_3_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 3));
             telemetryHeader.GetCalloutTime1(2, out hour, out minute, out boolCheck);
             cellTelemetryCallout1_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_3_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck1_3 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_3_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck1_3 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_3_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
-            ListViewItem loggerCallOutTime_4_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt, 4));
+            ListViewItem loggerCallOutTime_4_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 4));
             telemetryHeader.GetCalloutTime1(3, out hour, out minute, out boolCheck);
             cellTelemetryCallout1_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_4_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck1_4 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_4_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck1_4 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_4_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             listViewExTelemetryConfig.CreateListItem("");
 
-            tmpText1 = Words.GetText((int)wordFile.textTypes.CallIn_Filenames_Prompt);
+            tmpText1 = Words.GetText((int)textIndex.callInFiles);
             tmpText1 += " 1";
             ListViewItem winSeperatorFiles1 = listViewExTelemetryConfig.CreateListSeperatorItem(tmpText1, 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperatorFiles1, 3);
-            cellCallInFilesUpload1 = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperatorFiles1, Words.GetText((int)wordFile.textTypes.Upload_CheckText), false, 1, "Check to upload these parameters");
+            cellCallInFilesUpload1 = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperatorFiles1, Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExTelemetryConfig.MakeCellPrintable(cellCallInFilesUpload1, false);
 
             // The number of file rows comes from the location configuration when the list is
@@ -336,36 +336,36 @@ namespace cyviRel
             for (int i = 0; i < cellCallInFilesCheck1.Length; i++)
             {
                 ListViewItem loggerCallInFileItem = listViewExTelemetryConfig.CreateListItem("");
-                cellCallInFilesCheck1[i] = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallInFileItem, Words.GetTextD((int)wordFile.textTypes.File_Prompt, i + 1), telemetryHeader.GetFileCalloutEnabled1(i));
+                cellCallInFilesCheck1[i] = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallInFileItem, Words.GetTextD((int)textIndex.Filed, i + 1), telemetryHeader.GetFileCalloutEnabled1(i));
             }
 
             listViewExTelemetryConfig.CreateListItem("");
 
-            tmpText1 = Words.GetText((int)wordFile.textTypes.Telemetry_Mode_Prompt);
+            tmpText1 = Words.GetText((int)textIndex.ConfigurationMode);
             tmpText1 += " 2";
             ListViewItem winSeperator2 = listViewExTelemetryConfig.CreateListSeperatorItem(tmpText1, 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperator2, 3);
-            cellTelemetryModeUpload2 = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator2, Words.GetText((int)wordFile.textTypes.Upload_CheckText), false, 1, "Check to upload these parameters");
+            cellTelemetryModeUpload2 = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator2, Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExTelemetryConfig.MakeCellPrintable(cellTelemetryModeUpload2, false);
 
-            ListViewItem loggerCallOut2TypeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Type_Prompt));
+            ListViewItem loggerCallOut2TypeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.ConnectionType));
             cellTelemetryTypeCombo2 = listViewExTelemetryConfig.CreateListComboSubItem(ref loggerCallOut2TypeItem, packetEncodingStrings, packetEncodingValues, (int)telemetryHeader.GetCallOutModeType2(), 2);
 
-            ListViewItem loggerCallOutAddress2ModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Address_Prompt));
+            ListViewItem loggerCallOutAddress2ModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.CallAddress));
             cellTelemetryAddressCombo2 = listViewExTelemetryConfig.CreateListComboSubItem(ref loggerCallOutAddress2ModeItem,
                                                                                               callModeStrings,
                                                                                               callModeValues,
                                                                                               (int)telemetryHeader.GetCalloutAddress2(),
                                                                                               2);
 
-            ListViewItem logger2CallOutModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Call_Mode_Prompt));
+            ListViewItem logger2CallOutModeItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.CallMode));
             cellTelemetryCallModeCombo2 = listViewExTelemetryConfig.CreateListComboSubItem(ref logger2CallOutModeItem,
                                                                                                callPeriodStrings,
                                                                                                callPeriodValues,
                                                                                                (int)telemetryHeader.GetCallOutModePeriod2(),
                                                                                                2);
 
-            ListViewItem maxCallouts2Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Max_Callouts_PerDay_Prompt));
+            ListViewItem maxCallouts2Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.MaxCalloutsPerDay));
             cellMaxCallouts2 = listViewExTelemetryConfig.CreateListEditSubItem(ref maxCallouts2Item, 
                                                                                    telemetryHeader.GetMaxCalloutsPerDay().ToString(), 
                                                                                    64, 
@@ -373,43 +373,43 @@ namespace cyviRel
             // This is the same header value as the mode 1 row, not a separate limit for mode 2.
             listViewExTelemetryConfig.MakeCellEditable(cellMaxCallouts2, false);
 
-            ListViewItem logger2CallOutPeriod2Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Telemetry_Frequency_Prompt));
+            ListViewItem logger2CallOutPeriod2Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.CallFrequency));
             cellTelemetryFrequencyCombo2 = listViewExTelemetryConfig.CreateListComboSubItem(ref logger2CallOutPeriod2Item,
                                                                                                 callFrequencyStrings,
                                                                                                 callFrequencyValues,
                                                                                                 (int)telemetryHeader.GetCalloutFrequency2(),
                                                                                                 2);
 
-            ListViewItem logger2CallOutTime_1_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt, 1));
+            ListViewItem logger2CallOutTime_1_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 1));
             // Mode 2 times are read with ref arguments. So hour, minute and boolCheck carry over
             // from the previous read unless GetCalloutTime2 overwrites them.
             telemetryHeader.GetCalloutTime2(0, ref hour, ref minute, ref boolCheck);
             cellTelemetryCallout2_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_1_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck2_1 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_1_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck2_1 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_1_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
-            ListViewItem logger2CallOutTime_2_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt, 2));
+            ListViewItem logger2CallOutTime_2_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 2));
             telemetryHeader.GetCalloutTime2(1, ref hour, ref minute, ref boolCheck);
             cellTelemetryCallout2_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_2_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck2_2 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_2_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck2_2 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_2_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
-            ListViewItem logger2CallOutTime_3_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt, 3));
+            ListViewItem logger2CallOutTime_3_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 3));
             telemetryHeader.GetCalloutTime2(2, ref hour, ref minute, ref boolCheck);
             cellTelemetryCallout2_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_3_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck2_3 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_3_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck2_3 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_3_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
-            ListViewItem logger2CallOutTime_4_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Telemetry_Time_Prompt, 4));
+            ListViewItem logger2CallOutTime_4_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 4));
             telemetryHeader.GetCalloutTime2(3, ref hour, ref minute, ref boolCheck);
             cellTelemetryCallout2_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_4_Item, -1, (int)hour, (int)minute);
-            cellTelemetryCalloutCheck2_4 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_4_Item, Words.GetText((int)wordFile.textTypes.Active_Title), boolCheck);
+            cellTelemetryCalloutCheck2_4 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_4_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             listViewExTelemetryConfig.CreateListItem("");
 
-            tmpText1 = Words.GetText((int)wordFile.textTypes.CallIn_Filenames_Prompt);
+            tmpText1 = Words.GetText((int)textIndex.callInFiles);
             tmpText1 += " 2";
             ListViewItem winSeperatorFiles2 = listViewExTelemetryConfig.CreateListSeperatorItem(tmpText1, 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperatorFiles2, 3);
             cellCallInFilesUpload2 = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperatorFiles2, 
-                                                                                                Words.GetText((int)wordFile.textTypes.Upload_CheckText), 
+                                                                                                Words.GetText((int)textIndex.Upload), 
                                                                                                 false, 
                                                                                                 1,
                                                                                                 "Check to upload these parameters");
@@ -419,30 +419,30 @@ namespace cyviRel
             for (int i = 0; i < cellCallInFilesCheck2.Length; i++)
             {
                 ListViewItem loggerCallInFile2Item = listViewExTelemetryConfig.CreateListItem("");
-                cellCallInFilesCheck2[i] = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallInFile2Item, Words.GetTextD((int)wordFile.textTypes.File_Prompt, i + 1), telemetryHeader.GetFileCalloutEnabled2(i));
+                cellCallInFilesCheck2[i] = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallInFile2Item, Words.GetTextD((int)textIndex.Filed, i + 1), telemetryHeader.GetFileCalloutEnabled2(i));
             }
 
             listViewExTelemetryConfig.CreateListItem("");
 
             //power windows
-            string[] windowDurationStrings = {   Words.GetText((int)wordFile.textTypes.Combo_None),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Minutes, 5), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Minutes, 10), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Minutes, 15), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Minutes, 30), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Minutes, 45), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hour, 1), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 2), 
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 3),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 4),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 5),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 6),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 7),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 8),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 9),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 10),
-                                          Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 11),
-                                         Words.GetTextD((int)wordFile.textTypes.Combo_Hours, 12) };
+            string[] windowDurationStrings = {   Words.GetText((int)textIndex.None),
+                                          Words.GetTextD((int)textIndex.dMinutes, 5), 
+                                          Words.GetTextD((int)textIndex.dMinutes, 10), 
+                                          Words.GetTextD((int)textIndex.dMinutes, 15), 
+                                          Words.GetTextD((int)textIndex.dMinutes, 30), 
+                                          Words.GetTextD((int)textIndex.dMinutes, 45), 
+                                          Words.GetTextD((int)textIndex.dHour, 1), 
+                                          Words.GetTextD((int)textIndex.dHours, 2), 
+                                          Words.GetTextD((int)textIndex.dHours, 3),
+                                          Words.GetTextD((int)textIndex.dHours, 4),
+                                          Words.GetTextD((int)textIndex.dHours, 5),
+                                          Words.GetTextD((int)textIndex.dHours, 6),
+                                          Words.GetTextD((int)textIndex.dHours, 7),
+                                          Words.GetTextD((int)textIndex.dHours, 8),
+                                          Words.GetTextD((int)textIndex.dHours, 9),
+                                          Words.GetTextD((int)textIndex.dHours, 10),
+                                          Words.GetTextD((int)textIndex.dHours, 11),
+                                         Words.GetTextD((int)textIndex.dHours, 12) };
 
 
             // Each duration is in minutes and matches its label. For example, 2 hours is 120 and
@@ -466,19 +466,19 @@ namespace cyviRel
                                             660,
                                          720 };
 
-            ListViewItem winSeperator3 = listViewExTelemetryConfig.CreateListSeperatorItem(Words.GetText((int)wordFile.textTypes.Power_Windows_Prompt), 2);
+            ListViewItem winSeperator3 = listViewExTelemetryConfig.CreateListSeperatorItem(Words.GetText((int)textIndex.PowerWindows), 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperator3, 3);
-            cellPowerWindowsUpload = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator3, Words.GetText((int)wordFile.textTypes.Upload_CheckText), false, 1, "Check to upload these parameters");
+            cellPowerWindowsUpload = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator3, Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExTelemetryConfig.MakeCellPrintable(cellPowerWindowsUpload, false);
 
-            ListViewItem tempPowerWindow_1 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Power_Window_Prompt, 1));
+            ListViewItem tempPowerWindow_1 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 1));
             // hour, minute and uintDur are reused for each window and refilled by GetPowerWindow
             // through ref.
             telemetryHeader.GetPowerWindow(0, ref hour, ref minute, ref uintDur);
             cellTelemetryPowerWindow_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_1, -1, hour, minute);
             // This adds a fixed label cell between the time and the duration combo. It is not
             // stored, so it has no handle.
-            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_1, Words.GetTextPrompt((int)wordFile.textTypes.Combo_Duration), 1);
+            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_1, Words.GetTextPrompt((int)textIndex.Duration), 1);
             cellTelemetryPowerWindowDuration_1 = listViewExTelemetryConfig.CreateListComboSubItem(ref tempPowerWindow_1,
                                                                                                         windowDurationStrings,
                                                                                                         windowDurationValues,
@@ -486,30 +486,30 @@ namespace cyviRel
                                                                                                         2);
 
 
-            ListViewItem tempPowerWindow_2 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Power_Window_Prompt, 2));
+            ListViewItem tempPowerWindow_2 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 2));
             telemetryHeader.GetPowerWindow(1, ref hour, ref minute, ref uintDur);
             cellTelemetryPowerWindow_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_2, -1, hour, minute);
-            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_2, Words.GetTextPrompt((int)wordFile.textTypes.Combo_Duration), 1);
+            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_2, Words.GetTextPrompt((int)textIndex.Duration), 1);
             cellTelemetryPowerWindowDuration_2 = listViewExTelemetryConfig.CreateListComboSubItem(ref tempPowerWindow_2,
                                                                                                         windowDurationStrings,
                                                                                                         windowDurationValues,
                                                                                                         uintDur,
                                                                                                         2);
 
-            ListViewItem tempPowerWindow_3 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Power_Window_Prompt, 3));
+            ListViewItem tempPowerWindow_3 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 3));
             telemetryHeader.GetPowerWindow(2, ref hour, ref minute, ref uintDur);
             cellTelemetryPowerWindow_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_3, -1, hour, minute);
-            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_3, Words.GetTextPrompt((int)wordFile.textTypes.Combo_Duration), 1);
+            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_3, Words.GetTextPrompt((int)textIndex.Duration), 1);
             cellTelemetryPowerWindowDuration_3 = listViewExTelemetryConfig.CreateListComboSubItem(ref tempPowerWindow_3,
                                                                                                         windowDurationStrings,
                                                                                                         windowDurationValues,
                                                                                                         uintDur,
                                                                                                         2);
 
-            ListViewItem tempPowerWindow_4 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)wordFile.textTypes.Power_Window_Prompt, 4));
+            ListViewItem tempPowerWindow_4 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 4));
             telemetryHeader.GetPowerWindow(3, ref hour, ref minute, ref uintDur);
             cellTelemetryPowerWindow_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_4, -1, hour, minute);
-            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_4, Words.GetTextPrompt((int)wordFile.textTypes.Combo_Duration), 1);
+            listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_4, Words.GetTextPrompt((int)textIndex.Duration), 1);
             cellTelemetryPowerWindowDuration_4 = listViewExTelemetryConfig.CreateListComboSubItem(ref tempPowerWindow_4,
                                                                                                         windowDurationStrings,
                                                                                                         windowDurationValues,
@@ -518,16 +518,16 @@ namespace cyviRel
 
             listViewExTelemetryConfig.CreateListItem("");
 
-            ListViewItem winSeperator4 = listViewExTelemetryConfig.CreateListSeperatorItem(Words.GetText((int)wordFile.textTypes.Time_Server_Prompt), 2);
+            ListViewItem winSeperator4 = listViewExTelemetryConfig.CreateListSeperatorItem(Words.GetText((int)textIndex.TimeServer), 2);
             listViewExTelemetryConfig.CreateListSeperatorItemSpacers(ref winSeperator4, 3);
-            cellTimeServerUpload = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator4, Words.GetText((int)wordFile.textTypes.Upload_CheckText), false, 1, "Check to upload these parameters");
+            cellTimeServerUpload = listViewExTelemetryConfig.CreateListSeperatorCheckItem(ref winSeperator4, Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExTelemetryConfig.MakeCellPrintable(cellTimeServerUpload, false);
 
-            ListViewItem timeServerUrlSubItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Time_Server_IP_Address_Text));
+            ListViewItem timeServerUrlSubItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.Address));
             cellTimeServerURL = listViewExTelemetryConfig.CreateListEditSubItem(ref timeServerUrlSubItem, telemetryHeader.GetTimeServerIPAddress(), 32, 4);
 
 
-            ListViewItem timeServerPortSubItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Time_Server_Port_Text));
+            ListViewItem timeServerPortSubItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.Port));
             // The numeric cell accepts 0 to 99999999 and starts with the header's port.
             cellTimeServerPort = listViewExTelemetryConfig.CreateListNumericSubItem(ref timeServerPortSubItem, telemetryHeader.GetTimeServerPort(), 0, 99999999, "", 1);
 
@@ -557,7 +557,7 @@ namespace cyviRel
                 utcStrings[ivalue] += unmstring.ToString("00");
                 ivalue++;
             }
-            ListViewItem timeServerShiftSubItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)wordFile.textTypes.Time_Server_Shift_Prompt));
+            ListViewItem timeServerShiftSubItem = listViewExTelemetryConfig.CreateListItem(Words.GetTextPrompt((int)textIndex.TimeShift));
             // The stored value is the shift in minutes, not the list index. The header's minute
             // value selects the entry whose value matches it.
             cellTimeServerTimeShift = listViewExTelemetryConfig.CreateListComboSubItem(ref timeServerShiftSubItem, utcStrings, utcValues, telemetryHeader.GetUTCTimeShiftMinutes(), 1);
