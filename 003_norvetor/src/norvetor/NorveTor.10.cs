@@ -2,9 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using gcrutils;
-using SYBEVANNodeUtils;
-using xmlUtils;
 
 namespace norvetor
 {
@@ -196,7 +193,7 @@ namespace norvetor
 						mCursorTime = GetXPositionOffset(mouseRegion.left, true);
 						if ((mGraphDrawOrder[0] >= 0) && (mGraphData[mGraphDrawOrder[0]] != null))
 						{
-							GraphDataStatusStruct graphDataStatus = mGraphData[mGraphDrawOrder[0]].mGraphDataStatus;
+							NorveTorDisplayStatus graphDataStatus = mGraphData[mGraphDrawOrder[0]].mGraphDataStatus;
 							float graphYValue;
 							long dataIndex;
 							GetGraphCursorValue(mGraphDrawOrder[0], mouseRegion.left, mouseRegion.top, out graphYValue, out dataIndex);

@@ -2,10 +2,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using basicRegion;
-using NorriTo.serialToolStrip;
-using SPLib;
-using fpChannel;
-using fpSensor;
 using timeConvert;
 
 namespace norvetor

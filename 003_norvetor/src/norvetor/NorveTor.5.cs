@@ -578,14 +578,14 @@ namespace norvetor
                 // XOR covers exactly the same pixels.
                 if (oldRegion.Height () % 3 == 0 && oldRegion.right == (oldRegion.left + 1))
                     oldRegion.bottom += 1;
-                XorGdi.DrawRectangle (XorGdi.PS_DOT, 1, Color.White, gr,
+                XorGdi.DrawRectangle (XorGdi.PS_DOT, 1, Color.White, this,
                 oldRegion.left, oldRegion.top, oldRegion.right, oldRegion.bottom);
             }
             if (newRegion != null)
             {
                 if (newRegion.Height () % 3 == 0 && newRegion.right == (newRegion.left + 1))
                     newRegion.bottom += 1;
-                XorGdi.DrawRectangle (XorGdi.PS_DOT, 1, Color.White, gr,
+                XorGdi.DrawRectangle (XorGdi.PS_DOT, 1, Color.White, this,
                 newRegion.left, newRegion.top, newRegion.right, newRegion.bottom);
             }
         }

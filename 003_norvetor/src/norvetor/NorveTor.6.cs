@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows.Forms;
 
 
-using basicLogTime;
 using basicRegion;
 
 using Debug = System.Diagnostics.Debug;
@@ -42,7 +41,7 @@ namespace norvetor
 
                 // The time axis is only repainted on a full redraw or a horizontal scroll. With a
                 // 3D depth it is always repainted, because the floor overlaps the plot area.
-                if((mRedrawType == GraphRedrawType.ALL) || (mRedrawType == GraphRedrawType.HorizontalScroll) || (mGraphWidth3d>0.00f))
+                if((mRedrawType == GraphRedrawType.Redisplay) || (mRedrawType == GraphRedrawType.HorizontalScroll) || (mGraphWidth3d>0.00f))
                 {
 
                     // The clip area is widened to the full axis strip so labels centred on ticks
@@ -481,7 +480,7 @@ namespace norvetor
                 divisionCount = -1;
 
 
-                if((mRedrawType == GraphRedrawType.ALL) || (mRedrawType == GraphRedrawType.HorizontalScroll) || (mGraphWidth3d>0.00f))
+                if((mRedrawType == GraphRedrawType.Redisplay) || (mRedrawType == GraphRedrawType.HorizontalScroll) || (mGraphWidth3d>0.00f))
                 {
 
                     clippedRegion.left = axisRegion.left; // regen the full width for dates to be displayed correctly
@@ -794,7 +793,7 @@ namespace norvetor
             {
                 // The right axis is repainted on a full redraw or a vertical scroll, and always
                 // when there is a 3D depth, because its position depends on the 3D offset.
-                if((mRedrawType == GraphRedrawType.ALL)||(mRedrawType == GraphRedrawType.VerticalScroll) || (mGraphHeight3d>0.00f))
+                if((mRedrawType == GraphRedrawType.Redisplay)||(mRedrawType == GraphRedrawType.VerticalScroll) || (mGraphHeight3d>0.00f))
                 {
                     // The axis strip starts after the 3D width so the back wall of the plot is not
                     // painted over.

@@ -37,7 +37,7 @@ namespace norvetor
 			{
 				Pen axisPen = new Pen(mGraphColours.axisColor);
 
-				if((mRedrawType == GraphRedrawType.FullRedraw) || ((mRedrawType == GraphRedrawType.VerticalScroll)) || (mGraphHeight3d > 0))
+				if((mRedrawType == GraphRedrawType.Redisplay) || ((mRedrawType == GraphRedrawType.VerticalScroll)) || (mGraphHeight3d > 0))
 				{
 					// Get the y axis region
 					redrawRegion_yAxisRegion.left = graphRegion.left;
@@ -405,7 +405,7 @@ namespace norvetor
 		private void DrawGraphTitles(Graphics gr, BasicRegion redrawRegion, Brush gradientBackgroundBrush)
 		{
 			BasicRegion titleRegion = new BasicRegion();
-			if((mRedrawType == GraphRedrawType.FullRedraw) && (redrawRegion.Overlap(mGraphTitleRegion, ref titleRegion) == true))
+			if((mRedrawType == GraphRedrawType.Redisplay) && (redrawRegion.Overlap(mGraphTitleRegion, ref titleRegion) == true))
 			{
 				// The fill starts at the control's left edge, not the title region's, so the whole
 				// strip left of the title is cleared.

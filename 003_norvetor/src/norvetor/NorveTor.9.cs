@@ -1148,6 +1148,7 @@ namespace norvetor
             gr.Transform = tMatrix;
         }
 
+#if false // an older repeat of DrawGraphText (NorveTorSpecificMisc.cs), kept out of the build
         /// <summary>
         /// Draws the series' positioned text labels, each in its own rectangle, clipped to the
         /// redraw region; the clip is reset afterwards.
@@ -1187,6 +1188,7 @@ namespace norvetor
                 gr.ResetClip();
             }
         }
+#endif
 
         #endregion
     }

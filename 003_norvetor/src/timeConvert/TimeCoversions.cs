@@ -48,6 +48,7 @@ namespace timeConvert
         /// nanoseconds.
         /// </summary>
         public static long tickSecond = 10000000;
+        public static long tickDay = tickSecond * 86400;
         /// <summary>
         /// convert the seconds integer to a date time arra
         /// </summary>
