@@ -1,88 +1,12 @@
 using System;
 using System.Runtime.InteropServices;
 using standardTypeByteArrayConversions;
-using ErrorLogging;
 using ConfigurationStore;
 using System.Security.Cryptography;
 using System.Globalization;
 
 namespace evtaTia
 {
-    /// <summary>
-    /// Sequential layout: the field order and types here define the byte image read and written
-    /// through Marshal. Reordering, retyping or adding a field changes every offset after it and
-    /// the value of GetControllerHeaderSize.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
-    public struct EvtaTiaStruct
-    {
-        public ushort deviceType;
-        /// <summary>
-        /// Stored in 30-minute steps, not minutes. Use Get/SetDaylightSavingAdjustMinutes to
-        /// convert.
-        /// </summary>
-        public sbyte daylightSavingAdjust; // sbyte
-        public ushort flowAveragingTime;
-        public ushort presentPressureState;
-        public ushort targetPressureState;
-        public byte numberOfControlProfilesprNc; // active profiles(1 to 10)(valid if not equal to 255)
-        public byte activeControlProfile;       // active profile(0 to 9)(valid if not equal to 255)                
-        public byte actuatorPolarity;
-        /// <summary>
-        /// Five BST/GMT date pairs, three bytes each, in the order day, month, then year modulo
-        /// 100.
-        /// </summary>
-        public byte bSTDate1b0;
-        public byte bSTDate1b1;
-        public byte bSTDate1b2;
-        public byte gMTDate1b0;
-        public byte gMTDate1b1;
-        public byte gMTDate1b2;
-        public byte bSTDate2b0;
-        public byte bSTDate2b1;
-        public byte bSTDate2b2;
-        public byte gMTDate2b0;
-        public byte gMTDate2b1;
-        public byte gMTDate2b2;
-        public byte bSTDate3b0;
-        public byte bSTDate3b1;
-        public byte bSTDate3b2;
-        public byte gMTDate3b0;
-        public byte gMTDate3b1;
-        public byte gMTDate3b2;
-        public byte bSTDate4b0;
-        public byte bSTDate4b1;
-        public byte bSTDate4b2;
-        public byte gMTDate4b0;
-        public byte gMTDate4b1;
-        public byte gMTDate4b2;
-        public byte bSTDate5b0;
-        public byte bSTDate5b1;
-        public byte bSTDate5b2;
-        public byte gMTDate5b0;
-        public byte gMTDate5b1;
-        public byte gMTDate5b2;
-        public ushort lowOverridePressuredm;
-        public ushort flowFaultTime;
-        public ushort timedManualOverridePressure;
-        public ushort manualOverrideDuration;
-        public byte manualOverrideStartTimeMinutes;
-        public byte manualOverrideStartTimeHours;
-        public ushort offsetOverridePressure;
-        public ushort offsetOverrideDuration;
-        public ushort deadband;
-        public ushort manualControlPressure;
-        public ushort controlRate;
-        public ushort controllerType;
-        public ushort realTimeClockMode;
-        public ushort unused2;
-        /// <summary>
-        /// Marshal.SizeOf also counts any alignment padding added by default packing. That is why
-        /// the struct's real size can exceed the sum of its field sizes.
-        /// </summary>
-        public ushort crc16;		        // Must be last		
-    }
-
     /// <summary>
     /// Byte image of one profile, read by CopyByteArrayIntoControllerProfileHeader. It has the same
     /// ordering rules as the syririo struct.

@@ -3344,7 +3344,7 @@ namespace gcrdatabase
                     for (Int64 i = 0; i < count; i++)
                     {
                         newDataArray[i] = 0;
-                        newDataFlagArray[i] = (UInt16)gcrDataFileInfo.flagPointType.DataMissing;
+                        newDataFlagArray[i] = (UInt16)dataFlagTypes.missing;
 
                         if (tickA > startTicksA && tickA <= finishTicksA)
                         {
@@ -3359,7 +3359,7 @@ namespace gcrdatabase
                         if (tickA > startTicksB && tickA <= finishTicksB)
                         {
                             // mix data
-                            if ((sourceData.flags[tickBcount] & (UInt16)gcrDataFileInfo.flagPointType.DataMissing) != (UInt16)gcrDataFileInfo.flagPointType.DataMissing)
+                            if ((sourceData.flags[tickBcount] & (UInt16)dataFlagTypes.missing) != (UInt16)dataFlagTypes.missing)
                             {
                                 // point has data
                                 if (sourceData.data != null)

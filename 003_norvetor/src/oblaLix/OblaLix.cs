@@ -1,5 +1,4 @@
 using System;
-using Chilkat;
 using standardTypeByteArrayConversions;
 
 
@@ -41,9 +40,9 @@ namespace oblaLix
             // starts from a defined value.
             this.CopyByteArrayIntoAlarmsHeader(alarmsHeaderDataArray);
 
-            // Disabling sets bit 15 of each SMS enable/time word for alarm indices 0 to 6, one
+            // Disabling sets bit 15 of each SMS enable/time word for alarm indices 0 to 7, one
             // call for each recipient.
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < 8; i++)
             {
                 this.SetAlarmSendSMSEnabled(i, 0, false);
                 this.SetAlarmSendSMSEnabled(i, 1, false);

@@ -20,7 +20,16 @@ namespace valbeLia
         MaximumEvent = 10,
         PIT = 11,
         PITCumulative = 12,
-        StateTime = 13
+        StateTime = 13,
+        MaximumInterval = 14,
+        MinimumInterval = 15,
+        Interval = 16,
+        Live = 17,
+        StepTest = 18,
+        PressureFixed = 19,
+        DrayerSingleFilePressureReduction = 20,
+        DrayerProtractedPressureReduction = 21,
+        DrayerEventPressureReduction = 22
     }
 
     //Used to help determine channel's status in the channel table

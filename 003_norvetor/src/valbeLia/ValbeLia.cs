@@ -30,8 +30,8 @@ namespace valbeLia
 		public long downloadTimeTicks;
 
 		public ValbeLiaStruct  loggerHeader;
-		public SYBEVANLoggerHardwareChannelHeaderStruct[]  loggerChannelHeaders;
-		public SYBEVANLoggerFileDataHeaderStruct[]  loggerFileDataHeaders;
+		public GCRLoggerHardwareChannelHeaderStruct[]  loggerChannelHeaders;
+		public GCRLoggerFileDataHeaderStruct[]  loggerFileDataHeaders;
 
 		private readonly int[] loggingModeSinglePhaseValuesAnalogue = new int[] { (int)LoggingModes.Average, (int)LoggingModes.Instantaneous, (int)LoggingModes.Minimum, (int)LoggingModes.Maximum };
 
@@ -131,17 +131,17 @@ namespace valbeLia
 			// set the  loggerHeader
 			if (loggerChannelHeaders != null)
 			{
-				SYBEVANLoggerHardwareChannelHeaderStruct[] bkloggerChannelHeaders  = loggerChannelHeaders;
+				GCRLoggerHardwareChannelHeaderStruct[] bkloggerChannelHeaders  = loggerChannelHeaders;
 				if (loggerChannelHeaders.Length > channels)
 				{
-					loggerChannelHeaders = new SYBEVANLoggerHardwareChannelHeaderStruct[channels];
+					loggerChannelHeaders = new GCRLoggerHardwareChannelHeaderStruct[channels];
 					for (int i = 0; i < channels; i++)
 						loggerChannelHeaders[i] = bkloggerChannelHeaders[i];
 				}
 				else if (loggerChannelHeaders.Length < channels)
 				{
 					int oldcount = loggerChannelHeaders.Length;
-					loggerChannelHeaders = new SYBEVANLoggerHardwareChannelHeaderStruct[channels];
+					loggerChannelHeaders = new GCRLoggerHardwareChannelHeaderStruct[channels];
 					for (int i = 0; i < oldcount; i++)
 						loggerChannelHeaders[i] = bkloggerChannelHeaders[i];
 				}
@@ -175,7 +175,7 @@ namespace valbeLia
 		public void SetLoggerHardwareChannelHeaderCount(int channelCount)
 		{
 			if ((loggerChannelHeaders == null) || (loggerChannelHeaders.Length != channelCount))
-				loggerChannelHeaders = new SYBEVANLoggerHardwareChannelHeaderStruct[channelCount];
+				loggerChannelHeaders = new GCRLoggerHardwareChannelHeaderStruct[channelCount];
 		}
 
 
@@ -191,7 +191,7 @@ namespace valbeLia
 		public void SetLoggerDataHeaderCount(int headerCount)
 		{
 			if ((loggerFileDataHeaders == null) || (loggerFileDataHeaders.Length != headerCount))
-				loggerFileDataHeaders = new SYBEVANLoggerFileDataHeaderStruct[headerCount];
+				loggerFileDataHeaders = new GCRLoggerFileDataHeaderStruct[headerCount];
 
 			// clear all the headers ...
 			for (byte i=0; i < headerCount; i++)
@@ -267,13 +267,13 @@ namespace valbeLia
 			downloadedDataTimeCorrectionOffsetSeconds = 0;
 		}
 
-		public void SetLoggerHardwareChannelHeader(int hardwareChannel, SYBEVANLoggerHardwareChannelHeaderStruct header)
+		public void SetLoggerHardwareChannelHeader(int hardwareChannel, GCRLoggerHardwareChannelHeaderStruct header)
 		{
 			if (loggerChannelHeaders.Length >= (hardwareChannel - 1))
 				loggerChannelHeaders[hardwareChannel - 1] = header;
 		}
 
-		public void SetLoggerDataHeader(int dataSet, SYBEVANLoggerFileDataHeaderStruct header)
+		public void SetLoggerDataHeader(int dataSet, GCRLoggerFileDataHeaderStruct header)
 		{
 			if (loggerFileDataHeaders.Length >= (dataSet - 1))
 				loggerFileDataHeaders[dataSet - 1] = header;
@@ -286,12 +286,12 @@ namespace valbeLia
 
 		public static int GetLoggerHardwareChannelHeaderSize()
 		{
-			return (Marshal.SizeOf(typeof(SYBEVANLoggerHardwareChannelHeaderStruct)));
+			return (Marshal.SizeOf(typeof(GCRLoggerHardwareChannelHeaderStruct)));
 		}
 
 		public static int GetLoggerRecordingDataHeaderSize()
 		{
-			return (Marshal.SizeOf(typeof(SYBEVANLoggerFileDataHeaderStruct)));
+			return (Marshal.SizeOf(typeof(GCRLoggerFileDataHeaderStruct)));
 		}
 
 		/// <summary>
@@ -324,7 +324,7 @@ namespace valbeLia
 
 				GCHandle  h = GCHandle.Alloc(tempdata, GCHandleType.Pinned);
 				if (loggerChannelHeaders.Length > channel)
-					loggerChannelHeaders[channel] = (SYBEVANLoggerHardwareChannelHeaderStruct)  Marshal.PtrToStructure(h.AddrOfPinnedObject(), typeof(SYBEVANLoggerHardwareChannelHeaderStruct));
+					loggerChannelHeaders[channel] = (GCRLoggerHardwareChannelHeaderStruct)  Marshal.PtrToStructure(h.AddrOfPinnedObject(), typeof(GCRLoggerHardwareChannelHeaderStruct));
 				h.Free();
 			}
 		}
@@ -344,7 +344,7 @@ namespace valbeLia
 
 				GCHandle  h = GCHandle.Alloc(tempdata, GCHandleType.Pinned);
 				if (loggerFileDataHeaders.Length > fileNumber)
-					loggerFileDataHeaders[fileNumber] = (SYBEVANLoggerFileDataHeaderStruct)  Marshal.PtrToStructure(h.AddrOfPinnedObject(), typeof(SYBEVANLoggerFileDataHeaderStruct));
+					loggerFileDataHeaders[fileNumber] = (GCRLoggerFileDataHeaderStruct)  Marshal.PtrToStructure(h.AddrOfPinnedObject(), typeof(GCRLoggerFileDataHeaderStruct));
 				h.Free();
 			}
 		}
@@ -2185,19 +2185,19 @@ namespace valbeLia
 					case HardwareChannelType.mA420:
 						switch (loggerFileDataHeaders[fileNumber].loggingMode)
 						{
-							case (byte)TransientLoggingMode.Simple :
+							case (byte)TransientLoggingModes.Simple :
 								loggingMode = TransientLoggingModes.Simple;
 								break;
-							case (byte)TransientLoggingMode.ThresholdSlow :
+							case (byte)TransientLoggingModes.ThresholdSlow :
 								loggingMode = TransientLoggingModes.ThresholdSlow;
 								break;
-							case (byte)TransientLoggingMode.ROCSlow :
+							case (byte)TransientLoggingModes.ROCSlow :
 								loggingMode = TransientLoggingModes.ROCSlow;
 								break;
-							case (byte)TransientLoggingMode.ThresholdFast :
+							case (byte)TransientLoggingModes.ThresholdFast :
 								loggingMode = TransientLoggingModes.ThresholdFast;
 								break;
-							case (byte)TransientLoggingMode.ROCFast :
+							case (byte)TransientLoggingModes.ROCFast :
 								loggingMode = TransientLoggingModes.ROCFast;
 								break;
 						}
@@ -2230,19 +2230,19 @@ namespace valbeLia
 						switch (loggingMode)
 						{
 							case TransientLoggingModes.Simple :
-								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingMode.Simple;
+								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingModes.Simple;
 								break;
 							case TransientLoggingModes.ThresholdSlow :
-								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingMode.ThresholdSlow;
+								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingModes.ThresholdSlow;
 								break;
 							case TransientLoggingModes.ROCSlow :
-								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingMode.ROCSlow;
+								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingModes.ROCSlow;
 								break;
 							case TransientLoggingModes.ThresholdFast :
-								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingMode.ThresholdFast;
+								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingModes.ThresholdFast;
 								break;
 							case TransientLoggingModes.ROCFast :
-								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingMode.ROCFast;
+								loggerFileDataHeaders[fileNumber].loggingMode = (byte)TransientLoggingModes.ROCFast;
 								break;
 						}
 						break;
@@ -4608,9 +4608,9 @@ namespace valbeLia
 			return (headerSize);
 		}
 
-		public static int  CopyLoggerHardwareChannelHeaderIntoByteArray(SYBEVANLoggerHardwareChannelHeaderStruct  header, out byte[]  byteArray)
+		public static int  CopyLoggerHardwareChannelHeaderIntoByteArray(GCRLoggerHardwareChannelHeaderStruct  header, out byte[]  byteArray)
 		{
-			int headerSize = Marshal.SizeOf(typeof(SYBEVANLoggerHardwareChannelHeaderStruct));
+			int headerSize = Marshal.SizeOf(typeof(GCRLoggerHardwareChannelHeaderStruct));
 			byteArray = new byte[headerSize];
 
 			GCHandle  h = GCHandle.Alloc(byteArray, GCHandleType.Pinned);
@@ -4620,9 +4620,9 @@ namespace valbeLia
 			return (headerSize);
 		}
 
-		public static int  CopyLoggerFileDataHeaderIntoByteArray(SYBEVANLoggerFileDataHeaderStruct  header, out byte[]  byteArray)
+		public static int  CopyLoggerFileDataHeaderIntoByteArray(GCRLoggerFileDataHeaderStruct  header, out byte[]  byteArray)
 		{
-			int headerSize = Marshal.SizeOf(typeof(SYBEVANLoggerFileDataHeaderStruct));
+			int headerSize = Marshal.SizeOf(typeof(GCRLoggerFileDataHeaderStruct));
 			byteArray = new byte[headerSize];
 
 			GCHandle  h = GCHandle.Alloc(byteArray, GCHandleType.Pinned);
