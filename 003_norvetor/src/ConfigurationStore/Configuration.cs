@@ -136,7 +136,8 @@ namespace ConfigurationStore
             startDateToEndDate,
             lastDaysFromEndOfFile,
             startDateTimeToEndDateTime,
-            lastFullDaysFromEndOfFile
+            lastFullDaysFromEndOfFile,
+            lastRecording
 
         };
 

@@ -464,7 +464,7 @@ namespace exportdata
                     // sample's time.
                     exportTime -= exportDataSampleRate;
                     timeConvert.TimeCoversions.TicksToTimeArraySMHDMY(exportTime, time);
-                    SYBEVANDatabase.CreateFileDateTimeStringFromArray(time, out dataStartTime);
+                    GCRDatabase.CreateFileDateTimeStringFromArray(time, out dataStartTime);
                     writer.WriteElementString("DataStartTime", dataStartTime);
                     writer.WriteStartElement("DataType");
                     writer.WriteAttributeString("Name", sensorName);
@@ -550,7 +550,7 @@ namespace exportdata
                     range = data[exportDataIndex + n];
 
                     // The high-precision time string is requested only for sub-second rates.
-                    timeConvert.TimeCoversions.TicksToTimeString(exportTime, out strtime, showseconds: true, highPrecision: (HighResolution == true ? true : false), use2digityear: true);
+                    timeConvert.TimeCoversions.TicksToTimeString(exportTime, out strtime, includeSeconds: true, includeMilliseconds: (HighResolution == true ? true : false), pcTimeFormat: true);
                     timeConvert.TimeCoversions.TicksToDateString(exportTime, out strdate);
                     if (n == 0)
                     {
@@ -1014,7 +1014,7 @@ namespace exportdata
         /// <param name="channelNumber"></param>
         /// <param name="fileNumber"></param>
         /// <returns></returns>
-        public bool ExportMexicoData(string fileName, ref sybevanDataFileInfo data, string loggerIdentity, float[] unitdata, long exportTime, long exportDataIndex, long exportDataLength, long exportDataSampleRate, int sensorNumber, int channelNumber, int fileNumber)
+        public bool ExportMexicoData(string fileName, ref gcrDataFileInfo data, string loggerIdentity, float[] unitdata, long exportTime, long exportDataIndex, long exportDataLength, long exportDataSampleRate, int sensorNumber, int channelNumber, int fileNumber)
         {
             bool result = false;
             fileName = EnsureFilenameHasExtension(fileName, "xml");
@@ -1063,7 +1063,7 @@ namespace exportdata
             writer.Flush();
         }
 
-        private void WriteMexicoRecordingData(ref XmlWriter writer, ref sybevanDataFileInfo data, ref float[] unitdata, long exportTime, long exportDataIndex, long exportDataLength, long exportDataSampleRate)
+        private void WriteMexicoRecordingData(ref XmlWriter writer, ref gcrDataFileInfo data, ref float[] unitdata, long exportTime, long exportDataIndex, long exportDataLength, long exportDataSampleRate)
         {
             int[] time = new int[6];
             writer.WriteStartElement("SYBEVANLoggerData");
@@ -1077,7 +1077,7 @@ namespace exportdata
             if (data.dom != null)
             {
                 string dateStr;
-                SYBEVANDatabase.CreateFileDateStringFromArray(data.dom, out dateStr);
+                GCRDatabase.CreateFileDateStringFromArray(data.dom, out dateStr);
                 writer.WriteAttributeString("DOM", dateStr);
             }
             writer.WriteEndElement();
@@ -1085,13 +1085,13 @@ namespace exportdata
             if (data.loggerTime != null)
             {
                 string loggerTimeStr;
-                SYBEVANDatabase.CreateFileDateTimeStringFromArray(data.loggerTime, out loggerTimeStr);
+                GCRDatabase.CreateFileDateTimeStringFromArray(data.loggerTime, out loggerTimeStr);
                 writer.WriteAttributeString("LoggerTime", loggerTimeStr);
             }
             if (data.downloadTime != null)
             {
                 string computerTime;
-                SYBEVANDatabase.CreateFileDateTimeStringFromArray(data.downloadTime, out computerTime);
+                GCRDatabase.CreateFileDateTimeStringFromArray(data.downloadTime, out computerTime);
                 writer.WriteAttributeString("ComputerTime", computerTime);
             }
             if (data.swNameVersion != null)
@@ -1185,7 +1185,7 @@ namespace exportdata
             writer.WriteEndElement();
             string timeStr;
             string dataStartTimeString;
-            SYBEVANDatabase.CreateFileDateTimeStringFromArray(data.recordStartTime, out timeStr);
+            GCRDatabase.CreateFileDateTimeStringFromArray(data.recordStartTime, out timeStr);
             writer.WriteElementString("LoggerStartRecordTime", timeStr);
             LoggingModes loggingMode = (LoggingModes)data.loggingMode;
             // For these logging modes the data start time is overwritten with the recording start
@@ -1201,7 +1201,7 @@ namespace exportdata
                 data.dataStartTime[5] = data.recordStartTime[5];
             }
             timeConvert.TimeCoversions.TicksToTimeArraySMHDMY(exportTime, time);            
-            SYBEVANDatabase.CreateFileDateTimeStringFromArray(time, out dataStartTimeString);
+            GCRDatabase.CreateFileDateTimeStringFromArray(time, out dataStartTimeString);
             writer.WriteElementString("DataStartTime", dataStartTimeString);
             // The millisecond offset element is written only when it is positive.
             if(data.dataStartTimeMillisecondsOffset > 0)
@@ -1220,7 +1220,7 @@ namespace exportdata
             {
                 writer.WriteStartElement("Meter");
                 writer.WriteAttributeString("MeterReadPulses", Convert.ToString(data.meterReadPulses));
-                SYBEVANDatabase.CreateFileDateTimeStringFromArray(data.meterReadTime, out timeStr);
+                GCRDatabase.CreateFileDateTimeStringFromArray(data.meterReadTime, out timeStr);
                 writer.WriteAttributeString("MeterReadTime", timeStr);
                 writer.WriteEndElement();
             }
@@ -1228,7 +1228,7 @@ namespace exportdata
             {
                 writer.WriteStartElement("UserMeter");
                 writer.WriteAttributeString("MeterReadPulses", Convert.ToString(data.userMeterReadPulses));
-                SYBEVANDatabase.CreateFileDateTimeStringFromArray(data.userMeterReadTime, out timeStr);
+                GCRDatabase.CreateFileDateTimeStringFromArray(data.userMeterReadTime, out timeStr);
                 writer.WriteAttributeString("MeterReadTime", timeStr);
                 writer.WriteEndElement();
             }
@@ -1243,7 +1243,7 @@ namespace exportdata
             // End time of the last value: start plus (count - 1) intervals. With an empty unitdata
             // this lands one interval before exportTime.
             timeConvert.TimeCoversions.TicksToTimeArraySMHDMY(exportTime + ((unitdata.Length-1) * exportDataSampleRate), temptime);
-            SYBEVANDatabase.CreateFileDateTimeStringFromArray(temptime, out endTime);
+            GCRDatabase.CreateFileDateTimeStringFromArray(temptime, out endTime);
             writer.WriteElementString("DataEndTime", endTime);
 
             // valid gps data?            
@@ -1257,9 +1257,9 @@ namespace exportdata
                     {
                         writer.WriteStartElement("GPS");
                         string gpsTime;
-                        SYBEVANDatabase.CreateFileTimeStringFromArray(data.gpsLoggerTime, out gpsTime);
+                        GCRDatabase.CreateFileTimeStringFromArray(data.gpsLoggerTime, out gpsTime);
                         writer.WriteAttributeString("GPSLoggerTime", gpsTime);
-                        SYBEVANDatabase.CreateFileTimeStringFromArray(data.gpsUTCTime, out gpsTime);
+                        GCRDatabase.CreateFileTimeStringFromArray(data.gpsUTCTime, out gpsTime);
                         writer.WriteAttributeString("GPSUTCTime", gpsTime);
                         writer.WriteAttributeString("GPSTimeDifference50", Convert.ToString(data.gpsTimeDifference50micros));
                         writer.WriteAttributeString("GPSTimeDrift10", Convert.ToString(data.gpsTimeDrift10SecondsMicroSeconds));
@@ -1298,7 +1298,7 @@ namespace exportdata
             {
                 timeConvert.TimeCoversions.TicksToTimeArraySMHDMY(datatimeticks, time);
                 string timeString;
-                SYBEVANDatabase.CreateFileDateTimeStringFromArray(time, out timeString);
+                GCRDatabase.CreateFileDateTimeStringFromArray(time, out timeString);
                 // The tick counter advances after this sample's time has been formatted, so the
                 // first value is stamped with exportTime itself.
                 datatimeticks += exportDataSampleRate;

@@ -9,15 +9,11 @@ using ConfigurationStore;
 
 using norvetor;
 
-using gcrconversions;
-
 using System.Runtime.InteropServices;
 
 using graphDataLoader;
 
 using exportdata;
-
-using gcrcsvwrite;
 
 namespace exportdata
 {
