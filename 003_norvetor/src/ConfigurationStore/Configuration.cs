@@ -161,7 +161,13 @@ namespace ConfigurationStore
         {
             directComPort,
             pstnComPort,
-            smsComPort
+            smsComPort,
+            // The names the programs use for the ports above.
+            computerSerialGCR = directComPort, Direct = directComPort, glowSerial = directComPort,
+            localTcpIpCommsPort = directComPort, PORT_SERIAL_FIRST = directComPort, RS232 = directComPort,
+            serial = directComPort, Serial = directComPort, uart = directComPort,
+            modem = pstnComPort, PSTNModem = pstnComPort, gsmModem = pstnComPort,
+            logger232port = smsComPort, twgsmGcrControllerPort = smsComPort
         }
         public struct dataCollectorFTPConfigurationStruct
         {
@@ -423,7 +429,9 @@ namespace ConfigurationStore
         {
             useDatabase,
             LocationNameFileNumber,
-            SerialNumberFileNumber
+            SerialNumberFileNumber,
+            UseLocationName,
+            UseLocationName_Serial
         }
 
         // class constructor

@@ -25,13 +25,13 @@ namespace DrareNor
                 mail.Body = body;
 
                 SmtpClient client = new SmtpClient();
-                client.UseDefaultCredentials = true;
+                client.UseDefaultCredentials = false;
                 client.Host = host;
                 client.Port = port;
                 client.EnableSsl = ssl;
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
-                // Setting Credentials after UseDefaultCredentials replaces the default credentials
-                // with these.
+                // These credentials are the ones used; default credentials are left off, as Mono's
+                // SmtpClient throws when they are asked for.
                 client.Credentials = new System.Net.NetworkCredential(username, password);
                 // Milliseconds, so a send that hangs gives up after 20 seconds.
                 client.Timeout = 20000;

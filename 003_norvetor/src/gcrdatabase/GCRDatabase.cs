@@ -51,6 +51,15 @@ namespace gcrdatabase
         }
 
         /// <summary>
+        /// The Mode of a chart note in a .dtx file: text placed in a region, or text on a data point.
+        /// </summary>
+        public enum dataTextEntryTypes : uint
+        {
+            dataTextTypeRegion,
+            dataTextTypePoint
+        }
+
+        /// <summary>
         /// One chart note as stored in a .dtx file. The time fields are tick values from
         /// timeConvert; they are written as dd/mm/yyyy HH:MM:SS strings.
         /// </summary>

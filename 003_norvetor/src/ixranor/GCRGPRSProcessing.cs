@@ -90,7 +90,7 @@ namespace ixranor {
 
         #region GPRS text File Functions      
 
-        public static bool ReadGCRGPRSXMLDataFile(string filename, out gcrdatabase.sybevanDataFileInfo[] data, bool loadData, string swNameVersionString) {
+        public static bool ReadGCRGPRSXMLDataFile(string filename, out gcrdatabase.gcrDataFileInfo[] data, bool loadData, string swNameVersionString) {
             bool isForSMSLogger = false;
 
             data = null;
@@ -125,7 +125,7 @@ namespace ixranor {
                 int[] loggerCalX = new int[1];
                 int[] loggerCalY = new int[1];
 
-                data = new gcrdatabase.sybevanDataFileInfo[1];
+                data = new gcrdatabase.gcrDataFileInfo[1];
                 InitialseDataFileInfo(ref data, ref loggingMode, ref sampleMode);
 
                 try {
@@ -200,12 +200,12 @@ namespace ixranor {
                                     break;
 
                                 case "StartTime":
-                                    gcrdatabase.SYBEVANDatabase.GetDateTimeArrayFromFileString(reader.ReadElementContentAsString(), data[hardwareChannelIndex].recordStartTime);
+                                    gcrdatabase.GCRDatabase.GetDateTimeArrayFromFileString(reader.ReadElementContentAsString(), data[hardwareChannelIndex].recordStartTime);
                                     didMove = false;
                                     break;
 
                                 case "DStartTime":
-                                    gcrdatabase.SYBEVANDatabase.GetDateTimeArrayFromFileString(reader.ReadElementContentAsString(), data[hardwareChannelIndex].dataStartTime);
+                                    gcrdatabase.GCRDatabase.GetDateTimeArrayFromFileString(reader.ReadElementContentAsString(), data[hardwareChannelIndex].dataStartTime);
                                     didMove = false;
                                     break;
 
@@ -437,7 +437,7 @@ namespace ixranor {
             return isForSMSLogger;
         }
 
-        public static void InitialseDataFileInfo(ref gcrdatabase.sybevanDataFileInfo[] data, ref int[] loggingMode, ref int[] sampleMode) {
+        public static void InitialseDataFileInfo(ref gcrdatabase.gcrDataFileInfo[] data, ref int[] loggingMode, ref int[] sampleMode) {
 
             for (int i = 0; i < loggingMode.Length; i++) {
                 loggingMode[i] = 0;
@@ -495,7 +495,7 @@ namespace ixranor {
             }
         }
 
-        public static void FinaliseDataFileInfo(ref gcrdatabase.sybevanDataFileInfo[] data, ref int[] loggingMode, ref int[] sampleMode, ref int[] sampleCalX, ref int[] sampleCalY, ref int[] loggerCalX, ref int[] loggerCalY) {
+        public static void FinaliseDataFileInfo(ref gcrdatabase.gcrDataFileInfo[] data, ref int[] loggingMode, ref int[] sampleMode, ref int[] sampleCalX, ref int[] sampleCalY, ref int[] loggerCalX, ref int[] loggerCalY) {
 
             for (int i = 0; i < data.Length; i++) {
                 switch (data[i].hardwareChannelType) {
@@ -532,7 +532,7 @@ namespace ixranor {
                         break;
                 }
 
-                data[i].loggingModeName = gcrdatabase.SYBEVANDatabase.GetLoggingModeText((valbeLia.LoggingModes)(data[i].loggingMode));
+                data[i].loggingModeName = gcrdatabase.GCRDatabase.GetLoggingModeText((valbeLia.LoggingModes)(data[i].loggingMode));
 
                 int xx;
                 int yy;
@@ -615,7 +615,7 @@ namespace ixranor {
             public ushort headertypeindex;
         }
 
-        public static bool ReadGCRGPRSBinaryDataFile(string filename, out gcrdatabase.sybevanDataFileInfo[] data, out TransientFilesRecordingDataStruct[] transientData, out alarmDataStruct[] alarmData, bool loadData, string swNameVersionString, tormeTro.TormeTro genericHeader, valbeLia.ValbeLia loggerHeader, ref bool hasLoggerHeader, sybevanTelemetryHeader.SYBEVANTelemetryHeader telemetryHeader, ref bool hasTelemetryHeader, oblaLix.OblaLix alarmsHeader, ref bool supportsAlarms, evtaTia.EvtaTia controllerHeader, ref bool isController) {
+        public static bool ReadGCRGPRSBinaryDataFile(string filename, out gcrdatabase.gcrDataFileInfo[] data, out TransientFilesRecordingDataStruct[] transientData, out alarmDataStruct[] alarmData, bool loadData, string swNameVersionString, tormeTro.TormeTro genericHeader, valbeLia.ValbeLia loggerHeader, ref bool hasLoggerHeader, gcrTelemetryHeader.GCRTelemetryHeader telemetryHeader, ref bool hasTelemetryHeader, oblaLix.OblaLix alarmsHeader, ref bool supportsAlarms, evtaTia.EvtaTia controllerHeader, ref bool isController) {
             bool isForSMSLogger = false;
             data = null;
             transientData = null;
@@ -676,7 +676,7 @@ namespace ixranor {
             return (blockType >= (int)firstFileBlockType) && (blockType < ((int)firstFileBlockType + 16));
         }
 
-        public static bool ProcessGCRGPRSBinaryDataFileData(byte[] gprsData, out gcrdatabase.sybevanDataFileInfo[] data, out TransientFilesRecordingDataStruct[] transientData, out alarmDataStruct[] alarmData, bool loadData, string swNameVersionString, tormeTro.TormeTro genericHeader, valbeLia.ValbeLia loggerHeader, ref bool hasLoggerHeader, sybevanTelemetryHeader.SYBEVANTelemetryHeader telemetryHeader, ref bool hasTelemetryHeader, oblaLix.OblaLix alarmsHeader, ref bool supportsAlarms, evtaTia.EvtaTia controllerHeader, ref bool isController) {
+        public static bool ProcessGCRGPRSBinaryDataFileData(byte[] gprsData, out gcrdatabase.gcrDataFileInfo[] data, out TransientFilesRecordingDataStruct[] transientData, out alarmDataStruct[] alarmData, bool loadData, string swNameVersionString, tormeTro.TormeTro genericHeader, valbeLia.ValbeLia loggerHeader, ref bool hasLoggerHeader, gcrTelemetryHeader.GCRTelemetryHeader telemetryHeader, ref bool hasTelemetryHeader, oblaLix.OblaLix alarmsHeader, ref bool supportsAlarms, evtaTia.EvtaTia controllerHeader, ref bool isController) {
             bool isForSMSLogger = false;
             transientData = null;
             data = null;
@@ -699,7 +699,7 @@ namespace ixranor {
 
                 alarmData = null; // this is overwritten in the processing again
 
-                data = new gcrdatabase.sybevanDataFileInfo[16];
+                data = new gcrdatabase.gcrDataFileInfo[16];
 
                 int[] loggingModeStore = new int[16];
                 int[] sampleModeStore = new int[16];
@@ -1030,7 +1030,7 @@ namespace ixranor {
             return isValid;
         }
 
-        private static void ProcessBinaryLocationNameBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessBinaryLocationNameBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             string locationName;
 
             // skip the header and read the block data as the location name
@@ -1049,7 +1049,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessGpsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessGpsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             try {
                 byte[] copyData;
                 CopyByteArray(gprsData, out copyData, filePosition);
@@ -1105,12 +1105,12 @@ namespace ixranor {
                     dataStore[0].gpsLongitude.Trim();
                     dataStore[0].gpsEastWest = encodedGPSLoaction.EastOrWest;
 
-                    dataStore[0].latitude = gcrdatabase.SYBEVANDatabase.ConvertStringToCoords(ref dataStore[0].gpsLatitude);
+                    dataStore[0].latitude = gcrdatabase.GCRDatabase.ConvertStringToCoords(ref dataStore[0].gpsLatitude);
                     if (dataStore[0].gpsNorthSouth == 'S') {
                         dataStore[0].latitude = -dataStore[0].latitude;
                     }
 
-                    dataStore[0].longitude = gcrdatabase.SYBEVANDatabase.ConvertStringToCoords(ref dataStore[0].gpsLongitude);
+                    dataStore[0].longitude = gcrdatabase.GCRDatabase.ConvertStringToCoords(ref dataStore[0].gpsLongitude);
                     if (dataStore[0].gpsEastWest == 'W') {
                         dataStore[0].longitude = -dataStore[0].longitude;
                     }
@@ -1125,7 +1125,7 @@ namespace ixranor {
         }
 
 
-        private static void ProcessTelephoneNumberBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessTelephoneNumberBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             // skip the header and read the block data as the telephone number
 
             int blockoffset = Marshal.SizeOf(typeof(GCRGPRSBinaryBlockHeaderStruct));
@@ -1141,7 +1141,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessSerialNumberBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessSerialNumberBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinarySerialNumberBlockStruct serialNumberHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinarySerialNumberBlockStruct)));
@@ -1156,7 +1156,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessFirmwareVersionBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessFirmwareVersionBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinaryFirmwareVersionBlockStruct firmwareVersionHedler;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryFirmwareVersionBlockStruct)));
@@ -1177,7 +1177,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessLoggerClockBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessLoggerClockBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinaryLoggerClockBlockStruct loggerClockHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryLoggerClockBlockStruct)));
@@ -1210,7 +1210,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessLoggerBatteryVoltageBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessLoggerBatteryVoltageBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinaryLoggerBatterVoltageBlockStruct loggerBatterVoltageHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryLoggerBatterVoltageBlockStruct)));
@@ -1227,7 +1227,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessLoggerDOMBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessLoggerDOMBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinaryLoggerDOMBlockStruct loggerDOMHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryLoggerDOMBlockStruct)));
@@ -1238,7 +1238,7 @@ namespace ixranor {
             arrayHandle.Free();
         }
 
-        private static void ProcessLoggerCSQBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessLoggerCSQBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinaryLoggerCSQBlockStruct loggerCSQHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryLoggerCSQBlockStruct)));
@@ -1254,7 +1254,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessModemOnTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessModemOnTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinaryModemOnTimeBlockStruct loggerModemOnTimeHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryModemOnTimeBlockStruct)));
@@ -1270,7 +1270,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessSolenoidOnTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessSolenoidOnTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinarySolenoidOnTimeBlockStruct loggerSolenoidOnTimeHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinarySolenoidOnTimeBlockStruct)));
@@ -1281,7 +1281,7 @@ namespace ixranor {
             arrayHandle.Free();
         }
 
-        private static void ProcessCellInfoBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessCellInfoBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinaryCellInfoBlockStruct cellInfoHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryCellInfoBlockStruct)));
@@ -1300,7 +1300,7 @@ namespace ixranor {
             }
         }
 
-        private static void Process3GCellInfoBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void Process3GCellInfoBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             GCRGPRSBinary3GCellInfoBlockStruct cellInfoHeader;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinary3GCellInfoBlockStruct)));
@@ -1321,27 +1321,27 @@ namespace ixranor {
 
 
         private static string LoadLoggerHeader(string locationName, ref tormeTro.TormeTro genericHeader, ref valbeLia.ValbeLia loggerHeader) {
-            string loggerHeaderFile = gcrdatabase.SYBEVANDatabase.CreateLoggerParametersFilename(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath, locationName);
-            gcrdatabase.sybevanParametersLoggingFileInfo parameterFile;
-            if (gcrdatabase.SYBEVANDatabase.ReadSYBEVANLoggerParametersFile(loggerHeaderFile, out parameterFile)) {
+            string loggerHeaderFile = gcrdatabase.GCRDatabase.CreateLoggerParametersFilename(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath, locationName);
+            gcrdatabase.gcrParametersLoggingFileInfo parameterFile;
+            if (gcrdatabase.GCRDatabase.ReadGCRLoggerParametersFile(loggerHeaderFile, out parameterFile)) {
                 byte[] genericHeaderArray;
-                gcrdatabase.SYBEVANDatabase.ConvertHexStringToByteArray(parameterFile.genericHeaderString, out genericHeaderArray);
+                gcrdatabase.GCRDatabase.ConvertHexStringToByteArray(parameterFile.genericHeaderString, out genericHeaderArray);
                 genericHeader.GetTormeTroFromBinaryReader(genericHeaderArray);
 
                 byte[] loggerHeaderArray;
-                gcrdatabase.SYBEVANDatabase.ConvertHexStringToByteArray(parameterFile.loggerHeaderString, out loggerHeaderArray);
+                gcrdatabase.GCRDatabase.ConvertHexStringToByteArray(parameterFile.loggerHeaderString, out loggerHeaderArray);
                 loggerHeader.CopyByteArrayIntoLoggerHeader(loggerHeaderArray);
 
                 byte[] hardwareHeaderArray;
                 for (int i = 0; i < parameterFile.channelHeaderString.Length; i++) {
-                    gcrdatabase.SYBEVANDatabase.ConvertHexStringToByteArray(parameterFile.channelHeaderString[i], out hardwareHeaderArray);
+                    gcrdatabase.GCRDatabase.ConvertHexStringToByteArray(parameterFile.channelHeaderString[i], out hardwareHeaderArray);
                     loggerHeader.CopyByteArrayIntoLoggerHardwareChannelHeader(i, hardwareHeaderArray, 0);
                 }
 
                 byte[] fileHeaderArray;
                 if (parameterFile.fileHeaderString != null) {
                     for (int i = 0; i < parameterFile.fileHeaderString.Length; i++) {
-                        gcrdatabase.SYBEVANDatabase.ConvertHexStringToByteArray(parameterFile.fileHeaderString[i], out fileHeaderArray);
+                        gcrdatabase.GCRDatabase.ConvertHexStringToByteArray(parameterFile.fileHeaderString[i], out fileHeaderArray);
                         loggerHeader.CopyByteArrayIntoLoggerFileDataHeader(i, fileHeaderArray, 0);
                     }
                 }
@@ -1349,7 +1349,7 @@ namespace ixranor {
             return loggerHeaderFile;
         }
 
-        private static void ProcessHeadersBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore, tormeTro.TormeTro genericHeader, valbeLia.ValbeLia loggerHeader, ref bool hasLoggerHeader, sybevanTelemetryHeader.SYBEVANTelemetryHeader telemetryHeader, ref bool hasTelemetryHeader, oblaLix.OblaLix alarmsHeader, ref bool supportsAlarms, evtaTia.EvtaTia controllerHeader, ref bool isController) {
+        private static void ProcessHeadersBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore, tormeTro.TormeTro genericHeader, valbeLia.ValbeLia loggerHeader, ref bool hasLoggerHeader, gcrTelemetryHeader.GCRTelemetryHeader telemetryHeader, ref bool hasTelemetryHeader, oblaLix.OblaLix alarmsHeader, ref bool supportsAlarms, evtaTia.EvtaTia controllerHeader, ref bool isController) {
             GCRGPRSBinaryHeadersInfoBlockStruct loggerHeadersInfo;
             byte[] copyData;
             CopyByteArray(gprsData, out copyData, filePosition, Marshal.SizeOf(typeof(GCRGPRSBinaryHeadersInfoBlockStruct)));
@@ -1405,7 +1405,7 @@ namespace ixranor {
         }
 
 
-        private static void ProcessFlowChannelDetailsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessFlowChannelDetailsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int hardwareChannelIndex = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.DigitalChannelDetails1to16;
 
             GCRGPRSBinaryFlowChannelBlockStruct flowChannelHeader;
@@ -1428,7 +1428,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessPressureChannelDetailsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessPressureChannelDetailsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int hardwareChannelIndex = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.PressureChannelDetails1to16;
             GCRGPRSBinaryPressureChannelBlockStruct pressureChannelHeader;
             byte[] copyData;
@@ -1465,7 +1465,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessmAmVChannelDetailsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessmAmVChannelDetailsBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int hardwareChannelIndex = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.mAmVChannelDetails1to16;
             GCRGPRSBinarymAmVChannelBlockStruct mAmVChannelHeader;
             byte[] copyData;
@@ -1506,7 +1506,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessFileParametersBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore, ref int[] loggingMode, ref int[] sampleMode, ref int[] sampleCalX, ref int[] sampleCalY, ref int[] loggerCalX, ref int[] loggerCalY ) {
+        private static void ProcessFileParametersBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore, ref int[] loggingMode, ref int[] sampleMode, ref int[] sampleCalX, ref int[] sampleCalY, ref int[] loggerCalX, ref int[] loggerCalY ) {
             int fileIndex = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.FileParameters1to16;
             GCRGPRSBinaryFileParametersBlockStruct fileParametersHeader;
             byte[] copyData;
@@ -1542,7 +1542,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessFileStartTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessFileStartTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
 
             int fileIndex = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.FileStartTime1to16;
             GCRGPRSBinaryFileStartTimeBlockStruct fileDataStartTimeHeader;
@@ -1560,7 +1560,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessFileGPSUTCTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessFileGPSUTCTimeBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int fileIndex = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.FileGPSUTCTime1to16;
             GCRGPRSBinaryFileGPSUTCTimeBlockStruct fileGPSUTCHeader;
             byte[] copyData;
@@ -1610,12 +1610,12 @@ namespace ixranor {
                 dataStore[fileIndex].gpsLongitude.Trim();
                 dataStore[fileIndex].gpsEastWest = fileGPSUTCHeader.eastWest;
 
-                dataStore[fileIndex].latitude = gcrdatabase.SYBEVANDatabase.ConvertStringToCoords(ref dataStore[fileIndex].gpsLatitude);
+                dataStore[fileIndex].latitude = gcrdatabase.GCRDatabase.ConvertStringToCoords(ref dataStore[fileIndex].gpsLatitude);
                 if (dataStore[fileIndex].gpsNorthSouth == 'S') {
                     dataStore[fileIndex].latitude = -dataStore[fileIndex].latitude;
                 }
 
-                dataStore[fileIndex].longitude = gcrdatabase.SYBEVANDatabase.ConvertStringToCoords(ref dataStore[fileIndex].gpsLongitude);
+                dataStore[fileIndex].longitude = gcrdatabase.GCRDatabase.ConvertStringToCoords(ref dataStore[fileIndex].gpsLongitude);
                 if (dataStore[fileIndex].gpsEastWest == 'W') {
                     dataStore[fileIndex].longitude = -dataStore[fileIndex].longitude;
                 }
@@ -1715,11 +1715,11 @@ namespace ixranor {
             }
         }
 
-        private static void InitialiseDataStoreData(ref gcrdatabase.sybevanDataFileInfo[] dataStore, int fileNumber) {
+        private static void InitialiseDataStoreData(ref gcrdatabase.gcrDataFileInfo[] dataStore, int fileNumber) {
             InitialiseDataStoreData(ref dataStore, fileNumber, dataStore[fileNumber].dataLength);
         }
 
-        private static void InitialiseDataStoreData(ref gcrdatabase.sybevanDataFileInfo[] dataStore, int fileNumber, long length) {
+        private static void InitialiseDataStoreData(ref gcrdatabase.gcrDataFileInfo[] dataStore, int fileNumber, long length) {
             dataStore[fileNumber].data = new double[length];
             dataStore[fileNumber].flags = new ushort[length];
 
@@ -1728,7 +1728,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessUncompressed2ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessUncompressed2ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int fileNumber = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.Uncompressed2ByteDataBlock1to16;
             GCRGPRSBinaryUncompressed2ByteBlockStruct fileDataHeader;
             byte[] copyData;
@@ -1820,7 +1820,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessCompressed2ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessCompressed2ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int fileNumber = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.Compressed2ByteDataBlock1to16;
             GCRGPRSBinaryCompressed2ByteBlockStruct fileDataHeader;
             byte[] copyData;
@@ -1902,7 +1902,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcesseCompressed2ByteTransienDataBlock(int fileNumber, ref transientCompressedDataStruct compressedDataStore, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.sybevanDataFileInfo[] dataStore, ref TransientFilesRecordingDataStruct[] transientData) {
+        private static void ProcesseCompressed2ByteTransienDataBlock(int fileNumber, ref transientCompressedDataStruct compressedDataStore, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.gcrDataFileInfo[] dataStore, ref TransientFilesRecordingDataStruct[] transientData) {
             RalveRa.DataCompression transientDataCompressor = new RalveRa.DataCompression();
             short[] uncompressedTransientData;
             transientDataCompressor.DeCompress(compressedDataStore.data, out uncompressedTransientData, compressedDataStore.flags);
@@ -1957,7 +1957,7 @@ namespace ixranor {
                 }
             }
         }
-        private static void ProcessUncompressed4ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessUncompressed4ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int fileNumber = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.Uncompressed4ByteDataBlock1to16;
             GCRGPRSBinaryUncompressed4ByteBlockStruct fileDataHeader;
             byte[] copyData;
@@ -2042,7 +2042,7 @@ namespace ixranor {
             }
         }
 
-        private static void ProcessCompressed4ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.sybevanDataFileInfo[] dataStore) {
+        private static void ProcessCompressed4ByteDataBlock(GCRGPRSBinaryBlockHeaderStruct blockheader, byte[] gprsData, int filePosition, ref GCRGPRSBinaryFileDataTimeSpanStruct[] dataTimes, ref gcrdatabase.gcrDataFileInfo[] dataStore) {
             int fileNumber = blockheader.blockType - (int)GCRGPRSBinaryBlock.BinaryBlockTypes.Compressed4ByteDataBlock1to16;
             GCRGPRSBinaryCompressed4ByteBlockStruct fileDataHeader;
             byte[] copyData;

@@ -12,12 +12,26 @@ namespace loggercomms
             HeadersAllData, HeadersIncrementalData,
             UploadCommands, GetSMSModemAllMessages, DeleteSMSModemMessages, 
             UploadCommandsDownloadAllHeaders, LoggerAndControllerHeader, 
-            Send8BitSMS, Send7BitSMS, ForceRegistration
+            Send8BitSMS, Send7BitSMS, ForceRegistration,
+            // The names the programs use for the commands above.
+            Program = UploadCommands, INVOKE_RECORDER_COMMS = UploadCommands,
+            WriteRam = UploadCommandsDownloadAllHeaders, loggerUpload = UploadCommandsDownloadAllHeaders,
+            logger_upload_command = UploadCommandsDownloadAllHeaders, COMMS_UPLOAD_MODIFY_COMMAND = UploadCommandsDownloadAllHeaders,
+            configFileUpload = UploadCommandsDownloadAllHeaders, output = UploadCommandsDownloadAllHeaders,
+            TELEMETRY_CONFIG_UPLOAD = UploadCommandsDownloadAllHeaders, TEST = UploadCommandsDownloadAllHeaders,
+            uploadInterval = UploadCommandsDownloadAllHeaders,
+            cyviRelDownloadSpecifiedData = HeadersIncrementalData, cyviRelListSMSMessages = GetSMSModemAllMessages,
+            cyviRelSendLoggerData = DeleteSMSModemMessages, cyviRelSendSMSMessage = Send8BitSMS,
+            cyviRelSendSMSMessageNonExpandable = Send7BitSMS
         };
 
         public enum loggerTypes
         {
-            CyviRel
+            CyviRel, GCRLogger, GCRLoggerFlow,
+            // The names the programs use for the types above.
+            UNKNOWN = CyviRel, ARGUS2cModem = CyviRel,
+            gcr = GCRLogger, gcr2500 = GCRLogger, G3200 = GCRLogger, LOGGERTYPE_STANDARD = GCRLogger,
+            recorderGCR3orGreater = GCRLogger, VdcTempLogger = GCRLogger
         };
 
         /// <summary>
@@ -73,7 +87,48 @@ namespace loggercomms
             GCRDownloadFileIncrementalData5,
             GCRDownloadFileIncrementalData6,
             GCRDownloadFileIncrementalData7,
-            GCRUploadForceRegistration
+            GCRUploadForceRegistration,
+            // The data collector's names for the states above.
+            SetupLoggerUSBPort = GCRDownloadGenericHeader, WriteToLoggerUSBPort = GCRDownloadLoggerHeader,
+            ReadFromLoggerUSBPort = GCRDownloadControllerHeader, CloseLoggerUSBPort = GCRDownloadTelemetryHeader,
+            ReadLoggerHead1File0 = GCRDownloadFileHeader0, ReadLoggerHead1File1 = GCRDownloadFileHeader1,
+            ReadLoggerHead1File2 = GCRDownloadFileHeader2, ReadLoggerHead1File3 = GCRDownloadFileHeader3,
+            ReadLoggerHead1File4 = GCRDownloadFileHeader4, ReadLoggerHead1File5 = GCRDownloadFileHeader5,
+            ReadLoggerHead1File6 = GCRDownloadFileHeader6, ReadLoggerHead1File7 = GCRDownloadFileHeader7,
+            DecodeLoggerHead1ReadHead2Files = GCRDownloadFileHeaderff, CheckLoggerHead1Filter = GCRUploadCommands,
+            ReadLoggerHead2File0 = GCRDownloadFileData0, ReadLoggerHead2File1 = GCRDownloadFileData1,
+            ReadLoggerHead2File2 = GCRDownloadFileData2, ReadLoggerHead2File3 = GCRDownloadFileData3,
+            ReadLoggerHead2File4 = GCRDownloadFileData4, ReadLoggerHead2File5 = GCRDownloadFileData5,
+            ReadLoggerHead2File6 = GCRDownloadFileData6, ReadLoggerHead2File7 = GCRDownloadFileData7,
+            ReadLoggerSADDCFile0 = GCRDownloadFileIncrementalData0, ReadLoggerSADDCFile1 = GCRDownloadFileIncrementalData1,
+            ReadLoggerSADDCFile2 = GCRDownloadFileIncrementalData2, ReadLoggerSADDCFile3 = GCRDownloadFileIncrementalData3,
+            ReadLoggerSADDCFile4 = GCRDownloadFileIncrementalData4, ReadLoggerSADDCFile5 = GCRDownloadFileIncrementalData5,
+            ReadLoggerSADDCFile6 = GCRDownloadFileIncrementalData6, ReadLoggerSADDCFile7 = GCRDownloadFileIncrementalData7,
+            OpenLoggerComPort = ModemInitialise, CheckUSBPortType = ModemSetReset,
+            SendPowerOnLogger = ModemSetDefaultControlString, SendPowerOnLoggerDelay = ModemSetUserControlString,
+            SendConnectModem = ModemDial, SendDisconnectModem = ModemPlusPlusPlus,
+            // States the programs name that no command here goes through.
+            DecodeLoggerHead2ReadSADDCFiles = GCRUploadForceRegistration + 1,
+            ReadLoggerConfiguration, WriteLoggerConfiguration, ConvertCyviRelDataToCSVWriteXML,
+            ConvertCyviRelDataToCSVReadSDSDataFile, ConvertCyviRelDataToCSVReadSDSHeaderFile, CheckCommandSettings,
+            ReadLoggerCommandResponse, ReadDataAvailable,
+            commsCommandStateType, commsCommandStateOn, commsCommandStateOff, commsCommandStateDownloadCommand,
+            commsCommandStateLimitsCommand, commsCommandStateLimitsCommandTemperatureInfo,
+            commsCommandStateLimitsCommandTemperatureAlarmHigh, commsCommandStateLimitsCommandTemperatureAlarmLow,
+            commsCommandStateLimitsCommandTemperatureFatalHigh, commsCommandStateLimitsCommandTemperatureFatalLow,
+            commsCommandStateLimitsCommandAlarmHigh, commsCommandStateLimitsCommandAlarmLow,
+            commsCommandStateLimitsCommandFatalHigh, commsCommandStateLimitsCommandBattery,
+            commsCommandStateLimitsCommandLogMode, commsCommandStatePlotCommandTemperatureInfo,
+            commsCommandStatePlotCommandTemperatureAlarmHigh, commsCommandStatePlotCommandTemperatureAlarmLow,
+            commsCommandStatePlotCommandTemperatureFatalHigh, commsCommandStatePlotCommandTemperatureFatalLow,
+            commsCommandStatePlotCommandAlarmHigh, commsCommandStatePlotCommandAlarmLow,
+            commsCommandStatePlotCommandFatalHigh, commsCommandStateUploadCommandTemperatureInfo,
+            commsCommandStateUploadCommandTemperatureAlarmHigh, commsCommandStateUploadCommandTemperatureAlarmLow,
+            commsCommandStateUploadCommandTemperatureFatalHigh, commsCommandStateUploadCommandTemperatureFatalLow,
+            commsCommandStateUploadCommandAlarmHigh, commsCommandStateUploadCommandAlarmLow,
+            commsCommandStateUploadCommandFatalHigh, commsCommandStateInitStatusResponse,
+            commsCommandStateInitBaseStatusResponse, commsCommandStateNextTag, commsCommandStateClearTag,
+            commsCommandStateReadSummaryData, commsCommandStateLogStatus, commsCommandStateBattery
         };
 
         /// <summary>

@@ -64,12 +64,12 @@ namespace loggercomms
         }
 
         /// <summary>
-        /// Only RETURN_COMMS_OK counts as success; every other result code, including retry or
+        /// Only OK counts as success; every other result code, including retry or
         /// unknown values, is reported to the form as finished with errors.
         /// </summary>
         public override void CommsFinished()
         {
-            if (mCommsResult == serialComms.SerialModemCommsTransport.RETURNTYPE.RETURN_COMMS_OK)
+            if (mCommsResult == serialComms.CommsResult.OK)
             {
                 parentForm.StateFinished();
             }

@@ -1,6 +1,5 @@
 using System;
 using oblaLix;
-using belroren;
 using evtaTia;
 using valbeLia;
 using gcrTelemetryHeader;
@@ -193,13 +192,13 @@ namespace loggercomms
                     port = serialComms.SerialModemCommsTransport.PortFunction.DirectConnection;
                     break;
             }
-            belroren.BelroRen.Unions.LoggerType commandLoggerType;
+            CommsStateMachine.loggerTypes commandLoggerType;
             
             commandLoggerType = this.Command.loggerType;
             // Only loggers other than the two GCR types use a configured baud rate, and only over
             // the SMS modem; everything else runs at 115200.
-            if (((((belroren.BelroRen.Unions.LoggerType)(commandLoggerType.WholeField)) != belroren.BelroRen.Unions.LoggerType.GCRLogger) 
-                        && ((belroren.BelroRen.Unions.LoggerType)(commandLoggerType.WholeField)) != belroren.BelroRen.Unions.LoggerType.GCRLoggerFlow))
+            if ((commandLoggerType != CommsStateMachine.loggerTypes.GCRLogger) 
+                        && (commandLoggerType != CommsStateMachine.loggerTypes.GCRLoggerFlow))
             {
                 if ((port == serialComms.SerialModemCommsTransport.PortFunction.SMSModem))
                 {
@@ -224,7 +223,7 @@ namespace loggercomms
             {
                 result = GcrComms.InitComms(this.portName, comsPort, false, false);
             }
-            if (result == serialComms.CommsResult.NoError)
+            if (result == serialComms.CommsResult.OK)
             {
                 PerformCurrentState();
             }
@@ -2901,13 +2900,13 @@ namespace loggercomms
             // fixed-size reader.
             switch (sizeType)
             {
-                case valbeLia.FileDataSizeTypes.GCRBinaryFlagsSizeData: 
+                case valbeLia.FileDataSizeTypes.SYBEVANBinaryFlagsSizeData: 
                     numberOfBytes = this.GcrComms.GetGCRBinaryData(out dataFileInfo.data, true, gcrFilename, fileDefaultDataSize);
                     break;
-                case valbeLia.FileDataSizeTypes.GCRBinaryMSBSizeData: 
+                case valbeLia.FileDataSizeTypes.SYBEVANBinaryMSBSizeData: 
                     numberOfBytes = this.GcrComms.GetGCRBinaryMSBSizeData(out dataFileInfo.data, true, gcrFilename);
                     break;
-                case valbeLia.FileDataSizeTypes.GCRBinaryFixedSizeData:
+                case valbeLia.FileDataSizeTypes.SYBEVANBinaryFixedSizeData:
                     
                 default: 
                     bool dataTooSmall;
@@ -3291,13 +3290,13 @@ namespace loggercomms
             this.loggerHeader.GetLoggingMode(fileNumber, out loggingMode);
             switch (sizeType)
             {
-                case valbeLia.FileDataSizeTypes.GCRBinaryFlagsSizeData: 
+                case valbeLia.FileDataSizeTypes.SYBEVANBinaryFlagsSizeData: 
                     numberOfBytes = this.GcrComms.GetGCRBinaryData(out dataFileInfo.data, true, gcrFilename, fileDefaultDataSize);
                     break;
-                case valbeLia.FileDataSizeTypes.GCRBinaryMSBSizeData: 
+                case valbeLia.FileDataSizeTypes.SYBEVANBinaryMSBSizeData: 
                     numberOfBytes = this.GcrComms.GetGCRBinaryMSBSizeData(out dataFileInfo.data, true, gcrFilename);
                     break;
-                case valbeLia.FileDataSizeTypes.GCRBinaryFixedSizeData:
+                case valbeLia.FileDataSizeTypes.SYBEVANBinaryFixedSizeData:
                     
                 default: 
                     bool dataTooSmall;

@@ -2152,6 +2152,7 @@ namespace norvetor
             analogue,
             digital,
             ma420,
+            none,
         }
 
         public enum GraphDataSource

@@ -673,10 +673,10 @@ namespace serialComms
 					// Set timeout for one block every second
 					blockCount = (blockDownloadLength / 8000);
 					blockCount++;
-					if ((blockDownloadLength % 1000) != 0)
+					if ((blockDownloadLength % 8000) != 0)
 					{
 						blockCount++;
-					} // end of if (blockDownloadLength % 1000 != 0)
+					} // end of if (blockDownloadLength % 8000 != 0)
 					break;
 
 
@@ -696,10 +696,10 @@ namespace serialComms
 
                     // Set timeout for one block every second
                     blockCount = (blockDownloadLength / 8000);
-                    if ((blockDownloadLength % 1000) != 0)
+                    if ((blockDownloadLength % 8000) != 0)
                     {
                         blockCount++;
-                    } // end of if (blockDownloadLength % 1000 != 0)
+                    } // end of if (blockDownloadLength % 8000 != 0)
                     break;
 
                 case 'w':
@@ -770,15 +770,15 @@ namespace serialComms
 
                 // Search the packet after the two SYN characters, if bytes are equal to SYN, EOT or ESC, ESC them. 
                 // Need to stop before the last two bytes, as we don't want to check the EOT characters, or we'll ESC them
-                for (blockCount = checkSumStartIndex; blockCount < (txPacketLength - 2); blockCount++)
+                for (int escapeIndex = checkSumStartIndex; escapeIndex < (txPacketLength - 2); escapeIndex++)
                 {
                     // 65, 67 and 69 are the sync, end and escape values. Any of them inside the
                     // header, body or checksum would be read as framing, so each is replaced by a
                     // two-byte escape.
-                    if ((commandData[blockCount] == 65) || (commandData[blockCount] == 67) || (commandData[blockCount] == 69))
+                    if ((commandData[escapeIndex] == 65) || (commandData[escapeIndex] == 67) || (commandData[escapeIndex] == 69))
                     {
                         // Need to shift over data to make room for an extra ESC character
-                        for (loopCount = txPacketLength; loopCount > blockCount; loopCount--)
+                        for (loopCount = txPacketLength; loopCount > escapeIndex; loopCount--)
                         {
                             commandData[loopCount] = commandData[loopCount - 1];
                         } // End of for loopCount = txPacketLength to n
@@ -787,8 +787,8 @@ namespace serialComms
                         // becomes 81, 67 becomes 83 and 69 becomes 85. None of these matches a
                         // framing value, so when the loop next visits that byte it is not escaped
                         // again.
-                        commandData[blockCount + 1] += 16;
-                        commandData[blockCount] = 69;
+                        commandData[escapeIndex + 1] += 16;
+                        commandData[escapeIndex] = 69;
                         txPacketLength++;
                     } // end of ESC check
                 } // end of check packet cosistency for escaping characters

@@ -11,6 +11,13 @@ namespace serialComms
     public class GCRUploadCommandStringBuilder
     {
         bool mIsLoggerComms;
+
+        /// <summary>
+        /// The device address and block type of an upload packet under the names the stop-recording
+        /// upload gives them; the other uploads pass 0 and 2.
+        /// </summary>
+        public enum GcrUploadCommand { EOPDataFile = 0 }
+        public enum GcrCommandType { CommandWithoutDataBytes = 2 }
         
         public GCRUploadCommandStringBuilder(bool loggerComms)
         {

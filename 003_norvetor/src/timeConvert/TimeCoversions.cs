@@ -49,6 +49,7 @@ namespace timeConvert
         /// </summary>
         public static long tickSecond = 10000000;
         public static long tickDay = tickSecond * 86400;
+        public static long secondsInADay = 86400;
         /// <summary>
         /// convert the seconds integer to a date time arra
         /// </summary>
