@@ -3,6 +3,15 @@ using System.IO;
 
 namespace RenlaDex
 {
+	/// <summary>
+	/// What CSVWriter.Open opened; it returns -1 when it fails.
+	/// </summary>
+	enum CSVGenericReturnCodes
+	{
+		CSV_returnNoPreOpenedFile = 1,
+		CSV_returnOpenExistingFileOK = 2
+	}
+
 	class CSVWriter
 	{
 		public CSVWriter(){}

@@ -1,5 +1,4 @@
 using System;
-using Chilkat;
 using System.Xml;
 using gcrdatabase;
 using serialComms;
@@ -85,7 +84,7 @@ namespace RenlaDex
 			bool callOutEnabled = false;
 			string locationDirectory;
 			int retVal = GCRDatabase.CreateLoggerFolder(databasePath, callItem.locationName, out locationDirectory);
-			if (retVal == (int)GCRDatabase.CreateLoggerFolderReturnCodes.CFTL_returnPreOpenedFile)
+			if (retVal == 2)   // 2: the folder already exists
 			{
 				LocationConfigurationStore.LocationConfiguration locationConfiguration 
 					= new LocationConfigurationStore.LocationConfiguration(callItem.locationName, locationDirectory);

@@ -66,9 +66,18 @@ namespace RenlaDex
 								} 
 							
 								// excludedDaterange2 is set when the point falls between from and
-								// to inclusive; for a wrapped range it is inverted so that dates
-								// outside the middle gap count as inside.
-								if ((arraDMYMSD[4] > item.prvfrommonth) ||(arraDMYMSD[4] == item.prvfrommonth && arraDMYMSD[3] >= item.prvfromday))
+								// to inclusive; for a wrapped range it is set when the point falls in
+								// the middle gap after to and before from, then inverted so that dates
+								// outside the gap count as inside.
+								if (excludedDaterange)
+								{
+									if (((arraDMYMSD[4] > item.prvtomonth) || (arraDMYMSD[4] == item.prvtomonth && arraDMYMSD[3] > item.prvtoday))
+										&& ((arraDMYMSD[4] < item.prvfrommonth) || (arraDMYMSD[4] == item.prvfrommonth && arraDMYMSD[3] < item.prvfromday)))
+									{
+										excludedDaterange2 = true;
+									}
+								}
+								else if ((arraDMYMSD[4] > item.prvfrommonth) ||(arraDMYMSD[4] == item.prvfrommonth && arraDMYMSD[3] >= item.prvfromday))
 								{
 									if ((arraDMYMSD[4] < item.prvtomonth) || (arraDMYMSD[4] == item.prvtomonth && arraDMYMSD[3] <= item.prvtoday))
 									{
@@ -103,7 +112,7 @@ namespace RenlaDex
 
 			retVal = GCRDatabase.CreateLoggerFolder(datatbasePath, item.prv, out locDir);
 				
-			if (retVal == (int) GCRDatabase.CreateLoggerFolderReturnCodes.CFTL_returnPreOpenedFile)
+			if (retVal == 2)   // 2: the folder already exists
 			{
 				LocationConfigurationStore.LocationConfiguration locationConfiguration 
 					= new LocationConfigurationStore.LocationConfiguration(item.prv, locDir);
@@ -167,7 +176,7 @@ namespace RenlaDex
 	
 			uploadStringDataLength = commandStringBuilder.InitGCRUploadString(out gcrControllerUploadString, RenlaDexConstants.UPLOAD_STRING_SIZE);
 				
-			index = InitUploadCommandArray(GCRUploadCommandStringBuilder.UPLOAD_OFFSET_DURATION_COMMAND, 4, out tempCommand);
+			index = InitUploadCommandArray(770, 4, out tempCommand);   // the controller's timed pressure offset, as in evtaTia
 			index += StandardTypeByteArrayConversions.CopyUInt16IntoByteArray(pressureoffsetdm, tempCommand, index);
 			index += StandardTypeByteArrayConversions.CopyUInt16IntoByteArray(duration, tempCommand, index);
 			commandStringBuilder.UpdateGCRUploadString(gcrControllerUploadString, ref uploadStringDataLength, tempCommand, tempCommand.Length, ref uploadStringInsertPoint);
@@ -178,8 +187,8 @@ namespace RenlaDex
 			commandStringBuilder.UpdateGCRUploadString(gcrControllerUploadString, ref uploadStringDataLength, tempCommand, tempCommand.Length, ref uploadStringInsertPoint);
 				
 			commandStringBuilder.TerminateGCRUploadString(
-				(byte) GCRUploadCommandStringBuilder.CommandByteCodes.UPLOAD_PARAMETERS_COMMAND, 
-				(byte) GCRUploadCommandStringBuilder.CommandStringTerminatorCodes.GCR_UPLOAD_UPLOAD_ALL_COMMAND,
+				(byte) valbeLia.SourceTypes.ST_LOGGER, 
+				(byte) valbeLia.SourceTypes.ST_ANY,
 				gcrControllerUploadString, 0, uploadStringDataLength, uploadStringInsertPoint, 
 				out gcrControllerUploadStringLength);
 

@@ -25,7 +25,7 @@ namespace RenlaDex  // RenlaDex v1.x
       return Words.GetText(30) + " " + portName;
     }
     /// <summary>
-    /// NOLOGGING and any unlisted mode share one text.
+    /// Count and any unlisted mode share one text.
     /// </summary>
     public override string GetLoggingModeText(LoggingModes loggingMode)
     {
@@ -33,34 +33,34 @@ namespace RenlaDex  // RenlaDex v1.x
 
       switch (loggingMode)
       {
-        case LoggingModes.ALARM:
+        case LoggingModes.Cumulative:
           loggingModeString = Words.GetText(0);
           break;
-        case LoggingModes.FIXEDRATE:
+        case LoggingModes.Event:
           loggingModeString = Words.GetText(1);
           break;
-        case LoggingModes.DAILYSTORE:
+        case LoggingModes.Instantaneous:
           loggingModeString = Words.GetText(2);
           break;
-        case LoggingModes.EXTERNSTORE:
+        case LoggingModes.Maximum:
           loggingModeString = Words.GetText(3);
           break;
-        case LoggingModes.TCS1STORE:
+        case LoggingModes.Minimum:
           loggingModeString = Words.GetText(4);
           break;
-        case LoggingModes.PFGD2STORE:
+        case LoggingModes.MaximumCount:
           loggingModeString = Words.GetText(6);
           break;
-        case LoggingModes.DAILYAVERAGE:
+        case LoggingModes.MinimumCount:
           loggingModeString = Words.GetText(7);
           break;
-        case LoggingModes.SDSTORE:
+        case LoggingModes.MaximumEvent:
           loggingModeString = Words.GetText(8);
           break;
-        case LoggingModes.ALTSDSTORE:
+        case LoggingModes.MinimumEvent:
           loggingModeString = Words.GetText(9);
           break;
-        case LoggingModes.NOLOGGING:
+        case LoggingModes.Count:
         default:
           loggingModeString = Words.GetText(10);
           break;

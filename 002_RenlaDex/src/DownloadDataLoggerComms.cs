@@ -2,11 +2,8 @@ using loggercomms;
 using static loggercomms.CommsStateMachine;
 using ConfigurationStore;
 using valbeLia;
-using CSVExport;
 using WordFiles;
-using utilfunctions;
 using timeConvert;
-using QueryLogger;
 using serialComms;
 using SMSBuilderDecoder;
 
@@ -178,9 +175,9 @@ namespace RenlaDex   // RenlaDex v1.x
       if (offsetDataStart < 0)
         offsetDataStart = 0;
 
-      // The output length comes only from the end cut, so the copy reads from offset up to offset
-      // plus that length.
-      outData = new double[newEnd - newStart + 1];
+      // The output runs from the start offset to the end cut, as in CyviRel's copy, so the copy
+      // stays inside data.
+      outData = new double[newEnd - offsetDataStart + 1];
 
       // allocate and copy data into the new double data array object..
       for (long i = 0; i < outData.Length; i++)

@@ -134,8 +134,8 @@ namespace RenlaDex
 
                     // Both strings come from the same tick value, so the date and time shown
                     // always agree. The column shows time first, then date.
-                    TimeCoversions.TicksToDateString(listItem.callOutNextCallTimeTicks,ref dateString);
-                    TimeCoversions.TicksToTimeString(listItem.callOutNextCallTimeTicks,ref timeString,true,false,true);
+                    TimeCoversions.TicksToDateString(listItem.callOutNextCallTimeTicks,out dateString);
+                    TimeCoversions.TicksToTimeString(listItem.callOutNextCallTimeTicks,out timeString,true,false,true);
                     dateTimeString = timeString + " " + dateString;
                     item.SubItems.Add(dateTimeString);
                 }
@@ -167,8 +167,8 @@ namespace RenlaDex
                     ListViewItem item = this.directCallListListViewEx.Items.Add(listItem.locationName);
                     item.SubItems.Add(listItem.telNumber);
 
-                    TimeCoversions.TicksToDateString(listItem.callOutNextCallTimeTicks,ref dateString);
-                    TimeCoversions.TicksToTimeString(listItem.callOutNextCallTimeTicks,ref timeString,true,false,true);
+                    TimeCoversions.TicksToDateString(listItem.callOutNextCallTimeTicks,out dateString);
+                    TimeCoversions.TicksToTimeString(listItem.callOutNextCallTimeTicks,out timeString,true,false,true);
                     dateTimeString = timeString + " " + dateString;
                     item.SubItems.Add(dateTimeString);
                 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Chilkat;
 using gcrdatabase;
 using ConfigurationStore;
 using timeConvert;

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace RenlaDex
 {
     /// <summary>
     /// Remembers how many records of each file were processed, keyed by file name, with one entry
-    /// per name.
+    /// per name. The entries are kept in the log file, one "name,count,ticks" line each, so a restart
+    /// does not process a file again.
     /// </summary>
     class ProcessedFileLog
     {
@@ -24,6 +26,31 @@ namespace RenlaDex
         public ProcessedFileLog(string filename)
         {
             logfilename = filename;
+            if (File.Exists(logfilename))
+            {
+                foreach (string line in File.ReadAllLines(logfilename))
+                {
+                    string[] fields = line.Split(',');
+                    if (fields.Length == 3)
+                    {
+                        ProcessedFileLogStruct item = new ProcessedFileLogStruct();
+                        item.filename = fields[0];
+                        item.recordcount = int.Parse(fields[1]);
+                        item.lastupdatetimeticks = long.Parse(fields[2]);
+                        files.Add(item);
+                    }
+                }
+            }
+        }
+
+        public void Save()
+        {
+            List<string> lines = new List<string>();
+            foreach (ProcessedFileLogStruct item in files)
+            {
+                lines.Add(item.filename + "," + item.recordcount.ToString() + "," + item.lastupdatetimeticks.ToString());
+            }
+            File.WriteAllLines(logfilename, lines);
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using loggercomms;
 using static loggercomms.CommsStateMachine;
 using serialComms;
 using timeConvert;
-using generalUtils;
 using SMSFileManager;
 using WordFiles;
 using valbeLia;
@@ -54,7 +53,7 @@ namespace RenlaDex   // RenlaDex v1.x
     {
       bool messageIsWaiting = false;
 
-      string dbPath = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath + "\\" + SYBEVANUploadCommandStringBuilder.CyviRelSendSMSFileFolder;
+      string dbPath = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath + "\\" + GCRUploadCommandStringBuilder.CyviRelSendSMSFileFolder;
       DirectoryInfo dir = new DirectoryInfo(dbPath);
 
       // check to see if the directory exists..
@@ -93,6 +92,8 @@ namespace RenlaDex   // RenlaDex v1.x
               // digits, e.g. "0A1F" gives bytes 0x0A, 0x1F.
               string data = sr.ReadLine();
               sr.Close();
+              if (data == null)
+                data = "";
 
               commsCommandStruct cmd = new commsCommandStruct();
 
@@ -112,7 +113,9 @@ namespace RenlaDex   // RenlaDex v1.x
               char[] chars = data.ToCharArray();
 
               string twoHexCharsToByte;
-              bool dataIsValidHexadecimal = true;
+              // An empty file is not valid either, so it is deleted below rather than left to
+              // block the queue.
+              bool dataIsValidHexadecimal = (chars.Length > 0);
 
               // Every character is checked before any byte is parsed, so a single bad character
               // rejects the whole file.
@@ -392,7 +395,7 @@ namespace RenlaDex   // RenlaDex v1.x
       {
         string line = null;
         TextReader tr = new StreamReader(filename);
-        TextWriter tw = new StreamWriter("SMSMessages.csv", true);
+        TextWriter tw = new StreamWriter(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath + "\\SMSMessages.csv", true);
 
         // read the first line of the file..
         line = tr.ReadLine();

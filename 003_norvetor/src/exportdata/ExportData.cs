@@ -459,7 +459,7 @@ namespace exportdata
                 using (XmlWriter writer = XmlWriter.Create(fileName, settings))
                 {
                     writer.WriteStartDocument();
-                    writer.WriteStartElement("SYBEVANUserDataFile");
+                    writer.WriteStartElement("GCRUserDataFile");
                     // DataStartTime is written one sample interval before the first exported
                     // sample's time.
                     exportTime -= exportDataSampleRate;
