@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using FPCommon;
 using CustomListView;
 using WordFiles;
 using oblaLix;

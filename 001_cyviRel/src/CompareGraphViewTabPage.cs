@@ -7,7 +7,6 @@ using System.Drawing.Printing;
 using System.Windows.Forms;
 using CustomListView;
 using UnitStore;
-using calibrateGraphs;
 using LocationConfigurationStore;
 using splitcontainerex;
 using printingHeadersFooters;
@@ -20,7 +19,6 @@ using WordFiles;
 using ConfigurationStore;
 using gcrdatabase;
 using valbeLia;
-using gcrwmfiles;
 
 namespace cyviRel
 {
@@ -112,16 +110,16 @@ namespace cyviRel
             // graph's own default.
             switch (Configuration.GetInstance().GetConfigurationDefaultZoomMode())
             {
-                case (int)Configuration.defaultGraphZooms.defaultGraphZoomRegion:
+                case 1:
                     dataGraph.SetZoomRegionFlag();
                     break;
-                case (int)Configuration.defaultGraphZooms.defaultGraphZoomXRegion:
+                case 2:
                     dataGraph.SetZoomXRegionFlag();
                     break;
-                case (int)Configuration.defaultGraphZooms.defaultGraphZoomYRegion:
+                case 3:
                     dataGraph.SetZoomYRegionFlag();
                     break;
-                case (int)Configuration.defaultGraphZooms.defaultGraphZoomNone:
+                case 0:
                     break;
             }
 
@@ -614,7 +612,7 @@ namespace cyviRel
                     Int64 realDataBlockIndex;
                     // A negative real index marks a row with no sample, such as a gap between
                     // blocks, and it is shown blank.
-                    graphData.GetRealDataIndexForCompressedGridIndex((Int64)e.RowIndex, out realDataBlockIndex);
+                    graphData.GetRealDataIndexForCompressedGridIndex(e.RowIndex, out realDataBlockIndex);
 
                     if (realDataBlockIndex >= 0)
                     {
@@ -914,8 +912,8 @@ namespace cyviRel
                 // The meter-read column (index 8) exists only for flow channels that are not
                 // derived compare graphs. UpdateGraphListStatsMeterValue checks for it before
                 // writing.
-                if (graphData.graphData.dataCalibration.sensorTypeCode == (int)NorveTorData.LogBookChannelType.ltFlow &&
-                    graphData.graphData.dataSource != NorveTorData.GraphDataSource.dataSourceCompare)
+                if (graphData.graphData.dataCalibration.sensorTypeCode == 0 &&
+                    graphData.graphData.dataSource != NorveTorData.GraphDataSource.DerivedUnitData)
                 {
                     UInt32 value;
 
@@ -923,7 +921,7 @@ namespace cyviRel
                     // Converts meter pulses to units in UInt32. Pulses times units-per-pulse in
                     // thousandths can overflow 32 bits before the two divisions by 1000.
                     value = (UInt32)graphData.graphData.dataInfo.meterReadPulses;
-                    value *= graphData.graphData.dataCalibration.transducerDigitalUnitsPulseThousandths;
+                    value *= (UInt32)graphData.graphData.dataCalibration.transducerDigitalUnitsPulseThousandths;
                     value /= (UInt32)1000;
                     value /= (UInt32)1000;
 
@@ -998,10 +996,10 @@ namespace cyviRel
 
                             bool isValid = false;
                             string txt ="";
-                            switch ((NorveTorData.LogBookChannelType)GPointer.graphData.dataCalibration.sensorTypeCode)
+                            switch (GPointer.graphData.dataCalibration.sensorTypeCode)
                             {
 
-                                case NorveTorData.LogBookChannelType.ltFlow:
+                                case 0:
                                     // Turns the summed flow into a volume. With metric units and
                                     // sample periods of one second or more, it multiplies by the
                                     // period in seconds and divides by 1000. For example, a sum of
@@ -1009,7 +1007,7 @@ namespace cyviRel
                                     total /= GPointer.graphData.dataUnits.unitFactorX;
                                     total *= GPointer.graphData.dataUnits.unitFactorY;
 
-                                    if (Configuration.GetInstance().GetConfiguration().Units.unitsBaseType == (int)UnitStore.Units.unitsBaseTypes.ubTypeMetric)
+                                    if (Configuration.GetInstance().GetConfiguration().Units.unitsBaseType == 1)
                                     {
                                         // Periods under one second skip the time scaling and only
                                         // divide by 1000.
@@ -1037,7 +1035,7 @@ namespace cyviRel
                                     isValid = true;
                                     break;
                                 // Level channels show no total.
-                                case NorveTorData.LogBookChannelType.ltLevel:
+                                case 1:
                                     isValid = false;
                                     break;
                                 default:
@@ -1082,25 +1080,25 @@ namespace cyviRel
                                 if (sSec > 0 && sMin == 0 && sHr == 0)
                                 {
                                     if (sSec == 1)
-                                        sScale = Words.GetTextD(120, (UInt64)sSec);	// second
+                                        sScale = Words.GetTextD(120, (Int64)sSec);	// second
                                     else
-                                        sScale = Words.GetTextD(123, (UInt64)sSec); // seconds
+                                        sScale = Words.GetTextD(123, (Int64)sSec); // seconds
                                 }
                                 else
                                     if (sSec == 0 && sMin > 0 && sHr == 0)
                                     {
                                         if (sMin == 1)
-                                            sScale = Words.GetTextD(121, (UInt64)sMin);	// minute
+                                            sScale = Words.GetTextD(121, (Int64)sMin);	// minute
                                         else
-                                            sScale = Words.GetTextD(124, (UInt64)sMin); // minutes
+                                            sScale = Words.GetTextD(124, (Int64)sMin); // minutes
                                     }
                                     else
                                         if (sSec == 0 && sMin == 0 && sHr > 0)
                                         {
                                             if (sHr == 1)
-                                                sScale = Words.GetTextD(122, (UInt64)sHr);	// hour
+                                                sScale = Words.GetTextD(122, (Int64)sHr);	// hour
                                             else
-                                                sScale = Words.GetTextD(125, (UInt64)sHr); // hours
+                                                sScale = Words.GetTextD(125, (Int64)sHr); // hours
                                         }
                                         else
                                         {
@@ -1122,7 +1120,7 @@ namespace cyviRel
                                 else
                                 {
                                     sTime = GPointer.graphData.dataInfo.sampleTimeTicks / (TimeCoversions.tickSecond / 1000);
-                                    sScale = Words.GetTextD(253, (UInt64)sTime);    // milliseconds
+                                    sScale = Words.GetTextD(253, (Int64)sTime);    // milliseconds
                                 }
 
                             it.SubItems[6].Text = sScale;
@@ -1369,7 +1367,7 @@ namespace cyviRel
 
             exportType = ExportGraphDataType.ASCIILMARS;
 
-            if (graphDataPointer.graphData.dataCalibration.sensorTypeCode == (int)NorveTorData.LogBookChannelType.ltFlow &&
+            if (graphDataPointer.graphData.dataCalibration.sensorTypeCode == 0 &&
                 graphDataPointer.graphData.dataInfo.sampleTimeTicks < TimeCoversions.tickSecond)
             {
                 exportType = ExportGraphDataType.PIT;
@@ -1515,9 +1513,9 @@ namespace cyviRel
                     locationName = locationName.Replace('*','_');
                     locationName = locationName.Replace('?','_');
 
-                    Database db = Configuration.GetInstance().GetConfiguration().Database1;                  
+                    Configuration.DatabaseStruct db = Configuration.GetInstance().GetConfiguration().Database1;                  
                     string locatioFolderPath;
-                    Int32 status = SYBEVANDatabase.CreateLoggerFolder(db.databasePath, currentGraph.graphData.locationName, out locatioFolderPath);
+                    Int32 status = GCRDatabase.CreateLoggerFolder(db.databasePath, currentGraph.graphData.locationName, out locatioFolderPath);
 
                     string filter="";
                     string extension="";
@@ -1525,7 +1523,7 @@ namespace cyviRel
 
                     // If the logger folder cannot be created, the filter, extension and folder
                     // stay empty, and the dialog opens with only the location name.
-                    if (status == (int)SYBEVANDatabase.generalErrors.OP_STATUS_OK)
+                    if (status > 0)
                     {
                         LocationConfiguration conf = new LocationConfiguration(currentGraph.graphData.locationName,
                             locatioFolderPath);
@@ -1769,7 +1767,7 @@ namespace cyviRel
             int footerHeight = printHead.GetFooterHeight();
             Rectangle rect = e.MarginBounds;
 
-            rect.Height = printHead.BottomOfLastPage;
+            rect.Height -= footerHeight;
 
             printHead.PrintFooter(e.Graphics, rect, 0, 0);
 
@@ -1818,10 +1816,10 @@ namespace cyviRel
 	        {
                 Units.unitStruct units = new Units.unitStruct();
                 Units.GetInstance().GetDefaultUnit(Configuration.GetInstance().GetConfiguration().Units.unitsBaseType,
-                    (int)NorveTorData.LogBookChannelType.ltFlow, ref units);
+                    0, out units);
 
-                sybevanDataFileInfo[] rec;
-                listRes = SYBEVANDatabase.ReadSLIDataFile(filename, out rec, true);
+                gcrDataFileInfo[] rec;
+                listRes = GCRDatabase.ReadSLIDataFile(filename, out rec, true);
                 if (listRes == true)
 		        {
                     int recordingCount;
@@ -1837,7 +1835,7 @@ namespace cyviRel
                         do
                         {
                         
-                            graphData = new NorveTorData(NorveTorData.GraphDataType.dataTypeHistorical, "");
+                            graphData = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
                             graphData.graphData.filename = filename;
 
                             graphData.graphData.graphTitle = Words.GetText(547);
@@ -1979,8 +1977,8 @@ namespace cyviRel
                                             graphData.graphData.dataBlocks[recordingCount].data[j].dataFlag = 0;
 					                    }
 
-                                        SENSOR_TYPE_P sensorTypeInstalled;
-                                        SENSOR_TYPE_P sensorTypeSetup;
+                                        Units.sensorTypeStruct sensorTypeInstalled;
+                                        Units.sensorTypeStruct sensorTypeSetup;
 
                                         sensorTypeInstalled.sensorTypeCode = -1;
                                         sensorTypeInstalled.sensorTypeName = "Unknown";
@@ -1988,13 +1986,13 @@ namespace cyviRel
                                         sensorTypeSetup.sensorTypeCode = -1;
                                         sensorTypeSetup.sensorTypeName = "Unknown";
 
-                                        SENSOR_TYPE_P st;
+                                        Units.sensorTypeStruct st;
 
-                                        int sensorTypeCount = Configuration.GetInstance().GetMaxUnitSensors();
+                                        int sensorTypeCount = UnitStore.Units.GetInstance().GetSensorTypeCount();
 
                                         for (int j = 0; j < sensorTypeCount; ++j)
                                         {
-                                            Configuration.GetInstance().GetUnitSensorForIndex(j, out st);
+                                            UnitStore.Units.GetInstance().GetSensorType(j, out st);
 
                                             if (st.sensorTypeCode == rec[i].unitSensorCode)
                                                 sensorTypeInstalled = st;
@@ -2003,22 +2001,22 @@ namespace cyviRel
                                         }
 
                                         /* use normal units what about the met data ???? */
-                                        UnitStore.Units.GetInstance().GetDefaultUnit(Configuration.GetInstance().GetConfiguration().Units.unitsBaseType,sensorTypeInstalled.sensorTypeCode, ref units);
+                                        UnitStore.Units.GetInstance().GetDefaultUnit(Configuration.GetInstance().GetConfiguration().Units.unitsBaseType,sensorTypeInstalled.sensorTypeCode, out units);
 
 
                                         switch (rec[i].hardwareChannelType)
 					                    {
-						                    case (byte)HardwareChannelType.hardwareChannelAnalogue:
-							                    graphData.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.gctUseAnalogCal;
+						                    case HardwareChannelType.Pressure:
+							                    graphData.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.analogue;
 							                    break;
-						                    case (byte)HardwareChannelType.hardwareChannel420mA:
-							                    graphData.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.gctUse420mACal;
+						                    case HardwareChannelType.mA420:
+							                    graphData.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.ma420;
 							                    break;
 						                    // Unknown channel types fall through to digital
 						                    // calibration.
 						                    default:
-						                    case (byte)HardwareChannelType.hardwareChannelDigital:
-							                    graphData.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.gctUseDigitalCal;
+						                    case HardwareChannelType.Digital:
+							                    graphData.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.digital;
 							                    break;
 					                    }
 					
@@ -2050,7 +2048,7 @@ namespace cyviRel
 					                    graphData.graphData.dataCalibration.transducerDigitalUnitsPulseThousandths = 1000;
 					                    graphData.graphData.dataCalibration.transducerOffsetThousandths = 0;
 
-					                    if (graphData.graphData.dataCalibration.calMode == NorveTorData.GraphCalibrationType.gctUseDigitalCal)
+					                    if (graphData.graphData.dataCalibration.calMode == NorveTorData.GraphCalibrationType.digital)
 					                    {
 						                    graphData.graphData.dataCalibration.transducerDigitalUnitsPulseThousandths =
 							                    rec[i].userTransducer.digitalUnitsPulseThousandths;
@@ -2084,7 +2082,7 @@ namespace cyviRel
 					                    graphData.graphData.dataCalibrationBackup.transducerDigitalUnitsPulseThousandths = 1000;
 					                    graphData.graphData.dataCalibrationBackup.transducerOffsetThousandths = 0;
 
-					                    if (graphData.graphData.dataCalibrationBackup.calMode == NorveTorData.GraphCalibrationType.gctUseDigitalCal)
+					                    if (graphData.graphData.dataCalibrationBackup.calMode == NorveTorData.GraphCalibrationType.digital)
 					                    {
 						                    graphData.graphData.dataCalibrationBackup.transducerDigitalUnitsPulseThousandths =
                                                 rec[i].userTransducer.digitalUnitsPulseThousandths;
@@ -2215,9 +2213,9 @@ namespace cyviRel
                     (data1.graphData.dataInfo.startTimeUTCTicks <= data2.graphData.dataInfo.graphEndTimeUTCTicks)))
                 )
                 {
-                    graphData = new NorveTorData(NorveTorData.GraphDataType.dataTypeAnalysed, "");
+                    graphData = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
                     graphData.Copy(data1,true);
-                    graphData.graphData.dataSource = NorveTorData.GraphDataSource.dataSourceCompare;
+                    graphData.graphData.dataSource = NorveTorData.GraphDataSource.DerivedUnitData;
                     graphData.graphData.dataInfo.sampleTimeTicks = data1.graphData.dataInfo.sampleTimeTicks;
                     if (data1.graphData.dataInfo.startTimeUTCTicks > data2.graphData.dataInfo.startTimeUTCTicks)
                     {
@@ -2280,9 +2278,9 @@ namespace cyviRel
             }
             else if (data1 != null)
             {
-                graphData = new NorveTorData(NorveTorData.GraphDataType.dataTypeAnalysed, "");
+                graphData = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
                 graphData.Copy(data1, true);
-                graphData.graphData.dataSource = NorveTorData.GraphDataSource.dataSourceCompare;
+                graphData.graphData.dataSource = NorveTorData.GraphDataSource.DerivedUnitData;
             }
         }
     }

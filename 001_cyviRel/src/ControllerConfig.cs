@@ -158,9 +158,9 @@ namespace cyviRel
 
             // PRV target
             targetItem = listViewExControllerConfig.CreateListItem(Words.GetTextPrompt(318));
-            // Only a flow meter has a numeric pressure. Every other controller type shows a state
-            // word.
-            if (controllerHeader.GetControllerType() != ControllerTypes.FlowMeter)
+            // Only a full modulation controller has a numeric pressure. Every other controller type
+            // shows a state word.
+            if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
             {
                 byte target;
                 controllerHeader.GetTarget2PState(out target);
@@ -209,7 +209,7 @@ namespace cyviRel
 
 
             // PRV present pressure
-            if (controllerHeader.GetControllerType() != ControllerTypes.FlowMeter)
+            if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
             {
                 byte present;
                 controllerHeader.GetPresent2PState(out present);
@@ -279,7 +279,7 @@ namespace cyviRel
 
             // This reads the mode of the profile that is active now. When no mode text matches,
             // the cell is left empty.
-            controllerHeader.GetProfileControlMode(profile, ref mode);
+            controllerHeader.GetProfileControlMode(profile, out mode);
             switch ((int)mode)
             {
                 case 0:
@@ -430,14 +430,14 @@ namespace cyviRel
                     // not run, it is still 0 and this loop adds nothing.
                     for (i = 0; i < channelCount; i++)
                     {
-                        header.CreateUploadSensorByteArray(ref sensor, i);
+                        header.CreateUploadSensorByteArray(out sensor, i);
                         uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                             sensor, sensor.Length, ref totalSize);
                         // update digital channel
-                        header.GetHardwareChannelType(i, ref hardwareChannelType);
+                        header.GetHardwareChannelType(i, out hardwareChannelType);
                         if (hardwareChannelType == HardwareChannelType.Digital)
                         {
-                            header.CreateUploadDigitalUnitsPulseByteArray(ref digitalUnits, i);
+                            header.CreateUploadDigitalUnitsPulseByteArray(out digitalUnits, i);
                             uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                                 digitalUnits, digitalUnits.Length, ref totalSize);
                         }
@@ -448,7 +448,7 @@ namespace cyviRel
             byte[] bSTDates = null;
             if (uploadSummerTime)
             {
-                controllerHeader.CreateUploadBSTDatesByteArray(ref bSTDates);
+                controllerHeader.CreateUploadBSTDatesByteArray(out bSTDates);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     bSTDates, bSTDates.Length, ref totalSize);
             }
@@ -464,28 +464,28 @@ namespace cyviRel
             byte[] offsetArray = null;
             if (uploadControl)
             {
-                controllerHeader.CreateUploadProfileControlRateByteArray(ref controlRate);
+                controllerHeader.CreateUploadProfileControlRateByteArray(out controlRate);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     controlRate, controlRate.Length, ref totalSize);
-                controllerHeader.CreateUploadTimedManualOverridePressureByteArray(ref manualPressure);
+                controllerHeader.CreateUploadTimedManualOverridePressureByteArray(out manualPressure);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     manualPressure, manualPressure.Length, ref totalSize);
-                controllerHeader.CreateUploadFlowAverageingTimeByteArray(ref averageingTime);
+                controllerHeader.CreateUploadFlowAverageingTimeByteArray(out averageingTime);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     averageingTime, averageingTime.Length, ref totalSize);
-                controllerHeader.CreateUploadFlowOverridePressureByteArray(ref flowPressure);
+                controllerHeader.CreateUploadFlowOverridePressureByteArray(out flowPressure);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     flowPressure, flowPressure.Length, ref totalSize);
-                controllerHeader.CreateUploadDeadBandByteArray(ref deadBand);
+                controllerHeader.CreateUploadDeadBandByteArray(out deadBand);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     deadBand, deadBand.Length, ref totalSize);
-                controllerHeader.CreateUploadFlowFaultTimeByteArray(ref overflowTime);
+                controllerHeader.CreateUploadFlowFaultTimeByteArray(out overflowTime);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     overflowTime, overflowTime.Length, ref totalSize);
-                controllerHeader.CreateUploadActuatorPolarityByteArray(ref polarity);
+                controllerHeader.CreateUploadActuatorPolarityByteArray(out polarity);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     polarity, polarity.Length, ref totalSize);
-                controllerHeader.CreateUploadTimedPressureOffsetByteArray(ref offsetArray);
+                controllerHeader.CreateUploadTimedPressureOffsetByteArray(out offsetArray);
                 uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                     offsetArray, offsetArray.Length, ref totalSize);
             }
@@ -508,13 +508,13 @@ namespace cyviRel
                 // Update the control mode
                 if (uploadProfileControlMode[j])
                 {
-                    controllerHeader.CreateUploadProfileEnableByteArray(ref enable, j);
+                    controllerHeader.CreateUploadProfileEnableByteArray(out enable, j);
                     uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                         enable, enable.Length, ref totalSize);
-                    controllerHeader.CreateUploadProfileModeByteArray(ref modeArray, j);
+                    controllerHeader.CreateUploadProfileModeByteArray(out modeArray, j);
                     uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                         modeArray, modeArray.Length, ref totalSize);
-                    controllerHeader.CreateUploadProfileCommentByteArray(ref comment, j);
+                    controllerHeader.CreateUploadProfileCommentByteArray(out comment, j);
                     uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                         comment, comment.Length, ref totalSize);
                     // Profile 0 also sends the manual control pressure. The other profiles never
@@ -531,14 +531,14 @@ namespace cyviRel
                 if (uploadProfileTime[j] && j > 0)
                 {
                     // only the profiles have a start and stop date and time
-                    controllerHeader.CreateUploadProfileStartEndDateByteArray(ref startEndDates, j);
+                    controllerHeader.CreateUploadProfileStartEndDateByteArray(out startEndDates, j);
                     uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                         startEndDates, startEndDates.Length, ref totalSize);
                 }
                 // Update the profile pressure table
                 if (uploadProfileTables[j])
                 {
-                    controllerHeader.CreateUploadProfileTimeTableByteArray(ref timeTable, j);
+                    controllerHeader.CreateUploadProfileTimeTableByteArray(out timeTable, j);
                     uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                         timeTable, timeTable.Length, ref totalSize);
                     controllerHeader.CreateUploadProfileFlowTableByteArray(out flowTable, j);
@@ -560,7 +560,7 @@ namespace cyviRel
                 loggerHeaderCount = header.GetLoggerDataHeaderCount();
                 for (loggerNum = 0; loggerNum < loggerHeaderCount; loggerNum++)
                 {
-                    header.CreateUploadFileRecordingStateFileByteArray(ref upload, loggerNum);
+                    header.CreateUploadFileRecordingStateFileByteArray(out upload, loggerNum);
                     uploadString.UpdateGCRUploadString(uploadStringBytes, ref controllerHeaderSize, 
                         upload, upload.Length, ref totalSize);
                 }

@@ -4,7 +4,6 @@ using valbeLia;
 using evtaTia;
 using ConfigurationStore;
 using WordFiles;
-using SYBEVANDebugLog;
 
 namespace cyviRel
 {
@@ -60,9 +59,9 @@ namespace cyviRel
                 UseCompatibleStateImageBehavior = false
             };
             listViewEx1.OnUserEvent += ControllerConfigUserEvent;
-            // Only the Editable access level allows edits. Every other level leaves the list
+            // Only the Full access level allows edits. Every other level leaves the list
             // read-only.
-            if (Configuration.GetInstance().GetConfiguration().CyvirelMode.controllerConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.Editable)
+            if (Configuration.GetInstance().GetConfiguration().CyvirelMode.controllerConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.Full)
             {
                 listViewEx1.IsReadOnly = false;
             }
@@ -152,8 +151,8 @@ namespace cyviRel
 
                 for (i = 0; i < 5; i++)
                 {
-                    controllerHeader.GetBSTDate(i, ref ta);
-                    controllerHeader.GetGMTDate(i, ref tb);
+                    controllerHeader.GetBSTDate(i, out ta);
+                    controllerHeader.GetGMTDate(i, out tb);
                     listViewEx1.SetCellDate(cellBSTFromDate[i], ta[0], ta[1], ta[2]);
                     listViewEx1.SetCellDate(cellBSTToDate[i], tb[0], tb[1], tb[2]);
                 }
@@ -234,8 +233,8 @@ namespace cyviRel
             }
             cellControlRateCombo = listViewEx1.CreateListComboSubItem(ref controlRateItem, comboStringArray, comboIntegerArray, wControl);
             // The control-rate cells are always created but are hidden on controllers other than
-            // Onyx. This keeps the row layout the same for both types.
-            if (controllerHeader.GetControllerType() != ControllerTypes.Onyx)
+            // full modulation ones. This keeps the row layout the same for both types.
+            if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
             {
                 listViewEx1.MaskCell(tempCell, true);
                 listViewEx1.MaskCell(cellControlRateCombo, true);
@@ -269,10 +268,10 @@ namespace cyviRel
             }
 
             ListViewItem tempItem;
-            // Controllers other than Onyx get only a low override pressure. Onyx gets the timed
-            // manual override, the start time, the duration and the dead band instead. The cell
-            // fields of the other branch are never assigned.
-            if (controllerHeader.GetControllerType() != ControllerTypes.Onyx)
+            // Controllers other than full modulation ones get only a low override pressure. Full
+            // modulation controllers get the timed manual override, the start time, the duration
+            // and the dead band instead. The cell fields of the other branch are never assigned.
+            if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
             {
                 // Pressures are stored on the device as whole tenths. For example, 125 is shown as
                 // 12.5.
@@ -346,8 +345,8 @@ namespace cyviRel
             comboIntegerArray = new[] { 0, 1 };
             cellActuatorPolarityCombo = listViewEx1.CreateListComboSubItem(ref tempItem, comboStringArray, comboIntegerArray, tempByte, 1);
 
-            // The timed pressure offset row exists only on Onyx.
-            if (controllerHeader.GetControllerType() == ControllerTypes.Onyx)
+            // The timed pressure offset row exists only on full modulation controllers.
+            if (controllerHeader.GetControllerType() == ControllerTypes.TypeFullModulation)
             {
                 listViewEx1.CreateListItem();
                 controllerHeader.GetOffsetOverridePressure(out ushort offsetOveridePressure);
@@ -389,16 +388,16 @@ namespace cyviRel
                 HardwareChannelType hct = default;
                 for (int i = 0; i < channelCount; i++)
                 {
-                    header.GetHardwareChannelType(i, ref hct);
+                    header.GetHardwareChannelType(i, out hct);
                     switch (hct)
                     {
-                        case HardwareChannelType.StartStopButton:
+                        case HardwareChannelType.Pressure:
                             szText = Words.GetText(115);
                             break;
-                        case HardwareChannelType.VolumeternConverter:
+                        case HardwareChannelType.mA420:
                             szText = Words.GetText(117);
                             break;
-                        case HardwareChannelType.PulseInput:
+                        case HardwareChannelType.Digital:
                             szText = Words.GetText(116);
                             break;
                     }
@@ -407,7 +406,7 @@ namespace cyviRel
                     // a real cell reference.
                     cellControllerDigitalChannelCal[i] = -1;    //set to none
                     cellControllerTotalizer[i] = -1;
-                    if (hct == HardwareChannelType.PulseInput)
+                    if (hct == HardwareChannelType.Digital)
                     {
                         tempItem = listViewEx1.CreateListItem();
                         tempCell = listViewEx1.CreateListPromptSubItem(ref tempItem, Words.GetTextDPrompt(83, i + 1), 1);
@@ -453,8 +452,8 @@ namespace cyviRel
             long dateCell;
             for (int i = 0; i < 5; i++)
             {
-                controllerHeader.GetBSTDate(i, ref ta);
-                controllerHeader.GetGMTDate(i, ref tb);
+                controllerHeader.GetBSTDate(i, out ta);
+                controllerHeader.GetGMTDate(i, out tb);
                 dateItem = listViewEx1.CreateListItem();
                 cellBSTFromDate[i] = listViewEx1.CreateListDateSubItem(ref dateItem, ta[0], ta[1], ta[2], "");
                 cellBSTToDate[i] = listViewEx1.CreateListDateSubItem(ref dateItem, tb[0], tb[1], tb[2], "");
@@ -534,7 +533,7 @@ namespace cyviRel
             // Which cells exist depends on the controller type. These branches must mirror the
             // ones in CreateControlGroup, because only the cells built for this type hold valid
             // references.
-            if (controllerHeader.GetControllerType() == ControllerTypes.Onyx)
+            if (controllerHeader.GetControllerType() == ControllerTypes.TypeFullModulation)
             {
                 // Pressures go back to the device in tenths and are rounded half up before the
                 // cast truncates. For example, 12.5 becomes 125.5, which is stored as 125, and
@@ -552,7 +551,7 @@ namespace cyviRel
                 controllerHeader.SetTimedManualOverrideStartTime((byte) minutes1, (byte) hours1);
             }
 
-            if (controllerHeader.GetControllerType() != ControllerTypes.Onyx)
+            if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
             {
                 listViewEx1.GetCellDecimal(cellLowOverridePressure, out double lowOverridePressure);
                 lowOverridePressure *= 10.0D;
@@ -572,7 +571,7 @@ namespace cyviRel
             listViewEx1.GetCellComboText(cellActuatorPolarityCombo, out dummy, out int actuatorPolarity);
             controllerHeader.SetActuatorPolarity((byte)actuatorPolarity);
 
-            if (controllerHeader.GetControllerType() == ControllerTypes.Onyx)
+            if (controllerHeader.GetControllerType() == ControllerTypes.TypeFullModulation)
             {
                 listViewEx1.GetCellDecimal(cellTimedPressureOffset, out double offsetOverridePressure);
                 offsetOverridePressure *= 10.0D;
@@ -591,8 +590,8 @@ namespace cyviRel
                 // touched.
                 for (i = 0; i < cellControllerDigitalChannelCal.Length; i++)
                 {
-                    header.GetHardwareChannelType(i, ref hct);
-                    if (hct == HardwareChannelType.PulseInput)
+                    header.GetHardwareChannelType(i, out hct);
+                    if (hct == HardwareChannelType.Digital)
                     {
                         listViewEx1.GetCellDecimal(cellControllerDigitalChannelCal[i], out double fValue);
                         // Converting back to thousandths truncates rather than rounds. For

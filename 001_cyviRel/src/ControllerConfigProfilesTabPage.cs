@@ -108,7 +108,7 @@ namespace cyviRel
 
             // Only full controller-configuration access makes the cells editable; any other level
             // shows the page read-only.
-            if (Configuration.GetInstance().GetConfiguration().CyvirelMode.controllerConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.ACCESS_LEVEL_FULL)
+            if (Configuration.GetInstance().GetConfiguration().CyvirelMode.controllerConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.Full)
             {
                 this.listViewEx1.IsReadOnly = false;
             }
@@ -136,7 +136,7 @@ namespace cyviRel
             // decide which table cells to show.
             if (cellItemRef == cellControlModeCombo)
             {
-                controllerHeader.GetProfileControlMode(profileNumber, ref controlMode);
+                controllerHeader.GetProfileControlMode(profileNumber, out controlMode);
                 string selectionText;
                 int selectionValue;
                 // The upload check is only set when the selection differs from the stored mode, so
@@ -285,7 +285,7 @@ namespace cyviRel
         {
             // The mode read here is not used; the called methods read it again themselves.
             PRVControlMode controlMode = default(PRVControlMode);
-            controllerHeader.GetProfileControlMode(profileNumber, ref controlMode);
+            controllerHeader.GetProfileControlMode(profileNumber, out controlMode);
             CreateControllerControlModeGroup();
             if (profileNumber != 0)
             {
@@ -323,11 +323,11 @@ namespace cyviRel
             }
 
             PRVControlMode controlMode = default(PRVControlMode);
-            controllerHeader.GetProfileControlMode(profileNumber, ref controlMode);
+            controllerHeader.GetProfileControlMode(profileNumber, out controlMode);
 
             // Both controller-type branches build the same combo; the choice list depends only on
             // whether the logger has digital channels. Without them only modes 0 to 2 are offered.
-            if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+            if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
             {
                 if (header.GetDigitalChannelCount() > 0)
                 {
@@ -371,7 +371,7 @@ namespace cyviRel
             controllerHeader.GetProfileComment(profileNumber, out text);
             cellCommentEdit = listViewEx1.CreateListEditSubItem(ref item, text, 15, 1, "");
 
-            // Manual pressure exists only on profile 0. The DockingStationTwoChannelManual type
+            // Manual pressure exists only on profile 0. The TypeFullModulation type
             // edits a decimal pressure; other types pick one of two states with values 1 and 2.
             if (profileNumber == 0)
             {
@@ -381,7 +381,7 @@ namespace cyviRel
                 cellitem = listViewEx1.CreateListPromptSubItem(ref item, Words.GetTextPrompt(351), 1, "");
                 listViewEx1.MakeCellEditable(cellitem, false);
 
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     string[] strings = new string[2] { Words.GetText(234), Words.GetText(235) };
                     int[] values = new int[2] { 1, 2 };
@@ -447,8 +447,8 @@ namespace cyviRel
 
             for (int i = 0; i < 16; i++)
             {
-                int seconds = 0;
                 int minutes = 0;
+                int hours = 0;
 
                 item = listViewEx1.CreateListItem("");
                 // Rows before the stored active-point count start checked. With timePoints 3, rows
@@ -456,11 +456,10 @@ namespace cyviRel
                 // is -1 and no row is checked.
                 cellTimePressureEnableCheck[i] = listViewEx1.CreateListCheckItem(ref item, "", (i <= (timePoints - 1)), "");
 
-                // The header is asked for seconds and minutes only, while the time cell is built
-                // with -1 as its first value. The store path reads the cell back as seconds,
-                // minutes and hours.
-                controllerHeader.GetProfileTimeControlTableTime(profileNumber, i, ref seconds, ref minutes);
-                cellTimePressureTime[i] = listViewEx1.CreateListTimeSubItem(ref item, -1, seconds, minutes);
+                // The table holds minutes and hours only, so the time cell is built with -1 as
+                // its seconds. The store path reads the cell back as seconds, minutes and hours.
+                controllerHeader.GetProfileTimeControlTableTime(profileNumber, i, out minutes, out hours);
+                cellTimePressureTime[i] = listViewEx1.CreateListTimeSubItem(ref item, -1, minutes, hours);
 
                 // The state values 1 to 4 are stored directly as the 2P state byte, so the order
                 // must match what the header expects.
@@ -468,12 +467,12 @@ namespace cyviRel
                 int[] values = new int[4] { 1, 2, 3, 4 };
 
                 // The time table has either a state combo (two-position controllers) or an FM
-                // pressure cell (DockingStationTwoChannelManual), never both. The reference array
+                // pressure cell (TypeFullModulation), never both. The reference array
                 // for the other kind stays all 0.
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     byte value = 0;
-                    controllerHeader.GetProfileTimeControlTable2PState(profileNumber, i, ref value);
+                    controllerHeader.GetProfileTimeControlTable2PState(profileNumber, i, out value);
                     cellTimePressureStateCombo[i] = listViewEx1.CreateListComboSubItem(ref item, strings, values, value, 1, "Select Display Mode");
                 }
                 else
@@ -481,7 +480,7 @@ namespace cyviRel
                     float pressure;
                     ushort value = 0;
 
-                    controllerHeader.GetProfileTimeControlTableFMPressure(profileNumber, i, ref value);
+                    controllerHeader.GetProfileTimeControlTableFMPressure(profileNumber, i, out value);
                     pressure = value;
                     pressure = pressure / 10;
                     cellTimePressurePressure[i] = listViewEx1.CreateListDecimalSubItem(ref item, pressure, 0, 65535, "0.00");
@@ -491,15 +490,15 @@ namespace cyviRel
                 cellFlowPressureEnableCheck[i] = listViewEx1.CreateListCheckItem(ref item, "", (i <= (flowPoints - 1)), "");
 
                 ushort flow = 0;
-                controllerHeader.GetProfileFlowControlTableFlowDLS(profileNumber, i, ref flow);
+                controllerHeader.GetProfileFlowControlTableFlowDLS(profileNumber, i, out flow);
                 // Flow is shown and stored as a whole number; the six-decimal display format does
                 // not change the stored value, since store adds 0.5 and truncates to ushort.
                 cellFlowPressureFlow[i] = listViewEx1.CreateListDecimalSubItem(ref item, flow, 0, 65535, "0.000000");
 
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     byte value = 0;
-                    controllerHeader.GetProfileFlowControlTable2PState(profileNumber, i, ref value);
+                    controllerHeader.GetProfileFlowControlTable2PState(profileNumber, i, out value);
                     cellFlowPressureStateCombo[i] = listViewEx1.CreateListComboSubItem(ref item, strings, values, value, 1, "Select Display Mode");
                 }
                 else
@@ -507,7 +506,7 @@ namespace cyviRel
                     ushort value = 0;
                     float pressure;
 
-                    controllerHeader.GetProfileFlowControlTableFMPressure(profileNumber, i, ref value);
+                    controllerHeader.GetProfileFlowControlTableFMPressure(profileNumber, i, out value);
                     pressure = value;
                     pressure = pressure / 10;
                     cellFlowPressurePressure[i] = listViewEx1.CreateListDecimalSubItem(ref item, pressure, 0, 65535, "0.00");
@@ -518,41 +517,42 @@ namespace cyviRel
         }
 
         /// <summary>
-        /// Shows or hides the time and flow table cells for the current mode in the header. Open,
-        /// Hold and Max hide both tables, LowDLSMonitor hides flow only, Closed hides time only,
-        /// and every other mode shows both.
+        /// Shows or hides the time and flow table cells for the current mode in the header. The two
+        /// flags are passed as the mask state, so true hides: no control and manual control hide
+        /// both tables, time control shows the time table only, flow control the flow table only,
+        /// and the combined modes show both.
         /// </summary>
         private void SetTimeAndFlowControlTableGroupForControlMode()
         {
             PRVControlMode controlMode = default(PRVControlMode);
-            controllerHeader.GetProfileControlMode(profileNumber, ref controlMode);
+            controllerHeader.GetProfileControlMode(profileNumber, out controlMode);
 
             bool showTimeCells = true;
             bool showFlowCells = true;
 
             switch (controlMode)
             {
-                case PRVControlMode.PRVControlModeLowDLSMonitor:
+                case PRVControlMode.FlowControl:
                     showFlowCells = false;
                     break;
-                case PRVControlMode.PRVControlModeOpen:
+                case PRVControlMode.TimeFlowControl:
                     showTimeCells = false;
                     showFlowCells = false;
                     break;
-                case PRVControlMode.PRVControlModeClosed:
+                case PRVControlMode.TimeControl:
                     showTimeCells = false;
                     break;
-                case PRVControlMode.PRVControlModeHold:
-                    showTimeCells = false;
-                    showFlowCells = false;
-                    break;
-                case PRVControlMode.PRVControlModeMax:
+                case PRVControlMode.FlowControlTimeOverride:
                     showTimeCells = false;
                     showFlowCells = false;
                     break;
-                case PRVControlMode.PRVControlModeHighDLSMonitor:
+                case PRVControlMode.FlowTimeBackup:
+                    showTimeCells = false;
+                    showFlowCells = false;
                     break;
-                case PRVControlMode.PRVControlModeLowDLSClosed:
+                case PRVControlMode.NoControl:
+                    break;
+                case PRVControlMode.ManualControl:
                     break;
                 default:
                     break;
@@ -567,7 +567,7 @@ namespace cyviRel
                 listViewEx1.MaskCell(cellTimePressureTime[i], showTimeCells);
                 // Only the pressure cell kind created for this controller type is masked, matching
                 // the branch in CreateTimeAndFlowControlTableGroup.
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     listViewEx1.MaskCell(cellTimePressureStateCombo[i], showTimeCells);
                 }
@@ -578,7 +578,7 @@ namespace cyviRel
 
                 listViewEx1.MaskCell(cellFlowPressureEnableCheck[i], showFlowCells);
                 listViewEx1.MaskCell(cellFlowPressureFlow[i], showFlowCells);
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     listViewEx1.MaskCell(cellFlowPressureStateCombo[i], showFlowCells);
                 }
@@ -613,7 +613,7 @@ namespace cyviRel
             int[] values = new int[10] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
             ProfileTimeMode modeValue = default(ProfileTimeMode);
             ProfileTimeModePeriodType periodTypeValue = default(ProfileTimeModePeriodType);
-            controllerHeader.GetProfileTimeMode(profileNumber, ref modeValue, ref periodTypeValue);
+            controllerHeader.GetProfileTimeMode(profileNumber, out modeValue, out periodTypeValue);
             cellProfileTimeModeCombo = listViewEx1.CreateListComboSubItem(ref item, strings, values, (int)modeValue, 1, "Select Display Mode");
             cellitem = listViewEx1.CreateListPromptSubItem(ref item, "", 1, "");
             listViewEx1.MakeCellEditable(cellitem, false);
@@ -673,7 +673,7 @@ namespace cyviRel
 
             if (profileNumber == 0)
             {
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     listViewEx1.GetCellComboText(cellManualControlPressureCombo, out sValue, out modeValue);
                     controllerHeader.SetManualControlPressure2P((byte)modeValue);
@@ -756,7 +756,7 @@ namespace cyviRel
                 // Hours are read from the cell, but SetProfileTimeControlTableTime below takes
                 // only minutes and hours, so seconds are dropped on store.
                 listViewEx1.GetCellTime(cellTimePressureTime[i], out tableRow[ptr].seconds, out tableRow[ptr].minutes, out tableRow[ptr].hours);
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     string sValue;
                     int value;
@@ -826,7 +826,7 @@ namespace cyviRel
             for (int i = 0; i < 16; i++)
             {
                 controllerHeader.SetProfileTimeControlTableTime(profileNumber, i, tableRow[i].minutes, tableRow[i].hours);
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     // The 2P state fits a byte because its values are only 1 to 4.
                     controllerHeader.SetProfileTimeControlTable2PState(profileNumber, i, (byte)tableRow[i].pressureValue);
@@ -882,7 +882,7 @@ namespace cyviRel
                 // which truncates to 12.
                 flow = flow + 0.5;
                 tableRow[ptr].flowValue = (ushort)flow;
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     string sValue;
                     int value;
@@ -947,7 +947,7 @@ namespace cyviRel
             for (int i = 0; i < 16; i++)
             {
                 controllerHeader.SetProfileFlowControlTableFlowDLS(profileNumber, i, tableRow[i].flowValue);
-                if (controllerHeader.GetControllerType() != ControllerTypes.DockingStationTwoChannelManual)
+                if (controllerHeader.GetControllerType() != ControllerTypes.TypeFullModulation)
                 {
                     controllerHeader.SetProfileFlowControlTable2PState(profileNumber, i, (byte)tableRow[i].pressureValue);
                 }

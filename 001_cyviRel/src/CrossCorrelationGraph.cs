@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using norvetor;
-using fpc;
 
 namespace cyviRel
 {
@@ -23,7 +22,7 @@ namespace cyviRel
             parentGraphTabPage = null;
 
             // Sets the X axis to plot data values rather than time.
-            mGraphXAxisType = GraphAxisType.Type_DataValue;
+            mGraphXAxisType = GraphAxisType.DataAxis;
         }
 
         public void SetGraphTabPage(CrossCorrelationGraphViewTabPage graphTabPage)
@@ -126,7 +125,7 @@ namespace cyviRel
             if (GetCurrentGraph() >= 0)
             {
                 if (GetGraphData(GetCurrentGraph()).graphData.dataCalibration.calMode
-                    == NorveTorData.GraphCalibrationType.GCRG_CalibrationState_None)
+                    == NorveTorData.GraphCalibrationType.none)
                 {
                     // Index 1 is the calibration entry; the null check skips the update while the
                     // properties menu has not been built.

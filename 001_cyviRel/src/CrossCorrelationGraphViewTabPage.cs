@@ -6,13 +6,10 @@ using System.IO;
 using System.Windows.Forms;
 using CustomListView;
 using norvetor;
-using timeCalibration;
 using UnitStore;
 using LocationConfigurationStore;
-using csvProcessing;
 using splitcontainerex;
 using timeConvert;
-using globalLmarsStruct;
 using exportdata;
 using System.Diagnostics;
 using ConfigurationStore;
@@ -260,9 +257,8 @@ namespace cyviRel
             minY = maxX - graphData.graphData.dataInfo.length / 2;
 
             // Scale the centred index by the first series' sample time in whole milliseconds.
-            // Example: 30 / 500 = 0.06. When that sample time is under 1 ms the divisor is 0, and
-            // float division then gives infinity or NaN instead of throwing.
-            minY /= pipeTimeMilliseconds;
+            // Example: 30 samples of 500 ms give 15000 ms.
+            minY *= pipeTimeMilliseconds;
 
             ListViewItem sensorTypeItem3 = crossCorrelationConigListViewEx1.CreateListItem(Words.GetText(679));
             crossCorrelationConigListViewEx1.CreateListPromptSubItem(ref sensorTypeItem3, minY.ToString(), 1, "");
@@ -532,7 +528,7 @@ namespace cyviRel
                     if (tmpGraphData != null)
                     {
 
-                        dataGraph.GetGraphVisibleMinMaxAvgTotal(ref tmpGraphData, ref minY, ref maxY, ref avgY, ref totalY);
+                        dataGraph.GetGraphVisibleMinMaxAvgTotal(ref tmpGraphData, out minY, out maxY, out avgY, out totalY);
 
                         switch (tmpGraphData.graphData.dataCalibration.sensorTypeCode)
                         {
@@ -896,7 +892,7 @@ namespace cyviRel
                     // The per-location export file name from the location configuration is used
                     // only when CreateLoggerFolder returns 2. It is indexed by the series file
                     // number and overrides the default name when not empty.
-                    if (SYBEVANDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
+                    if (GCRDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
                                                       tmpGraphData.graphData.locationName, out outPath) == 2)
                     {
                         LocationConfiguration locConfig = new LocationConfiguration(tmpGraphData.graphData.locationName, outPath);
@@ -1003,7 +999,7 @@ namespace cyviRel
                     tmpStr = tmpStr.Replace('*', '_');
                     tmpStr = tmpStr.Replace('?', '_');
                     string outPath;
-                    if (SYBEVANDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
+                    if (GCRDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
                                                       tmpGraphData.graphData.locationName, out outPath) == 2)
                     {
                         LocationConfiguration locConfig = new LocationConfiguration(tmpGraphData.graphData.locationName, outPath);
@@ -1306,7 +1302,7 @@ namespace cyviRel
                     tmpStr = tmpStr.Replace('*', '_');
                     tmpStr = tmpStr.Replace('?', '_');
                     string outPath;
-                    if (SYBEVANDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
+                    if (GCRDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
                                                       tmpGraphData.graphData.locationName, out outPath) == 2)
                     {
                         LocationConfiguration locConfig = new LocationConfiguration(tmpGraphData.graphData.locationName, outPath);
@@ -1479,12 +1475,12 @@ namespace cyviRel
             Configuration.GetInstance().GetPrintingHeaderImageLeft(out printHeaders.headerImageFileLeftEnable,
                                                                   out printHeaders.headerImageFileLeft,
                                                                   out printHeaders.headerImageFileLeftScalingPercentage);
-            Configuration.GetInstance().GetPrintingHeaderImageCenter(ref printHeaders.headerImageFileCenterEnable,
-                                                                  ref printHeaders.headerImageFileCenter,
-                                                                  ref printHeaders.headerImageFileCenterScalingPercentage);
-            Configuration.GetInstance().GetPrintingHeaderImageRight(ref printHeaders.headerImageFileRightEnable,
-                                                                   ref printHeaders.headerImageFileRight,
-                                                                   ref printHeaders.headerImageFileRightScalingPercentage);
+            Configuration.GetInstance().GetPrintingHeaderImageCenter(out printHeaders.headerImageFileCenterEnable,
+                                                                  out printHeaders.headerImageFileCenter,
+                                                                  out printHeaders.headerImageFileCenterScalingPercentage);
+            Configuration.GetInstance().GetPrintingHeaderImageRight(out printHeaders.headerImageFileRightEnable,
+                                                                   out printHeaders.headerImageFileRight,
+                                                                   out printHeaders.headerImageFileRightScalingPercentage);
             printingHeadersFooters.PrintingHeadersFooters printingHeadersFootersClass =
                 new printingHeadersFooters.PrintingHeadersFooters(printHeaders);
 

@@ -85,7 +85,7 @@ namespace cyviRel
         {
             sourceGraphData.ConvertUnitDataToRawData();
             
-            crossCorrelationData = new NorveTorData(NorveTorData.GraphDataType.Graph, "");
+            crossCorrelationData = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
 
             crossCorrelationData.Copy(sourceGraphData, true);
             

@@ -39,36 +39,36 @@ namespace cyviRel
         /// </summary>
         public override string GetLoggingModeText (valbeLia.LoggingModes loggingMode)
         {
-            // Each logging mode maps to one fixed word-file entry. Any mode not listed, including
-            // LoggingModeUnknown, falls to the default entry, so a new mode added to the header
+            // Each logging mode maps to one fixed word-file entry. Any mode not listed, like Count,
+            // falls to the default entry, so a new mode added to the header
             // shows the unknown text until a case is added here.
             switch (loggingMode)
             {
-                case valbeLia.LoggingModes.LoggingModePrelimEasyLog:
+                case valbeLia.LoggingModes.Cumulative:
                     return (WordFiles.Words.GetText(163));
-                case valbeLia.LoggingModes.LoggingModeEasyLog:
+                case valbeLia.LoggingModes.Event:
                     return (WordFiles.Words.GetText(486));
-                case valbeLia.LoggingModes.LoggingModeRTC:
+                case valbeLia.LoggingModes.Instantaneous:
                     return (WordFiles.Words.GetText(165));
-                case valbeLia.LoggingModes.LoggingModeOnDemand:
+                case valbeLia.LoggingModes.Maximum:
                     return (WordFiles.Words.GetText(166));
-                case valbeLia.LoggingModes.LoggingModeInterval:
+                case valbeLia.LoggingModes.Minimum:
                     return (WordFiles.Words.GetText(167));
-                case valbeLia.LoggingModes.LoggingModeDontOverwrite:
+                case valbeLia.LoggingModes.MaximumCount:
                     return (WordFiles.Words.GetText(305));
-                case valbeLia.LoggingModes.LoggingModeOverwrite:
+                case valbeLia.LoggingModes.MinimumCount:
                     return (WordFiles.Words.GetText(306));
-                case valbeLia.LoggingModes.LoggingModeDontOverwriteUntil:
+                case valbeLia.LoggingModes.MaximumEvent:
                     return (WordFiles.Words.GetText(307));
-                case valbeLia.LoggingModes.LoggingModeDontOverwriteTrigger:
+                case valbeLia.LoggingModes.MinimumEvent:
                     return (WordFiles.Words.GetText(308));
-                case valbeLia.LoggingModes.LoggingModeEasyTagL:
+                case valbeLia.LoggingModes.PIT:
                     return (WordFiles.Words.GetText(585));
-                case valbeLia.LoggingModes.LoggingModeEasyTag6:
+                case valbeLia.LoggingModes.PITCumulative:
                     return (WordFiles.Words.GetText(586));
-                case valbeLia.LoggingModes.LoggingModeEasyTagS:
+                case valbeLia.LoggingModes.StateTime:
                     return (WordFiles.Words.GetText(587));
-                case valbeLia.LoggingModes.LoggingModeUnknown:
+                case valbeLia.LoggingModes.Count:
                 default:
                     return (WordFiles.Words.GetText(309));
             }
@@ -79,68 +79,68 @@ namespace cyviRel
         /// </summary>
         public override void SetCurrentStateText()
         {
-            // The file number is read once for the current state and used by the per-channel cases
+            // The file number is read once for the current state and used by the per-file cases
             // below, which show it one-based in the text.
             byte stateFileNumber = GetStateFileNumber(CommState.GetCurrentState());
 
             // States with no case here leave the state text unchanged rather than clearing it.
             switch (CommState.GetCurrentState())
             {
-                case CommsStateMachine.stateMachineStates.commsCommandStateType:
+                case CommsStateMachine.stateMachineStates.GCRDownloadGenericHeader:
                     SetStateText(WordFiles.Words.GetText(98));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateOn:
+                case CommsStateMachine.stateMachineStates.GCRDownloadLoggerHeader:
                     SetStateText(WordFiles.Words.GetText(99));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateOff:
+                case CommsStateMachine.stateMachineStates.GCRDownloadControllerHeader:
                     SetStateText(WordFiles.Words.GetText(399));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateDownloadCommand:
+                case CommsStateMachine.stateMachineStates.GCRDownloadTelemetryHeader:
                     SetStateText(WordFiles.Words.GetText(410));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommand:
+                case CommsStateMachine.stateMachineStates.GCRDownloadAlarmsHeader:
                     SetStateText(WordFiles.Words.GetText(651));
                     break;
-                // All limit-read states share one text with the channel number in it. With a state
+                // All file header states share one text with the file number in it. With a state
                 // file number of 0 the text shows 1, with 2 it shows 3.
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandTemperatureInfo:
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandTemperatureAlarmHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandTemperatureAlarmLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandTemperatureFatalHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandTemperatureFatalLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandAlarmHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandAlarmLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandFatalHigh:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader0:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader1:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader2:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader3:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader4:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader5:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader6:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeader7:
                     SetStateText(WordFiles.Words.GetTextD(100, stateFileNumber + 1));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandBattery:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileHeaderff:
                     SetStateText(WordFiles.Words.GetText(101));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateLimitsCommandLogMode:
+                case CommsStateMachine.stateMachineStates.GCRUploadCommands:
                     SetStateText(WordFiles.Words.GetText(102));
                     break;
-                // Plot states share one text with the one-based channel number, the same way as
-                // the limit states above.
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandTemperatureInfo:
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandTemperatureAlarmHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandTemperatureAlarmLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandTemperatureFatalHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandTemperatureFatalLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandAlarmHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandAlarmLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStatePlotCommandFatalHigh:
+                // File data states share one text with the one-based file number, the same way as
+                // the file header states above.
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData0:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData1:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData2:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData3:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData4:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData5:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData6:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileData7:
                     SetStateText(WordFiles.Words.GetTextD(103, stateFileNumber + 1));
                     break;
-                // Upload states reuse the plot text for the channel and add a second word-file
+                // Incremental data states reuse the file data text and add a second word-file
                 // entry after a space, so both phrases must read well when joined.
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandTemperatureInfo:
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandTemperatureAlarmHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandTemperatureAlarmLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandTemperatureFatalHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandTemperatureFatalLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandAlarmHigh:
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandAlarmLow:
-                case CommsStateMachine.stateMachineStates.commsCommandStateUploadCommandFatalHigh:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData0:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData1:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData2:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData3:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData4:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData5:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData6:
+                case CommsStateMachine.stateMachineStates.GCRDownloadFileIncrementalData7:
                     {
                         string settingsText;
 
@@ -150,26 +150,26 @@ namespace cyviRel
                         SetStateText(settingsText);
                     }
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateInitStatusResponse:
+                case CommsStateMachine.stateMachineStates.ModemInitialise:
                     SetStateText(WordFiles.Words.GetText(572));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateInitBaseStatusResponse:
+                case CommsStateMachine.stateMachineStates.ModemSetReset:
                     SetStateText(WordFiles.Words.GetText(573));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateNextTag:
+                case CommsStateMachine.stateMachineStates.ModemSetDefaultControlString:
                     SetStateText(WordFiles.Words.GetText(574));
                     break;
-                // Clearing a tag shows the same text as moving to the next tag.
-                case CommsStateMachine.stateMachineStates.commsCommandStateClearTag:
+                // Both modem control strings show the same text.
+                case CommsStateMachine.stateMachineStates.ModemSetUserControlString:
                     SetStateText(WordFiles.Words.GetText(574));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateReadSummaryData:
+                case CommsStateMachine.stateMachineStates.ModemDial:
                     SetStateText(WordFiles.Words.GetText(575));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateLogStatus:
+                case CommsStateMachine.stateMachineStates.ModemPlusPlusPlus:
                     SetStateText(WordFiles.Words.GetText(576));
                     break;
-                case CommsStateMachine.stateMachineStates.commsCommandStateBattery:
+                case CommsStateMachine.stateMachineStates.ModemHangup:
                     SetStateText(WordFiles.Words.GetText(577));
                     break;
             }

@@ -84,15 +84,12 @@ namespace cyviRel
                 // scrolling back to the old cell.
                 dataGrid.CurrentCell = null;
 
-                Rectangle cellRect =
-                    dataGrid.GetCellDisplayRectangle(0, dataGrid.FirstDisplayedScrollingRowIndex, false);
-
                 Rectangle gridRect = dataGrid.DisplayRectangle;
 
-                // Rows visible, from the first visible row's height; a third of it is the margin
-                // left above the chosen row, e.g. 30 rows puts the row 10 below the top.
+                // Rows visible, from the row height; a third of it is the margin left above the
+                // chosen row, e.g. 30 rows puts the row 10 below the top.
                 int visibleRows =
-                    gridRect.Height / cellRect.Height;
+                    gridRect.Height / dataGrid.RowTemplate.Height;
 
                 visibleRows /= 3;
 

@@ -83,13 +83,11 @@ namespace cyviRel
                 // Clearing the current cell first stops the grid from scrolling by itself to the
                 // old selection while the scroll position is being changed.
                 dataGrid.CurrentCell = null;
-                Rectangle rect = dataGrid.GetCellDisplayRectangle(0, dataGrid.FirstDisplayedScrollingRowIndex, false);
                 Rectangle rect2 = dataGrid.DisplayRectangle;
-                // Rows that fit on screen are estimated from the first visible row's height. With
-                // 300 px of display and 20 px rows that is 15 rows, divided by 3 gives 5, so the
-                // cursor row sits about a third of the way down. A zero row height would throw
-                // here.
-                int rowsDisplayed = rect2.Height / rect.Height;
+                // Rows that fit on screen are estimated from the row height. With 300 px of
+                // display and 20 px rows that is 15 rows, divided by 3 gives 5, so the cursor row
+                // sits about a third of the way down.
+                int rowsDisplayed = rect2.Height / dataGrid.RowTemplate.Height;
                 rowsDisplayed /= 3;
                 if (index < rowsDisplayed)
                 {

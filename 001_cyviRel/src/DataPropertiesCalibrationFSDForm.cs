@@ -177,7 +177,7 @@ namespace cyviRel
             Units.sensorTypeStruct sensor = new Units.sensorTypeStruct();
             for (int index = 0; index < numSensors; index++)
             {
-                Units.GetInstance().GetSensorType(index, ref sensor);
+                Units.GetInstance().GetSensorType(index, out sensor);
                 comboSensors[index].text = sensor.sensorTypeName;
                 comboSensors[index].value = sensor.sensorTypeCode;
                 comboBoxSensorType.Items.Add(sensor.sensorTypeName);
@@ -207,7 +207,7 @@ namespace cyviRel
 
             for (index = 0; index < numUnits; index++)
             {
-                Units.GetInstance().GetUnit(index, Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, ref unit);
+                Units.GetInstance().GetUnit(index, Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, out unit);
                 units[index] = unit.unitName;
                 unitIndex[index] = index;
                 // A unit code is treated as a position in the unit list for the sensor type. If
@@ -241,7 +241,7 @@ namespace cyviRel
 
             for (index = 0; index < numUnits; index++)
             {
-                Units.GetInstance().GetUnit(index, Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, ref unit);
+                Units.GetInstance().GetUnit(index, Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, out unit);
                 units[index] = unit.unitName;
                 unitIndex[index] = index;
                 idx = this.comboBoxUnit.Items.Add(unit.unitName);
@@ -375,7 +375,7 @@ namespace cyviRel
             // GetSensorFromName fills userSensor from the selected name, including its type code,
             // and the unit list is then rebuilt for that code.
             userSensor.sensorTypeName = (string)this.comboBoxSensorType.SelectedItem;
-            Units.GetInstance().GetSensorFromName(userSensor.sensorTypeName, ref userSensor);
+            Units.GetInstance().GetSensorFromName(userSensor.sensorTypeName, out userSensor);
             UpdateUnitsCombo();
         }
     }

@@ -247,7 +247,7 @@ namespace cyviRel
 
             for (i = 0; i < mySensorTypeCount; i++)
             {
-                UnitStore.Units.GetInstance().GetSensorType(i, ref mySensor);
+                UnitStore.Units.GetInstance().GetSensorType(i, out mySensor);
                 comboSensors[i].text = mySensor.sensorTypeName;
                 comboSensors[i].value = mySensor.sensorTypeCode;
                 this.comboBoxSensorType.Items.Add(mySensor.sensorTypeName);

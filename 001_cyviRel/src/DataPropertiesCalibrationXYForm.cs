@@ -173,7 +173,7 @@ namespace cyviRel
 
             for (int i = 0; i < sensorCount; i++)
             {
-                UnitStore.Units.GetInstance().GetSensorType(i, ref tempSensor);
+                UnitStore.Units.GetInstance().GetSensorType(i, out tempSensor);
                 comboSensors[i].text = tempSensor.sensorTypeName;
                 comboSensors[i].value = tempSensor.sensorTypeCode;
                 comboBoxSensorType.Items.Add(tempSensor.sensorTypeName);

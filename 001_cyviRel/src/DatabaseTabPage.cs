@@ -328,7 +328,7 @@ namespace cyviRel
         {
 			bool isArchive = false;
 
-			if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().CyvirelMode.mode == ConfigurationStore.Configuration.SoftwareModes.Archive)
+			if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().CyvirelMode.mode == ConfigurationStore.Configuration.SoftwareModes.Master)
 				isArchive = true;
 
 			string mergeToString = WordFiles.Words.GetTextS((int)textIndex.MergeIntos, mergeToDatabaseTabName);
@@ -504,7 +504,7 @@ namespace cyviRel
 			loggerSeparator1.Visible = this.parentForm.IsFullVersion;
 			siteMenuItems[7] = loggerSeparator1;
 
-			MenuItem[] logger2Items = new MenuItem[5];
+			MenuItem[] logger2Items = new MenuItem[7];
 
 			logger2Items[0] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.ConfigureLogger), new System.EventHandler(treeMenuLoggerConfigureLoggerClicked));
 			logger2Items[0].Visible = this.parentForm.IsFullVersion;
@@ -514,6 +514,8 @@ namespace cyviRel
 			logger2Items[2] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadData), new System.EventHandler(treeMenuLoggerDownloadDataClicked));
 			logger2Items[3] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadIncrementalData), new System.EventHandler(treeMenuLoggerDownloadIncrementalDataClicked));
 			logger2Items[4] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.RepeatDownload), new System.EventHandler(treeMenuLoggerDownloadRepeatDataClicked));
+			logger2Items[5] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LoggerRealTimeValues), new System.EventHandler(treeMenuLoggerInstantaneousClicked));
+			logger2Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StopRecording), new System.EventHandler(treeMenuLoggerStopClicked));
 
 			MenuItem loggerItem2 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Communications), logger2Items);
 			loggerItem2.Visible = this.parentForm.IsFullVersion;
@@ -564,7 +566,7 @@ namespace cyviRel
 			loggerSiteNoDataSeparator1.Visible = this.parentForm.IsFullVersion;
 			siteNoDataMenuItems[7] = loggerSiteNoDataSeparator1;
 
-			MenuItem[] logger4Items = new MenuItem[5];
+			MenuItem[] logger4Items = new MenuItem[7];
 
 			logger4Items[0] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.ConfigureLogger), new System.EventHandler(treeMenuLoggerConfigureLoggerClicked));
 			logger4Items[0].Visible = this.parentForm.IsFullVersion;
@@ -573,6 +575,8 @@ namespace cyviRel
 			logger4Items[2] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadAllData), new System.EventHandler(treeMenuLoggerDownloadDataClicked));
 			logger4Items[3] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.DownloadIncrementalData), new System.EventHandler(treeMenuLoggerDownloadIncrementalDataClicked));
 			logger4Items[4] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.RepeatDownload), new System.EventHandler(treeMenuLoggerDownloadRepeatDataClicked));
+			logger4Items[5] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.LoggerRealTimeValues), new System.EventHandler(treeMenuLoggerInstantaneousClicked));
+			logger4Items[6] = new MenuItem(WordFiles.Words.GetTextButton((int)textIndex.StopRecording), new System.EventHandler(treeMenuLoggerStopClicked));
 
 			MenuItem loggerItem4 = new MenuItem(WordFiles.Words.GetText((int)textIndex.Communications), logger4Items);
 			loggerItem4.Visible = this.parentForm.IsFullVersion;
@@ -780,6 +784,20 @@ namespace cyviRel
 			treeFileTimeMenu = new ContextMenu(fileTimeMenuItems);
 
 			treeView1.NodeMouseClick += new TreeNodeMouseClickEventHandler(this.TreeNodeMouseClickEventHandler);
+			treeView1.MouseDown += new MouseEventHandler(this.TreeViewMouseDown);
+		}
+
+		/// <summary>
+		/// Picks the node's menu as the button goes down, because Mono shows the context menu
+		/// before it raises NodeMouseClick.
+		/// </summary>
+		private void TreeViewMouseDown(object sender, MouseEventArgs e)
+		{
+			TreeNode node = treeView1.GetNodeAt(e.X, e.Y);
+			if (node != null)
+			{
+				TreeNodeMouseClickEventHandler(sender, new TreeNodeMouseClickEventArgs(node, e.Button, e.Clicks, e.X, e.Y));
+			}
 		}
 
 		/// <summary>
@@ -814,7 +832,7 @@ namespace cyviRel
 						treeView1.ContextMenu = treeSiteNoDataMenu;
 					break;
 				case tagFileString:
-					if(ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.FileMode)
+					if(ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.byFile)
                     {
 						if (ConfigurationStore.Configuration.GetInstance().GetAdvanedAllowFileDelete() == true)
 							treeView1.ContextMenu = treeAdvancedFileMenu;
@@ -980,7 +998,7 @@ namespace cyviRel
 				selectedNode.Nodes.Add(newNode);
 
 				string errorId;
-				int retValue = SYBEVANDatabase.CreateLoggerFolder(databasePath, newItemName, out errorId);
+				int retValue = GCRDatabase.CreateLoggerFolder(databasePath, newItemName, out errorId);
 
 				while (retValue == 2)
 				{
@@ -990,7 +1008,7 @@ namespace cyviRel
 					
 					newItemName += idx.ToString();
 					newNode.Text = newItemName;
-					retValue = SYBEVANDatabase.CreateLoggerFolder(databasePath, newItemName, out errorId);
+					retValue = GCRDatabase.CreateLoggerFolder(databasePath, newItemName, out errorId);
 				}
 
 				renameMode = RenameMode.NewItem;
@@ -1116,7 +1134,7 @@ namespace cyviRel
 					bool renameSucceeded = true;
 					if (nodeType==tagSiteString)
 					{
-						if (SYBEVANDatabase.RenameLoggerFolder(databasePath, oldTreeName, newTreeName) == false)
+						if (GCRDatabase.RenameLoggerFolder(databasePath, oldTreeName, newTreeName) == false)
                         {
 							renameSucceeded = false;
 							string warningString;
@@ -1204,20 +1222,20 @@ namespace cyviRel
 					string treeNodeString = GetFileNodeFilename(selectedTree);
 					fileName += treeNodeString;
 
-					sybevanParametersLoggingFileInfo fileInfo = new sybevanParametersLoggingFileInfo();
-					if (SYBEVANDatabase.ReadSYBEVANLoggerParametersFile(SYBEVANDatabase.CreateLoggerParametersFilenameFromDataFilename(fileName), ref fileInfo) == true)
+					gcrParametersLoggingFileInfo fileInfo = new gcrParametersLoggingFileInfo();
+					if (GCRDatabase.ReadGCRLoggerParametersFile(GCRDatabase.CreateLoggerParametersFilenameFromDataFilename(fileName), out fileInfo) == true)
 					{
 						tormeTro.TormeTro genericHeader = new tormeTro.TormeTro();
 						valbeLia.ValbeLia loggerHeader = new valbeLia.ValbeLia();
 						evtaTia.EvtaTia controllerHeader = null;
-						sybevanTelemetryHeader.SYBEVANTelemetryHeader telemetryHeader = null;
+						gcrTelemetryHeader.GCRTelemetryHeader telemetryHeader = null;
 						oblaLix.OblaLix alarmsHeader = null;
 
 						byte[] data;
-						SYBEVANDatabase.ConvertHexStringToByteArray(fileInfo.genericHeaderString, out data);
+						GCRDatabase.ConvertHexStringToByteArray(fileInfo.genericHeaderString, out data);
 						genericHeader.GetTormeTroFromBinaryReader(data);
 
-						SYBEVANDatabase.ConvertHexStringToByteArray(fileInfo.loggerHeaderString, out data);
+						GCRDatabase.ConvertHexStringToByteArray(fileInfo.loggerHeaderString, out data);
 						loggerHeader.CopyByteArrayIntoLoggerHeader(data);
 
 						// Channel and file headers are copied by their position in the stored
@@ -1225,7 +1243,7 @@ namespace cyviRel
 						for (int i = 0; i < fileInfo.channelHeaderString.Length; i++)
 						{
 							byte[] data2;
-							SYBEVANDatabase.ConvertHexStringToByteArray(fileInfo.channelHeaderString[i], out data2);
+							GCRDatabase.ConvertHexStringToByteArray(fileInfo.channelHeaderString[i], out data2);
 							loggerHeader.CopyByteArrayIntoLoggerHardwareChannelHeader(i, data2, 0);
 						}
 
@@ -1233,42 +1251,42 @@ namespace cyviRel
 						for (int i = 0; i < fileInfo.fileHeaderString.Length; i++)
 						{
 							byte[] data3;
-							SYBEVANDatabase.ConvertHexStringToByteArray(fileInfo.fileHeaderString[i], out data3);
+							GCRDatabase.ConvertHexStringToByteArray(fileInfo.fileHeaderString[i], out data3);
 							loggerHeader.CopyByteArrayIntoLoggerFileDataHeader(i, data3, 0);
 						}
 
-						sybevanParametersAlarmsInfo alarmsInfo = new sybevanParametersAlarmsInfo();
-						if (SYBEVANDatabase.ReadSYBEVANAlarmsParametersFile(SYBEVANDatabase.CreateAlarmParametersFilenameFromDataFilename(fileName), ref alarmsInfo) == true)
+						gcrParametersAlarmsInfo alarmsInfo = new gcrParametersAlarmsInfo();
+						if (GCRDatabase.ReadGCRAlarmsParametersFile(GCRDatabase.CreateAlarmParametersFilenameFromDataFilename(fileName), out alarmsInfo) == true)
                         {
 							alarmsHeader = new oblaLix.OblaLix();
 
 							byte[] data4;
-							SYBEVANDatabase.ConvertHexStringToByteArray(alarmsInfo.alarmsHeaderString, out data4);
+							GCRDatabase.ConvertHexStringToByteArray(alarmsInfo.alarmsHeaderString, out data4);
 							alarmsHeader.CopyByteArrayIntoAlarmsHeader(data4);
 						}
 
-						sybevanParametersTelemetryInfo telemetryInfo = new sybevanParametersTelemetryInfo();
-						if (SYBEVANDatabase.ReadSYBEVANTelemetryParametersFile(SYBEVANDatabase.CreateTelemetryParametersFilenameFromDataFilename(fileName), ref telemetryInfo) == true)
+						gcrParametersTelemetryInfo telemetryInfo = new gcrParametersTelemetryInfo();
+						if (GCRDatabase.ReadGCRTelemetryParametersFile(GCRDatabase.CreateTelemetryParametersFilenameFromDataFilename(fileName), out telemetryInfo) == true)
 						{
-							telemetryHeader = new sybevanTelemetryHeader.SYBEVANTelemetryHeader();
+							telemetryHeader = new gcrTelemetryHeader.GCRTelemetryHeader();
 
 							byte[] data5;
-							SYBEVANDatabase.ConvertHexStringToByteArray(telemetryInfo.telemetryHeaderString, out data5);
+							GCRDatabase.ConvertHexStringToByteArray(telemetryInfo.telemetryHeaderString, out data5);
 							telemetryHeader.CopyByteArrayIntoTelemetryHeader(data5);
 						}
 
-						sybevanParametersControllerInfo controllerInfo = new sybevanParametersControllerInfo();
-						if (SYBEVANDatabase.ReadSYBEVANControllerParametersFile(SYBEVANDatabase.CreateControllerParametersFilenameFromDataFilename(fileName), ref controllerInfo) == true)
+						gcrParametersControllerInfo controllerInfo = new gcrParametersControllerInfo();
+						if (GCRDatabase.ReadGCRControllerParametersFile(GCRDatabase.CreateControllerParametersFilenameFromDataFilename(fileName), out controllerInfo) == true)
                         {
 							controllerHeader = new evtaTia.EvtaTia();
 
 							byte[] data6;
-							SYBEVANDatabase.ConvertHexStringToByteArray(controllerInfo.controllerHeaderString, out data6);
+							GCRDatabase.ConvertHexStringToByteArray(controllerInfo.controllerHeaderString, out data6);
 							controllerHeader.CopyByteArrayIntoControllerHeader(data6);
 
 							for (int i = 0; i < controllerInfo.controllerHeaderProfileString.Length; i++)
 							{
-								SYBEVANDatabase.ConvertHexStringToByteArray(controllerInfo.controllerHeaderProfileString[i], out data);
+								GCRDatabase.ConvertHexStringToByteArray(controllerInfo.controllerHeaderProfileString[i], out data);
 								controllerHeader.CopyByteArrayIntoControllerProfileHeader(i, data, 0);
 							}
 						}
@@ -1325,7 +1343,7 @@ namespace cyviRel
 						switch (nodeType)
 						{
 							case tagSiteString:
-								if (!SYBEVANDatabase.DeleteLoggerFolder(databasePath, selectedNode.Text))
+								if (!GCRDatabase.DeleteLoggerFolder(databasePath, selectedNode.Text))
 								{
 									treeUpdated = false;
 									MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText((int)textIndex.UnableToDeleteLocationFolder), WordFiles.Words.GetText((int)textIndex.DeleteError), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1335,7 +1353,7 @@ namespace cyviRel
 								string filename = GetFileNodeFilename(selectedNode);
 
 								// A file's folder is its parent node's text.
-								if (SYBEVANDatabase.DeleteDataFile(databasePath, selectedNode.Parent.Text, filename) == false)
+								if (GCRDatabase.DeleteDataFile(databasePath, selectedNode.Parent.Text, filename) == false)
 								{
 									treeUpdated = false;
 									MessageBox.Show((IWin32Window)this, WordFiles.Words.GetText((int)textIndex.CannotDeleteDataFile), WordFiles.Words.GetText((int)textIndex.DeleteError), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1346,7 +1364,7 @@ namespace cyviRel
 						}
 						if (treeUpdated)
 						{
-							treeView1.Nodes.Remove(selectedNode);
+							selectedNode.Remove();
 							SaveDatabaseTree();
 						}
 					}
@@ -1634,7 +1652,7 @@ namespace cyviRel
 		{
 			bool retValue = false;
 
-			if (SYBEVANDatabase.CreateFolder(databasePath) > 0)
+			if (GCRDatabase.CreateFolder(databasePath) > 0)
 			{
 				string fileName = databasePath;
 				fileName += @"\";
@@ -1865,14 +1883,14 @@ namespace cyviRel
 				FileInfo[] fileInfo = locationDirectoryInfo.GetFiles();
 				if (fileInfo.Length > 0)
 				{
-					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.FileMode)
+					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.byFile)
                     {
 						foreach (FileInfo locationFileInfo in fileInfo)
 						{
 							string dataExtension = locationFileInfo.Extension.ToLower();
 							if (dataExtension == ".xml")
 							{
-								string filenameString = SYBEVANDatabase.CreateFileTreeDisplayNameFileMode(locationFileInfo.Name, nodeNameString, databasePath);
+								string filenameString = GCRDatabase.CreateFileTreeDisplayNameFileMode(locationFileInfo.Name, nodeNameString, databasePath);
 								if (filenameString.Length > 0)
 								{
 									fileTreeNode = new TreeNode(filenameString);
@@ -1884,7 +1902,7 @@ namespace cyviRel
 							
 							if (dataExtension == ".usr")
 							{
-								string filenameString = SYBEVANDatabase.CreateFileTreeDisplayNameFileMode(locationFileInfo.Name, nodeNameString, databasePath);
+								string filenameString = GCRDatabase.CreateFileTreeDisplayNameFileMode(locationFileInfo.Name, nodeNameString, databasePath);
 								if (filenameString.Length > 0)
 								{
 									filenameString += " (";
@@ -1905,7 +1923,7 @@ namespace cyviRel
 							string dataExtension = locationFileInfo.Extension.ToLower();
 							if (dataExtension == ".xml")
 							{
-								string filenameString = SYBEVANDatabase.CreateFileTreeDisplayNameTimeMode(locationFileInfo.Name, nodeNameString, databasePath);
+								string filenameString = GCRDatabase.CreateFileTreeDisplayNameTimeMode(locationFileInfo.Name, nodeNameString, databasePath);
 								if (filenameString.Length > 0)
 								{
 									bool found = false;
@@ -1979,13 +1997,13 @@ namespace cyviRel
 				FileInfo[] fileInfo = locationDirectoryInfo.GetFiles();
 				if (fileInfo.Length > 0)
 				{
-					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.FileMode)
+					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.byFile)
 					{ 
 						foreach (FileInfo locationFileInfo in fileInfo)
 						{
 							if (locationFileInfo.Extension.ToLower() == ".xml")
 							{
-								string filenameString = SYBEVANDatabase.CreateFileTreeDisplayNameFileMode(locationFileInfo.Name, nodeNameString, databasePath);
+								string filenameString = GCRDatabase.CreateFileTreeDisplayNameFileMode(locationFileInfo.Name, nodeNameString, databasePath);
 								if (filenameString.Length > 0)
 								{
 									fileTreeNode = new TreeNode(filenameString);
@@ -2002,7 +2020,7 @@ namespace cyviRel
 						{
 							if (locationFileInfo.Extension.ToLower() == ".xml")
 							{
-								string filenameString = SYBEVANDatabase.CreateFileTreeDisplayNameTimeMode(locationFileInfo.Name, nodeNameString, databasePath);
+								string filenameString = GCRDatabase.CreateFileTreeDisplayNameTimeMode(locationFileInfo.Name, nodeNameString, databasePath);
 								if (filenameString.Length > 0)
 								{
 									bool found = false;
@@ -2040,9 +2058,9 @@ namespace cyviRel
 
 				if (nodeTagType == tagFileString)
 				{
-					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.FileMode)
+					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.byFile)
                     {
-						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().FileSelection.GraphFileOpenMode == ConfigurationStore.Configuration.FileOpenMode.Recording)
+						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().FileSelection.GraphFileOpenMode == ConfigurationStore.Configuration.FileOpenMode.selectedFile)
 						{
 							LoadFile(treeView1.SelectedNode);
 						}
@@ -2054,7 +2072,7 @@ namespace cyviRel
 					else
                     {
 						cyviRel.Configurations.DataPeriodSelection dataPeriod = ConfigurationStore.Configuration.GetInstance().GetDataOpenFilePeriod();
-						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().FileSelection.GraphFileOpenMode == ConfigurationStore.Configuration.FileOpenMode.Recording)
+						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().FileSelection.GraphFileOpenMode == ConfigurationStore.Configuration.FileOpenMode.selectedFile)
 						{
 							LoadFileByTime(treeView1.SelectedNode, dataPeriod);
 						}
@@ -2255,7 +2273,7 @@ namespace cyviRel
 				string nodeType = GetNodeTagType(treeView1.SelectedNode);
 				if (nodeType == tagFileString)
 				{
-					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.FileMode)
+					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.byFile)
 					{
 						LoadFile(treeView1.SelectedNode);
 					}
@@ -2275,7 +2293,7 @@ namespace cyviRel
 				string nodeType = GetNodeTagType(treeView1.SelectedNode);
 				if(nodeType == tagFileString)
 				{
-					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.FileMode)
+					if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.byFile)
 					{
 						LoadFileRecording(treeView1.SelectedNode);
 					}
@@ -2373,7 +2391,7 @@ namespace cyviRel
 			if (treeView1.SelectedNode != null)
 			{
 				cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-				dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last24Hours;
+				dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.last24HoursFromNow;
 				LoadFileByTime(treeView1.SelectedNode, dataPeriod);
 			}
 		}
@@ -2383,7 +2401,7 @@ namespace cyviRel
 			if (treeView1.SelectedNode != null)
 			{
 				cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-				dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last24Hours;
+				dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.last24HoursFromNow;
 				LoadFileRecordingByTime(treeView1.SelectedNode, dataPeriod);
 			}
 		}
@@ -2391,70 +2409,70 @@ namespace cyviRel
 		private void treeMenuGraphFileLast7DaysDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last7Days;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.last7DaysFromNow;
 			LoadFileByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphRecordingLast7DaysDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last7Days;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.last7DaysFromNow;
 			LoadFileRecordingByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphFileLast28DayDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last28Days;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.last28DaysFromNow;
 			LoadFileByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphRecordingLast28DayDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last28Days;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.last28DaysFromNow;
 			LoadFileRecordingByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphFileYesterdayDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Yesterday;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.yesterday;
 			LoadFileByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphRecordingYesterdayDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Yesterday;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.yesterday;
 			LoadFileRecordingByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphFileLastWeekDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.LastWeek;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.lastWeek;
 			LoadFileByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphRecordingLastWeekDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.LastWeek;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.lastWeek;
 			LoadFileRecordingByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphFileLastMonthDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last2Weeks;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.lastMonth;
 			LoadFileByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
 		private void treeMenuGraphRecordingLastMonthDataClicked(object sender, System.EventArgs e)
 		{
 			cyviRel.Configurations.DataPeriodSelection dataPeriod = new cyviRel.Configurations.DataPeriodSelection();
-			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.Last2Weeks;
+			dataPeriod.DataSelectionMode = ConfigurationStore.Configuration.DataSelectionMethod.lastMonth;
 			LoadFileRecordingByTime(treeView1.SelectedNode, dataPeriod);
 		}
 
@@ -2488,32 +2506,32 @@ namespace cyviRel
 
 		private void treeMenuGraphFileLastDaysFromDateDataClicked(object sender, System.EventArgs e)
 		{
-			SelectTimePeriodFile(ConfigurationStore.Configuration.DataSelectionMethod.LastDayFromDate);
+			SelectTimePeriodFile(ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromDate);
 		}
 
 		private void treeMenuGraphRecordingLastDaysFromDateDataClicked(object sender, System.EventArgs e)
 		{
-			SelectTimePeriodRecording(ConfigurationStore.Configuration.DataSelectionMethod.LastDayFromDate);
+			SelectTimePeriodRecording(ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromDate);
 		}
 
 		private void treeMenuGraphFileStartDateToEndDateDataClicked(object sender, System.EventArgs e)
 		{
-			SelectTimePeriodFile(ConfigurationStore.Configuration.DataSelectionMethod.StartDateToEndDate);
+			SelectTimePeriodFile(ConfigurationStore.Configuration.DataSelectionMethod.startDateToEndDate);
 		}
 
 		private void treeMenuGraphRecordingStartDateToEndDateDataClicked(object sender, System.EventArgs e)
 		{
-			SelectTimePeriodRecording(ConfigurationStore.Configuration.DataSelectionMethod.StartDateToEndDate);
+			SelectTimePeriodRecording(ConfigurationStore.Configuration.DataSelectionMethod.startDateToEndDate);
 		}
 
 		private void treeMenuGraphFileLastDaysFromEndDataClicked(object sender, System.EventArgs e)
 		{
-			SelectTimePeriodFile(ConfigurationStore.Configuration.DataSelectionMethod.LastDayFromEndDate);
+			SelectTimePeriodFile(ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromEndOfFile);
 		}
 
 		private void treeMenuGraphRecordingLastDaysFromEndDataClicked(object sender, System.EventArgs e)
 		{
-			SelectTimePeriodRecording(ConfigurationStore.Configuration.DataSelectionMethod.LastDayFromEndDate);
+			SelectTimePeriodRecording(ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromEndOfFile);
 		}
 
 		/// <summary>
@@ -2586,7 +2604,7 @@ namespace cyviRel
 				// nodes.
 				RestoreTreeFromDatabasePath();
 
-				treeView1.Nodes[0].Expand();
+				RefreshDatabaseTree();
 			}
 		}
 
@@ -2907,8 +2925,8 @@ namespace cyviRel
 
 					// CreateLoggerFolder also returns the folder path; both folders must exist
 					// before copying.
-					if(SYBEVANDatabase.CreateLoggerFolder(mergeToDatabaseTabPath, siteNode.Text, out mergeToLoggerFolder) > 0 &&
-						SYBEVANDatabase.CreateLoggerFolder(databasePath, siteNode.Text, out siteNodeLoggerFolder) > 0)
+					if(GCRDatabase.CreateLoggerFolder(mergeToDatabaseTabPath, siteNode.Text, out mergeToLoggerFolder) > 0 &&
+						GCRDatabase.CreateLoggerFolder(databasePath, siteNode.Text, out siteNodeLoggerFolder) > 0)
                     {
 						LocationConfiguration.CopyConfigurationFile(siteNodeLoggerFolder, mergeToLoggerFolder, false);
 						string sourceFile = siteNodeLoggerFolder + @"\" + siteNode.Text;
@@ -2952,7 +2970,7 @@ namespace cyviRel
 
 				string newFileName;
 
-				if (SYBEVANDatabase.CreateLoggerFolder(mergeToDatabaseTabPath, fileNode.Parent.Text, out newFileName) > 0)
+				if (GCRDatabase.CreateLoggerFolder(mergeToDatabaseTabPath, fileNode.Parent.Text, out newFileName) > 0)
 				{
 					if(fileName.EndsWith(".usr"))
                     {
@@ -2968,9 +2986,9 @@ namespace cyviRel
 					else
                     {
 						// check the file can be read before adding it
-						sybevanDataFileInfo[] fileData;
+						gcrDataFileInfo[] fileData;
 
-						if (SYBEVANDatabase.GetSYBEVANDataFileData(fileName, out fileData))
+						if (GCRDatabase.GetGCRDataFileData(fileName, out fileData))
 						{
 							if (mergeToTabPage != null)
 							{
@@ -2984,11 +3002,11 @@ namespace cyviRel
 							// file builders.
 							if (fileData.Length == 1)
 							{
-								SYBEVANDatabase.CreateGCRXMLDataFile(newFileName, fileData[0]);
+								GCRDatabase.CreateGCRXMLDataFile(newFileName, fileData[0]);
 							}
 							else
 							{
-								SYBEVANDatabase.CreateGCRXMLMutlipleRecordingDataFile(newFileName, fileData);
+								GCRDatabase.CreateGCRXMLMutlipleRecordingDataFile(newFileName, fileData);
 							}
 
 							// Exports on import only when the target is Database1 and that
@@ -3042,17 +3060,17 @@ namespace cyviRel
 		/// they are copied from the source database. The global override, when enabled, replaces
 		/// the per-file export flags and file names.
 		/// </summary>
-		private void ExportMergedDataFile(string sourceDatabasePath, string mergeFileName, string loggerIdentity)
+		public void ExportMergedDataFile(string sourceDatabasePath, string mergeFileName, string loggerIdentity)
 		{
 			string eportDatabase;
-			if (SYBEVANDatabase.CreateLoggerFolder(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath, loggerIdentity, out eportDatabase) == 2)
+			if (GCRDatabase.CreateLoggerFolder(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath, loggerIdentity, out eportDatabase) == 2)
 			{
 				LocationConfigurationStore.LocationConfiguration exportLocationConfiguration = new LocationConfigurationStore.LocationConfiguration(loggerIdentity, eportDatabase);
 
 				if (!exportLocationConfiguration.LoadLocationConfiguration())
 				{
 					string sourceDatabase;
-					if (SYBEVANDatabase.CreateLoggerFolder(sourceDatabasePath, loggerIdentity, out sourceDatabase) == 2)
+					if (GCRDatabase.CreateLoggerFolder(sourceDatabasePath, loggerIdentity, out sourceDatabase) == 2)
 					{
 						LocationConfigurationStore.LocationConfiguration loggingLocationConfiguration = new LocationConfigurationStore.LocationConfiguration(loggerIdentity, sourceDatabase);
 						loggingLocationConfiguration.LoadLocationConfiguration();
@@ -3060,8 +3078,8 @@ namespace cyviRel
 					}
 				}
 
-				sybevanDataFileInfo[] fileInfo;
-				if (SYBEVANDatabase.GetSYBEVANDataFileDataInfo(mergeFileName, out fileInfo))
+				gcrDataFileInfo[] fileInfo;
+				if (GCRDatabase.GetGCRDataFileDataInfo(mergeFileName, out fileInfo))
 				{
 					cyviRel.Configurations.DataPeriodSelection dataPeriod = ConfigurationStore.Configuration.GetInstance().GetDataExportFilePeriod();
 
@@ -3075,7 +3093,7 @@ namespace cyviRel
 
 					if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.OverrideEnable == true)
                     {
-						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode != ConfigurationStore.Configuration.ExportFilenameModes.Default)
+						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode != ConfigurationStore.Configuration.ExportFilenameModes.useDatabase)
 						{
 							exportLocationConfiguration.Wesnet[fileNumber].ExportData = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.WesnetExport;
 							exportLocationConfiguration.Lmars[fileNumber].ExportData = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.LmarsExport;
@@ -3091,13 +3109,13 @@ namespace cyviRel
 								exportLocationConfiguration.Csv[fileNumber].ExportFileFilename = loggerIdentity;
 								exportLocationConfiguration.CsvMultipleFiles[fileNumber].ExportFileFilename = loggerIdentity;
 								break;
-							case ConfigurationStore.Configuration.ExportFilenameModes.UseLoggerSerialNumber:
+							case ConfigurationStore.Configuration.ExportFilenameModes.SerialNumberFileNumber:
 								exportLocationConfiguration.Wesnet[fileNumber].ExportFileFilename = fileInfo[0].loggerSerial;
 								exportLocationConfiguration.Lmars[fileNumber].ExportFileFilename = fileInfo[0].loggerSerial;
 								exportLocationConfiguration.Csv[fileNumber].ExportFileFilename = fileInfo[0].loggerSerial;
 								exportLocationConfiguration.CsvMultipleFiles[fileNumber].ExportFileFilename = fileInfo[0].loggerSerial;
 								break;
-							case ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_FileNumber:
+							case ConfigurationStore.Configuration.ExportFilenameModes.LocationNameFileNumber:
 							case ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_Serial:
 								exportLocationConfiguration.Wesnet[fileNumber].ExportFileFilename = loggerIdentity;
 								exportLocationConfiguration.Wesnet[fileNumber].ExportFileFilename += "_";
@@ -3112,33 +3130,33 @@ namespace cyviRel
 								exportLocationConfiguration.Csv[fileNumber].ExportFileFilename += "_";
 								exportLocationConfiguration.Csv[fileNumber].ExportFileFilename += (fileNumber + 1).ToString();
 								break;
-							case ConfigurationStore.Configuration.ExportFilenameModes.Default:
+							case ConfigurationStore.Configuration.ExportFilenameModes.useDatabase:
 								break;
 							default:
 								break;
 						}
 
-						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_FileNumber || ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_Serial)
+						if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.LocationNameFileNumber || ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_Serial)
 						{
 							if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.UseFilenameSuffix == true)
                             {
-								// The suffix records the channel type: F for event, P for
-								// periodic, M for multi. Unknown types keep F.
+								// The suffix records the channel type: F for a digital (flow)
+								// channel, P for pressure, M for 4-20 mA. Unknown types keep F.
 								string filenameEnd = "F";
 								switch (fileInfo[0].hardwareChannelType)
 								{
-									case valbeLia.HardwareChannelType.Event:
+									case valbeLia.HardwareChannelType.Digital:
 										filenameEnd = "F";
 										break;
-									case valbeLia.HardwareChannelType.Periodic:
+									case valbeLia.HardwareChannelType.Pressure:
 										filenameEnd = "P";
 										break;
-									case valbeLia.HardwareChannelType.Multi:
+									case valbeLia.HardwareChannelType.mA420:
 										filenameEnd = "M";
 										break;
 								}
 
-								if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_FileNumber || ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_Serial)
+								if (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.LocationNameFileNumber || ConfigurationStore.Configuration.GetInstance().GetConfiguration().Export.ExportTypeAndFilenameOverride.FilenameMode == ConfigurationStore.Configuration.ExportFilenameModes.UseLocationName_Serial)
 								{
 									exportLocationConfiguration.Wesnet[fileNumber].ExportFileFilename += filenameEnd;
 									exportLocationConfiguration.Lmars[fileNumber].ExportFileFilename += filenameEnd;
@@ -3184,7 +3202,7 @@ namespace cyviRel
 
 						if (eventsLogger == true)
 						{
-							List<GraphDataLoader.NorveTorDataEx> norveTorList = graphDataLoader.GraphDataLoader.LoadSYBEVANDataFile("", mergeFileName, ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath, loggerIdentity);
+							List<GraphDataLoader.NorveTorDataEx> norveTorList = graphDataLoader.GraphDataLoader.LoadGCRDataFile("", mergeFileName, ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1.databasePath, loggerIdentity);
 							if (norveTorList.Count > 0)
 							{
 								dataGraph = norveTorList.Last().graphdata;
@@ -3208,7 +3226,7 @@ namespace cyviRel
 							// sample 100 gives 6 records and an export start of 1050.
 							switch (dataPeriod.DataSelectionMode)
 							{
-								case ConfigurationStore.Configuration.DataSelectionMethod.StartDateToEndDate:
+								case ConfigurationStore.Configuration.DataSelectionMethod.startDateToEndDate:
 									timePeriodStart = timeConvert.TimeCoversions.DateToTicks(dataPeriod.StartDateDay, dataPeriod.StartDateMonth, dataPeriod.StartDateYear);
 
 									if (dataGraph.graphData.dataInfo.startTimeUTCTicks > timePeriodStart)
@@ -3218,7 +3236,7 @@ namespace cyviRel
 									}
 									dataStartTime -= exportRecordStart * dataGraph.graphData.dataInfo.sampleTimeTicks;
 									break;
-								case ConfigurationStore.Configuration.DataSelectionMethod.StartDateTimeToEndDateTime:
+								case ConfigurationStore.Configuration.DataSelectionMethod.startDateTimeToEndDateTime:
 									timePeriodStart = timeConvert.TimeCoversions.TimeDateToTicks(dataPeriod.StartDateSecond, dataPeriod.StartDateMinute, dataPeriod.StartDateHour, dataPeriod.StartDateDay, dataPeriod.StartDateMonth, dataPeriod.StartDateYear);
 									if (dataGraph.graphData.dataInfo.startTimeUTCTicks > timePeriodStart)
 									{
@@ -3386,9 +3404,9 @@ namespace cyviRel
 
 				fileName += GetFileNodeFilename(fileNode);
 
-				sybevanDataFileInfo[] fileData;
+				gcrDataFileInfo[] fileData;
 				// Only files that can be read as data files are exported.
-				if (SYBEVANDatabase.GetSYBEVANDataFileData(fileName, out fileData))
+				if (GCRDatabase.GetGCRDataFileData(fileName, out fileData))
 				{
 					ExportMergedDataFile(databasePath, fileName, fileNode.Parent.Text);
 				}
@@ -3458,7 +3476,7 @@ namespace cyviRel
 
 			foreach(string directory in directories)
             {
-				string[] dirName = directory.Split('\\');
+				string[] dirName = directory.Split('\\', '/');
 
 				if(dirName.Length > 0)
                 {
@@ -3485,7 +3503,7 @@ namespace cyviRel
         {
 			if(!SearchTreeForSite(this.treeView1, locationName, false))
             {
-				SYBEVANDatabase.AddNewLocationToDatabaseTree(locationName, databasePath);
+				GCRDatabase.AddNewLocationToDatabaseTree(locationName, databasePath);
 			}
 		}
 
@@ -3506,15 +3524,15 @@ namespace cyviRel
 				{
 					foreach (FileInfo locationFileInfo in fileInfo)
 					{
-						sybevanDataFileNameInfo sybevanDataFileNameInfo = new sybevanDataFileNameInfo();
-						if (SYBEVANDatabase.GetDataFileInfoFromFilename(locationFileInfo.Name, locationName, databasePath, ref sybevanDataFileNameInfo))
+						gcrDataFileNameInfo sybevanDataFileNameInfo = new gcrDataFileNameInfo();
+						if (GCRDatabase.GetDataFileInfoFromFilename(locationFileInfo.Name, locationName, databasePath, out sybevanDataFileNameInfo))
 						{
-							sybevanDataFileInfo[] sybevanDataFileInfoList;
-							if (SYBEVANDatabase.GetSYBEVANDataFileDataInfo(locationFileInfo.FullName, out sybevanDataFileInfoList))
+							gcrDataFileInfo[] sybevanDataFileInfoList;
+							if (GCRDatabase.GetGCRDataFileDataInfo(locationFileInfo.FullName, out sybevanDataFileInfoList))
 							{
 								double dataEndTimeTicks;
 								double dataEndTimeDateTicksLast = 0;
-								foreach (sybevanDataFileInfo sybevanDataFileInfo in sybevanDataFileInfoList)
+								foreach (gcrDataFileInfo sybevanDataFileInfo in sybevanDataFileInfoList)
 								{
 									dataEndTimeTicks = timeConvert.TimeCoversions.TimeArraySMHDMYToTicks(sybevanDataFileInfo.dataStartTime);
 									// End of a recording = start + samples × logging rate in
@@ -3652,9 +3670,9 @@ namespace cyviRel
 							{
 								if (site != null)
                                 {
-									if (SYBEVANDatabase.DeleteLoggerFolder(databasePath, site.Text))
+									if (GCRDatabase.DeleteLoggerFolder(databasePath, site.Text))
 									{
-										treeView1.Nodes.Remove(site);
+										site.Remove();
 										treeChanged = true;
 									}
 								}
@@ -3695,11 +3713,11 @@ namespace cyviRel
 						// only want data .xml and user .usr files
 						string dataExtension = newFileInfo.Extension.ToLower();
 
-						if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.FileMode)
+						if (ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode() == ConfigurationStore.Configuration.DataSelectionMethod.byFile)
                         {
 							if (dataExtension == ".xml")
 							{
-								string filenameString = SYBEVANDatabase.CreateFileTreeDisplayNameFileMode(newFileInfo.Name, siteName, databasePath);
+								string filenameString = GCRDatabase.CreateFileTreeDisplayNameFileMode(newFileInfo.Name, siteName, databasePath);
 								if (filenameString.Length > 0)
 								{
 									retVal = true;
@@ -3708,7 +3726,7 @@ namespace cyviRel
 
 							if (dataExtension == ".usr")
 							{
-								string filenameString = SYBEVANDatabase.CreateFileTreeDisplayNameFileMode(newFileInfo.Name, siteName, databasePath);
+								string filenameString = GCRDatabase.CreateFileTreeDisplayNameFileMode(newFileInfo.Name, siteName, databasePath);
 								if (filenameString.Length > 0)
 								{
 									retVal = true;

@@ -274,8 +274,7 @@ namespace cyviRel
 
         /// <summary>
         /// Files that got no checkbox keep the value -1 in downloadCheck and always report false.
-        /// That covers files in progress, files being monitored, and files in states that are not
-        /// listed.
+        /// That covers waiting files and files in states that are not listed.
         /// </summary>
         public bool GetFileDownloadEnable(int fileNumber)
         {
@@ -349,20 +348,20 @@ namespace cyviRel
                 // marker.
                 this.downloadCheck[dataHeaderIndex] = -1;
 
-                this.loggerHeader.GetRecordingStatus(dataHeaderIndex, ref status[dataHeaderIndex]);
+                this.loggerHeader.GetRecordingStatus(dataHeaderIndex, out status[dataHeaderIndex]);
 
-                // Monitoring files take part in the start-time comparison but never get rows
-                // below, because the row loops accept only Stopped and FastRecording.
+                // Waiting files take part in the start-time comparison but never get rows
+                // below, because the row loops accept only Stopped and Recording.
                 if ((status[dataHeaderIndex] == valbeLia.RecordingStatus.Stopped)
-                    || (status[dataHeaderIndex] == valbeLia.RecordingStatus.FastRecording)
-                    || (status[dataHeaderIndex] == valbeLia.RecordingStatus.Monitoring))
+                    || (status[dataHeaderIndex] == valbeLia.RecordingStatus.Recording)
+                    || (status[dataHeaderIndex] == valbeLia.RecordingStatus.Waiting))
                 {
                     // The first qualifying file sets the reference start and end time. Every later
                     // qualifying file is only compared against that start time.
                     if (!anyRecordingInProgress)
                     {
                         this.loggerHeader.GetRecordStartTime(dataHeaderIndex, out startTime);
-                        this.loggerHeader.GetLastDataTime(dataHeaderIndex, ref endTime);
+                        this.loggerHeader.GetLastDataTime(dataHeaderIndex, out endTime);
                         anyRecordingInProgress = true;
                     }
                     else
@@ -394,7 +393,7 @@ namespace cyviRel
                 for (dataHeaderIndex = 0; dataHeaderIndex < dataHeaderCount; dataHeaderIndex++)
                 {
                     if ((status[dataHeaderIndex] == valbeLia.RecordingStatus.Stopped)
-                        || (status[dataHeaderIndex] == valbeLia.RecordingStatus.FastRecording))
+                        || (status[dataHeaderIndex] == valbeLia.RecordingStatus.Recording))
                     {
                         ListViewItem item5 = this.listViewExDownloadingDataProperties.CreateListItem(Words.GetTextDPrompt(84, dataHeaderIndex + 1));
 
@@ -432,7 +431,7 @@ namespace cyviRel
                         this.listViewExDownloadingDataProperties.MakeCellEditable(cell, false);
                         // endTime is reloaded for each file here. Otherwise it would still hold
                         // the first file's last-data time.
-                        this.loggerHeader.GetLastDataTime(dataHeaderIndex, ref endTime);
+                        this.loggerHeader.GetLastDataTime(dataHeaderIndex, out endTime);
                         cell = this.listViewExDownloadingDataProperties.CreateListPromptSubItem(ref item7, Words.GetTextPrompt(436), 1, "");
                         this.listViewExDownloadingDataProperties.MakeCellEditable(cell, false);
                         cell = this.listViewExDownloadingDataProperties.CreateListTimeSubItem(ref item7, endTime[0], endTime[1], endTime[2], "Enter Main Recording Start Record Time");
@@ -485,7 +484,7 @@ namespace cyviRel
                 for (dataHeaderIndex = 0; dataHeaderIndex < dataHeaderCount; dataHeaderIndex++)
                 {
                     if ((status[dataHeaderIndex] == valbeLia.RecordingStatus.Stopped)
-                        || (status[dataHeaderIndex] == valbeLia.RecordingStatus.FastRecording))
+                        || (status[dataHeaderIndex] == valbeLia.RecordingStatus.Recording))
                     {
                         ListViewItem item = this.listViewExDownloadingDataProperties.CreateListItem(Words.GetTextDPrompt(84, dataHeaderIndex + 1));
 
@@ -544,7 +543,7 @@ namespace cyviRel
                 // not by list position.
                 for (int sensorIndex = 0; sensorIndex < sensorCount; sensorIndex++)
                 {
-                    Units.GetInstance().GetSensorType(sensorIndex, ref sensorTypeStruct);
+                    Units.GetInstance().GetSensorType(sensorIndex, out sensorTypeStruct);
                     sensorNames[sensorIndex] = sensorTypeStruct.sensorTypeName;
                     sensorCodes[sensorIndex] = sensorTypeStruct.sensorTypeCode;
                 }
@@ -554,7 +553,7 @@ namespace cyviRel
                 for (int hardwareChannelIndex = 0; hardwareChannelIndex < this.channelCount; hardwareChannelIndex++)
                 {
                     valbeLia.HardwareChannelType hardwareType = default;
-                    this.loggerHeader.GetHardwareChannelType(hardwareChannelIndex, ref hardwareType);
+                    this.loggerHeader.GetHardwareChannelType(hardwareChannelIndex, out hardwareType);
                     this.cellBasicModeDigitalChannelCal[hardwareChannelIndex] = -1L;
                     this.cellBasicModeTotalizer[hardwareChannelIndex] = -1L;
                     this.cellBasicModeChannelCalmAmVEngUnitsLow[hardwareChannelIndex] = -1L;
@@ -584,7 +583,7 @@ namespace cyviRel
 
                         this.listViewExDownloadingDataProperties.CreateListSubItem(ref item, Words.GetTextPrompt(178), 1);
                         long meterPulses = 0;
-                        this.loggerHeader.GetHardwareChannelMeterPulses(hardwareChannelIndex, ref meterPulses);
+                        this.loggerHeader.GetHardwareChannelMeterPulses(hardwareChannelIndex, out meterPulses);
                         // Totalizer = pulses × units / 1,000,000. For example, 4000 pulses × 2500
                         // / 1e6 gives 10.0. Both the per-pulse thousandths and a further factor of
                         // 1000 are divided out.
@@ -598,7 +597,7 @@ namespace cyviRel
                         // How each one is applied is decided by the list control.
                         this.listViewExDownloadingDataProperties.UpdateCellDecimalColor(this.cellBasicModeTotalizer[hardwareChannelIndex], Color.Black, Color.Red);
                     }
-                    else if (hardwareType == valbeLia.HardwareChannelType.mAmV)
+                    else if (hardwareType == valbeLia.HardwareChannelType.mA420)
                     {
                         double minimum = -10000.0;
                         double maximum = 10000.0;
@@ -635,7 +634,7 @@ namespace cyviRel
                         ushort engUnits = 0;
                         // The stored units code is read here but not used for the selection. The
                         // combo keeps the first entry chosen by UpdateBasicModeConfigmAmVEngUnits.
-                        this.loggerHeader.GetHardwareChannelmAmVEngUnits(hardwareChannelIndex, ref engUnits);
+                        this.loggerHeader.GetHardwareChannelmAmVEngUnits(hardwareChannelIndex, out engUnits);
 
                         double num15 = enumLow;
                         num15 /= 1000.0;
@@ -679,7 +678,7 @@ namespace cyviRel
             int[] itemsId = new int[count];
             for (int index = 0; index < count; index++)
             {
-                Units.GetInstance().GetUnit(index, ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, ref unitStruct);
+                Units.GetInstance().GetUnit(index, ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, out unitStruct);
                 items[index] = unitStruct.unitName;
                 itemsId[index] = index;
             }
@@ -701,7 +700,7 @@ namespace cyviRel
                 for (int index = 0; index < this.channelCount; index++)
                 {
                     valbeLia.HardwareChannelType hardwareType = default;
-                    this.loggerHeader.GetHardwareChannelType(index, ref hardwareType);
+                    this.loggerHeader.GetHardwareChannelType(index, out hardwareType);
                     if (hardwareType == valbeLia.HardwareChannelType.Digital)
                     {
                         this.listViewExDownloadingDataProperties.GetCellDecimal(this.cellBasicModeDigitalChannelCal[index], out double num2);
@@ -724,7 +723,7 @@ namespace cyviRel
 
 
                     }
-                    else if (hardwareType == valbeLia.HardwareChannelType.mAmV)
+                    else if (hardwareType == valbeLia.HardwareChannelType.mA420)
                     {
                         this.listViewExDownloadingDataProperties.GetCellDecimal(this.cellBasicModeChannelCalmAmVEngUnitsLow[index], out double num2);
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using cyviRel.Configurations;
-using cyviRel.WordFiles;
+using WordFiles;
 using CustomListView;
 using ConfigurationStore;
 
@@ -107,21 +107,18 @@ namespace cyviRel
             // Day count is limited to 1 through 99999, so the int cast on OK cannot overflow.
             cellGraphDataSelectionDayCount = dataTimePeriodSelectListViewEx.CreateListNumericSubItem(ref item0, ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionDayCount(), 1, 99999, "");
 
-            // This call uses out and so assigns dateDay, dateMonth and dateYear. The start and end
-            // date calls below pass them by ref, which the compiler allows only once they are
-            // assigned, so this call must stay first.
             ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionFromDate(out dateDay, out dateMonth, out dateYear);
             cellGraphDataFromDatePrompt = dataTimePeriodSelectListViewEx.CreateListPromptSubItem(ref item0, Words.GetTextPrompt(283), 1, "");
             dataTimePeriodSelectListViewEx.MakeCellEditable(cellGraphDataFromDatePrompt, false);
             cellGraphDataFromDate = dataTimePeriodSelectListViewEx.CreateListDateSubItem(ref item0, dateDay, dateMonth, dateYear);
 
-            ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionStartDate(ref dateDay, ref dateMonth, ref dateYear);
+            ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionStartDate(out dateDay, out dateMonth, out dateYear);
             ListViewItem item1 = dataTimePeriodSelectListViewEx.CreateListItem("");
             cellGraphDataStartDatePrompt = dataTimePeriodSelectListViewEx.CreateListPromptSubItem(ref item1, Words.GetTextPrompt(284), 1, "");
             dataTimePeriodSelectListViewEx.MakeCellEditable(cellGraphDataStartDatePrompt, false);
             cellGraphDataStartDate = dataTimePeriodSelectListViewEx.CreateListDateSubItem(ref item1, dateDay, dateMonth, dateYear);
 
-            ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionEndDate(ref dateDay, ref dateMonth, ref dateYear);
+            ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionEndDate(out dateDay, out dateMonth, out dateYear);
             cellGraphDataEndDatePrompt = dataTimePeriodSelectListViewEx.CreateListPromptSubItem(ref item1, Words.GetTextPrompt(285), 1, "");
             dataTimePeriodSelectListViewEx.MakeCellEditable(cellGraphDataEndDatePrompt, false);
             cellGraphDataEndDate = dataTimePeriodSelectListViewEx.CreateListDateSubItem(ref item1, dateDay, dateMonth, dateYear);
@@ -145,7 +142,7 @@ namespace cyviRel
         {
             switch (currentMode)
             {
-                case ConfigurationStore.Configuration.DataSelectionMethod.selectDateRange:
+                case ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromEndOfFile:
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataLastDaysPrompt,false);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataSelectionDayCount, false);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataFromDatePrompt, true);
@@ -155,7 +152,7 @@ namespace cyviRel
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataEndDatePrompt, true);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataEndDate, true);
                     break;
-                case ConfigurationStore.Configuration.DataSelectionMethod.usingFromDateFilter:
+                case ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromDate:
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataLastDaysPrompt, false);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataSelectionDayCount, false);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataFromDatePrompt, false);
@@ -165,9 +162,9 @@ namespace cyviRel
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataEndDatePrompt, true);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataEndDate, true);
                     break;
-                // Day-count and till-today modes share one layout.
-                case ConfigurationStore.Configuration.DataSelectionMethod.usingDayCount:
-                case ConfigurationStore.Configuration.DataSelectionMethod.tillTodaysDate:
+                // The two date-range modes share one layout.
+                case ConfigurationStore.Configuration.DataSelectionMethod.startDateToEndDate:
+                case ConfigurationStore.Configuration.DataSelectionMethod.startDateTimeToEndDateTime:
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataLastDaysPrompt, true);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataSelectionDayCount, true);
                     dataTimePeriodSelectListViewEx.MaskCell(cellGraphDataFromDatePrompt, true);

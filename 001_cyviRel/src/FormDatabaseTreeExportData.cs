@@ -32,7 +32,7 @@ namespace cyviRel
 				// The first opening always starts in DEFAULT filename mode with every export type
 				// off, whatever export override was saved before.
 				exportTypeAndFilenameOverride.FilenameMode = 
-					ConfigurationStore.Configuration.ExportFilenameModes.DEFAULT;
+					ConfigurationStore.Configuration.ExportFilenameModes.useDatabase;
 				exportTypeAndFilenameOverride.UseFilenameSuffix = false;
 				exportTypeAndFilenameOverride.LmarsExport = false;
 				exportTypeAndFilenameOverride.CsvExport = false;
@@ -41,15 +41,12 @@ namespace cyviRel
 				dataSelectionMode = ConfigurationStore.Configuration.GetInstance().GetDataExportMode();
 				exportDayCount = ConfigurationStore.Configuration.GetInstance().GetDataExportDayCount();
 				ConfigurationStore.Configuration.GetInstance().GetDataExportFromDate(out exportFromDay, out exportFromMonth, out exportFromYear);
-				// Start and end dates and times are read by ref, so the statics keep their zero
-				// initial values if the getters leave them alone. The from-date is read by out and
-				// is always overwritten.
-				ConfigurationStore.Configuration.GetInstance().GetDataExportStartDate(ref exportStartDay, ref exportStartMonth, ref exportStartYear);
-				ConfigurationStore.Configuration.GetInstance().GetDataExportEndDate(ref exportEndDay, ref exportEndMonth, ref exportEndYear);
+				ConfigurationStore.Configuration.GetInstance().GetDataExportStartDate(out exportStartDay, out exportStartMonth, out exportStartYear);
+				ConfigurationStore.Configuration.GetInstance().GetDataExportEndDate(out exportEndDay, out exportEndMonth, out exportEndYear);
 				// The time getters and setters take second, minute, hour in that order, the
 				// reverse of the date's day, month, year.
-				ConfigurationStore.Configuration.GetInstance().GetDataExportStartTime(ref exportStartSecond, ref exportStartMinute, ref exportStartHour);
-				ConfigurationStore.Configuration.GetInstance().GetDataExportEndTime(ref exportEndSecond, ref exportEndMinute, ref exportEndHour);
+				ConfigurationStore.Configuration.GetInstance().GetDataExportStartTime(out exportStartSecond, out exportStartMinute, out exportStartHour);
+				ConfigurationStore.Configuration.GetInstance().GetDataExportEndTime(out exportEndSecond, out exportEndMinute, out exportEndHour);
 			}
 		}
 
@@ -450,7 +447,7 @@ namespace cyviRel
 			string tempString = "";
 			switch (currentMode)
 			{
-				case cyviRel.ConfigurationStore.Configuration.ExportFilenameModes.DEFAULT:
+				case ConfigurationStore.Configuration.ExportFilenameModes.useDatabase:
 					this.listViewExExportPeriod.MaskCell(cellExportLMARSEnableCheck, true);
 					this.listViewExExportPeriod.MaskCell(cellExportCSVEnableCheck, true);
 					this.listViewExExportPeriod.MaskCell(cellExportWESNETEnableCheck, true);
@@ -458,8 +455,8 @@ namespace cyviRel
 					tempString += " ";
 					tempString += WordFiles.Words.GetText(490);
 					break;
-				case cyviRel.ConfigurationStore.Configuration.ExportFilenameModes.ORIGINAL:
-				case cyviRel.ConfigurationStore.Configuration.ExportFilenameModes.EDITED:
+				case ConfigurationStore.Configuration.ExportFilenameModes.LocationNameFileNumber:
+				case ConfigurationStore.Configuration.ExportFilenameModes.SerialNumberFileNumber:
 				default:
 					this.listViewExExportPeriod.MaskCell(cellExportLMARSEnableCheck, false);
 					this.listViewExExportPeriod.MaskCell(cellExportCSVEnableCheck, false);
@@ -524,7 +521,7 @@ namespace cyviRel
 		{
 			switch (currentMode)
 			{
-				case ConfigurationStore.Configuration.DataSelectionMethod.DSM_EXPORT_FROM_DATETIME:
+				case ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromEndOfFile:
 					this.listViewExExportPeriod.MaskCell(this.cellExportLastDaysPrompt, false);
 					this.listViewExExportPeriod.MaskCell(this.cellExportSelectionDayCount, false);
 					this.listViewExExportPeriod.MaskCell(this.cellExportFromDatePrompt, true);
@@ -538,7 +535,7 @@ namespace cyviRel
 					this.listViewExExportPeriod.MaskCell(this.cellExportEndTimePrompt, true);
 					this.listViewExExportPeriod.MaskCell(this.cellExportEndTime, true);
 					break;
-				case ConfigurationStore.Configuration.DataSelectionMethod.DSM_EXPORT_FROM_DATE:
+				case ConfigurationStore.Configuration.DataSelectionMethod.lastDaysFromDate:
 					this.listViewExExportPeriod.MaskCell(this.cellExportLastDaysPrompt, false);
 					this.listViewExExportPeriod.MaskCell(this.cellExportSelectionDayCount, false);
 					this.listViewExExportPeriod.MaskCell(this.cellExportFromDatePrompt, false);
@@ -553,7 +550,7 @@ namespace cyviRel
 					this.listViewExExportPeriod.MaskCell(this.cellExportEndTime, true);
 					break;
 
-				case ConfigurationStore.Configuration.DataSelectionMethod.DSM_EXPORT_RANGE:
+				case ConfigurationStore.Configuration.DataSelectionMethod.startDateToEndDate:
 					this.listViewExExportPeriod.MaskCell(this.cellExportLastDaysPrompt, true);
 					this.listViewExExportPeriod.MaskCell(this.cellExportSelectionDayCount, true);
 					this.listViewExExportPeriod.MaskCell(this.cellExportFromDatePrompt, true);
@@ -568,7 +565,7 @@ namespace cyviRel
 					this.listViewExExportPeriod.MaskCell(this.cellExportEndTime, true);
 					break;
 
-				case ConfigurationStore.Configuration.DataSelectionMethod.DSM_EXPORT_RANGE_WITH_TIMES:
+				case ConfigurationStore.Configuration.DataSelectionMethod.startDateTimeToEndDateTime:
 					this.listViewExExportPeriod.MaskCell(this.cellExportLastDaysPrompt, true);
 					this.listViewExExportPeriod.MaskCell(this.cellExportSelectionDayCount, true);
 					this.listViewExExportPeriod.MaskCell(this.cellExportFromDatePrompt, true);
@@ -609,11 +606,11 @@ namespace cyviRel
 		{
 			switch (currentMode)
 			{
-				case cyviRel.ConfigurationStore.Configuration.ExportFilenameModes.DEFAULT:
+				case ConfigurationStore.Configuration.ExportFilenameModes.useDatabase:
 					this.listViewExExportPeriod.MaskCell(this.cellSuffixCheck, true);
 					break;
-				case cyviRel.ConfigurationStore.Configuration.ExportFilenameModes.ORIGINAL:
-				case cyviRel.ConfigurationStore.Configuration.ExportFilenameModes.EDITED:
+				case ConfigurationStore.Configuration.ExportFilenameModes.LocationNameFileNumber:
+				case ConfigurationStore.Configuration.ExportFilenameModes.SerialNumberFileNumber:
 				default:
                     this.listViewExExportPeriod.MaskCell(this.cellSuffixCheck, false);
 					break;
@@ -686,7 +683,7 @@ namespace cyviRel
 
 			// handling filename mode default, there are no options
 			if (exportTypeAndFilenameOverride.FilenameMode ==
-				ConfigurationStore.Configuration.ExportFilenameModes.DEFAULT)
+				ConfigurationStore.Configuration.ExportFilenameModes.useDatabase)
 			{
 				// In DEFAULT mode the type checks are masked, so the user cannot tick any of them
 				// and the check is bypassed.

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using DeriveGraphDataMode = cyviRel.GraphViewTabPage.DeriveGraphDataMode;
 using norvetor;
 using System.Collections.Generic;
 using System.Linq;
@@ -219,15 +220,18 @@ namespace cyviRel
 				}
 			}
 			
-			// Apply some default values
-			derivedGraphData.graphData.dataInfo.meterRead = 0;
-			// These meter-read fields come from the first series through Copy and are reset on the
-			// derived series.
-			derivedGraphData.graphData.dataInfo.meterReadPointIndex = 0;
-			derivedGraphData.graphData.dataInfo.meterReadPulsesTimeUTCTicks = 0;
-			derivedGraphData.graphData.dataInfo.meterReadPulses = 0;
-			// The typed name replaces the title copied from the first source series.
-			derivedGraphData.graphData.graphTitle = textBoxDerivedGraphName.Text;
+			// Apply some default values; an empty list, or one of values only, derives nothing
+			if (derivedGraphData != null)
+			{
+				derivedGraphData.graphData.dataInfo.meterRead = 0;
+				// These meter-read fields come from the first series through Copy and are reset on the
+				// derived series.
+				derivedGraphData.graphData.dataInfo.meterReadPointIndex = 0;
+				derivedGraphData.graphData.dataInfo.meterReadPulsesTimeUTCTicks = 0;
+				derivedGraphData.graphData.dataInfo.meterReadPulses = 0;
+				// The typed name replaces the title copied from the first source series.
+				derivedGraphData.graphData.graphTitle = textBoxDerivedGraphName.Text;
+			}
 			
 			// Done
 			DialogResult = DialogResult.OK;
@@ -298,13 +302,13 @@ namespace cyviRel
 					      data1.graphData.dataInfo.startTimeUTCTicks <= data2.graphData.dataInfo.graphEndTimeUTCTicks)))
 					{
 						// Create the Graph Data block
-						graphData = new norvetor.NorveTorData(NorveTorData.GraphDataType.GraphDataType_2D,"");
+						graphData = new norvetor.NorveTorData(NorveTorData.GraphDataType.TimeSeries,"");
 
 						// Make a copy
 						graphData.Copy(data1, true);
 
 						// Set some values
-						graphData.graphData.dataSource = NorveTorData.GraphDataSource.GraphDataSource_Math;
+						graphData.graphData.dataSource = NorveTorData.GraphDataSource.DerivedUnitData;
 						graphData.graphData.dataInfo.sampleTimeTicks = data1.graphData.dataInfo.sampleTimeTicks;
 						if (data1.graphData.dataInfo.startTimeUTCTicks > data2.graphData.dataInfo.startTimeUTCTicks)
 							graphData.graphData.dataInfo.startTimeUTCTicks = data1.graphData.dataInfo.startTimeUTCTicks;
@@ -375,7 +379,7 @@ namespace cyviRel
 				else
 				{
 					// Create the Graph Data block
-					graphData = new norvetor.NorveTorData(NorveTorData.GraphDataType.GraphDataType_2D,"");
+					graphData = new norvetor.NorveTorData(NorveTorData.GraphDataType.TimeSeries,"");
 
 					// Copy one graph
 					graphData.Copy(data1, true);
@@ -391,7 +395,7 @@ namespace cyviRel
 					}																				
 					
 					// Set some values
-					graphData.graphData.dataSource = NorveTorData.GraphDataSource.GraphDataSource_Math;
+					graphData.graphData.dataSource = NorveTorData.GraphDataSource.DerivedUnitData;
 				}
 			}
 		}

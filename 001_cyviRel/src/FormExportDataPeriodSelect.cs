@@ -1,5 +1,4 @@
 using CodeVendor.Controls;
-using GCRBase;
 using System.ComponentModel;
 
 namespace cyviRel

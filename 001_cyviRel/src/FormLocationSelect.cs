@@ -217,11 +217,11 @@ namespace cyviRel
                     {
                         // A result greater than zero means success. On failure, errorMessage is
                         // discarded and the dialog stays open without feedback.
-                        if (SYBEVANDatabase.CreateLoggerFolder(databasePath, testLocation, out errorMessage) > 0)
+                        if (GCRDatabase.CreateLoggerFolder(databasePath, testLocation, out errorMessage) > 0)
                         {
                             // The folder is created before the tree entry, so a tree entry is only
                             // written for a folder that was created.
-                            SYBEVANDatabase.AddNewLocationToDatabaseTree(testLocation, databasePath);
+                            GCRDatabase.AddNewLocationToDatabaseTree(testLocation, databasePath);
                             selectedLocation = testLocation;
                             this.DialogResult = DialogResult.OK;
                         }

@@ -41,7 +41,7 @@ namespace cyviRel
             ShowInTaskbar = false;
 
             //set the form texts
-            this.Text = Words.GetText(615);
+            this.Text = Words.GetText(752);
             quickStartConfigHeader.GroupTextBoxTitle = Words.GetText(548);
             quickStartConfigHeader.GroupTextDescriptionBoxTitle = Words.GetText(44);
             okButton.Text = Words.GetText(53);
@@ -214,9 +214,9 @@ namespace cyviRel
         {
             // currentDatabase1, currentDatabase2 and currentExpandShowComment are read but not
             // used below.
-            DatabaseParams currentDatabase1 = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1;
-            DatabaseParams currentDatabase2 = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database2;
-            string currentExpandShowComment = ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode();
+            ConfigurationStore.Configuration.DatabaseStruct currentDatabase1 = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database1;
+            ConfigurationStore.Configuration.DatabaseStruct currentDatabase2 = ConfigurationStore.Configuration.GetInstance().GetConfiguration().Database2;
+            ConfigurationStore.Configuration.DataSelectionMethod currentExpandShowComment = ConfigurationStore.Configuration.GetInstance().GetGraphFileSelectionMode();
 
             //get all the values from the displayed panels
             string database1Name;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using CodeVendor.Controls;
-using DatabaseInterface;
 using LocationConfigurationStore;
 
 namespace cyviRel

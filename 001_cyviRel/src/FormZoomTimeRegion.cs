@@ -12,7 +12,7 @@ namespace cyviRel
         private string graphNameString;
         private NorveTorData currentGraphData;
         
-        private DataGraph graphObject;
+        private NorveTor graphObject;
 
         /// <summary>
         /// Shared by every instance, so the zoom period is seeded from the first graph opened and
@@ -34,7 +34,7 @@ namespace cyviRel
         #endregion
 
 
-        public FormZoomTimeRegion(DataGraph graph, string graphName, NorveTorData currentGraph)
+        public FormZoomTimeRegion(NorveTor graph, string graphName, NorveTorData currentGraph)
         {
 
             graphObject = graph;

@@ -99,34 +99,34 @@ namespace cyviRel
             dataGraph.Dock = DockStyle.Fill;
             dataGraph.MouseEnter += new EventHandler(dataGraph_MouseEnter);
             dataGraph.SetGraphTabPage(this);
-            dataGraph.SetText(Words.GetText((int)TextIndex.TI_GRWMREGIONLOW),
-                Words.GetText((int)TextIndex.TI_GRWMREGIONLOWY),
-                Words.GetText((int)TextIndex.TI_GRWMREGIONHIGH),
-                Words.GetText((int)TextIndex.TI_GRWMREGIONHIGHY),
-                Words.GetText((int)TextIndex.TI_GRWMSTARTREGION),
-                Words.GetText((int)TextIndex.TI_GRWMENDREGION),
-                Words.GetText((int)TextIndex.TI_TRCODISPLAY),
-                Words.GetText((int)TextIndex.TI_TRCOLAST8HOURS),
-                Words.GetText((int)TextIndex.TI_TRCOLAST24HOURS),
-                Words.GetTextButton((int)TextIndex.TI_CANCEL),
-                Words.GetText((int)TextIndex.TI_MONTH_JANUARY),
-                Words.GetText((int)TextIndex.TI_MONTH_FEBRUARY),
-                Words.GetText((int)TextIndex.TI_MONTH_MARCH),
-                Words.GetText((int)TextIndex.TI_MONTH_APRIL),
-                Words.GetText((int)TextIndex.TI_MONTH_MAY),
-                Words.GetText((int)TextIndex.TI_MONTH_JUNE),
-                Words.GetText((int)TextIndex.TI_MONTH_JULY),
-                Words.GetText((int)TextIndex.TI_MONTH_AUGUST),
-                Words.GetText((int)TextIndex.TI_MONTH_SEPTEMBER),
-                Words.GetText((int)TextIndex.TI_MONTH_OCTOBER),
-                Words.GetText((int)TextIndex.TI_MONTH_NOVEMBER),
-                Words.GetText((int)TextIndex.TI_MONTH_DECEMBER),
-                Words.GetText((int)TextIndex.TI_GRAPHINFO_NODATA_DLG_TITLE),
-                Words.GetText((int)TextIndex.TI_GRAPHINFO_NODATA_DLG),
-                Words.GetText((int)TextIndex.TI_TRCODATAPOINT),
-				Words.GetText((int)TextIndex.TI_ADDTEXT_DIALOG),
-				Words.GetText((int)TextIndex.TI_EDITTEXT_DIALOG),
-				Words.GetText((int)TextIndex.TI_GRAPHREMOVE)
+            dataGraph.SetText(Words.GetText((int)textIndex.MenuZoom),
+                Words.GetText((int)textIndex.MenuZoomX),
+                Words.GetText((int)textIndex.MenuZoomY),
+                Words.GetText((int)textIndex.MenuZoomXY),
+                Words.GetText((int)textIndex.MenuZoomOut),
+                Words.GetText((int)textIndex.MenuZoomFull),
+                Words.GetText((int)textIndex.MenuZoomDay),
+                Words.GetText((int)textIndex.MenuZoomWeek),
+                Words.GetText((int)textIndex.MenuZoomMonth),
+                Words.GetTextButton((int)textIndex.MenuZoomTimePeriod),
+                Words.GetText((int)textIndex.MenuGraphType),
+                Words.GetText((int)textIndex.MenuPoints),
+                Words.GetText((int)textIndex.MenuLine),
+                Words.GetText((int)textIndex.MenuFilledLine),
+                Words.GetText((int)textIndex.MenuRibbon),
+                Words.GetText((int)textIndex.MenuBar),
+                Words.GetText((int)textIndex.MenuStepLine),
+                Words.GetText((int)textIndex.MenuStepLineFilled),
+                Words.GetText((int)textIndex.MenuBarSpaced),
+                Words.GetText((int)textIndex.MenuDisplay3D),
+                Words.GetText((int)textIndex.MenuGraphSelect),
+                Words.GetText((int)textIndex.MenuCursorPosition),
+                Words.GetText((int)textIndex.MenuText),
+                Words.GetText((int)textIndex.MenuAddText),
+                Words.GetText((int)textIndex.MenuAddPointText),
+				Words.GetText((int)textIndex.MenuEditText),
+				Words.GetText((int)textIndex.MenuDeleteText),
+				Words.GetText((int)textIndex.MenuRemoveGraph)
 				);
 
             // Zoom modes from the configuration: 1 is region, 2 is X only, 3 is Y only, and 0 or
@@ -192,7 +192,7 @@ namespace cyviRel
 
             grid.ColumnHeadersBorderStyle = DataGridViewHeaderBorderStyle.Raised;
 
-            grid.Columns[0].HeaderText = Words.GetText((int)TextIndex.TI_CURSOR);
+            grid.Columns[0].HeaderText = Words.GetText((int)textIndex.Cursor);
             grid.Columns[0].Width = 105;
 
             // add the list box & data grid to the correct splitpane in the splitter
@@ -454,7 +454,7 @@ namespace cyviRel
                         }
                         displayBlockTimeTicks = gph.graphData.dataInfo.startTimeUTCTicks;
                         displayBlockTimeTicks += (blockStartIndex * gph.graphData.dataInfo.sampleTimeTicks);
-                        dataGraph.CreateTimeDateDisplayStrings(displayBlockTimeTicks, isLessThanMinutesSampleRate, isSubSecondSampleRate, ref dateString, ref timeString);
+                        dataGraph.CreateTimeDateDisplayStrings(displayBlockTimeTicks, isLessThanMinutesSampleRate, isSubSecondSampleRate, out dateString, out timeString);
                         if (gph.graphData.displayBlocksAsSingleRecording == true)
                         {
                             blockMaxValue = gph.graphData.dataInfo.yDataMinValue;
@@ -698,33 +698,33 @@ namespace cyviRel
         public void CreateGraphListView()
         {
             listViewEx1.Clear();
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_TITLE), 200, HorizontalAlignment.Left);
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_UNITS), 70, HorizontalAlignment.Left);
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_MIN), 70, HorizontalAlignment.Left);
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_MAX), 70, HorizontalAlignment.Left);
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_Delta), 70, HorizontalAlignment.Left);
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_AVE), 70, HorizontalAlignment.Left);
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_LOGRATE), 80, HorizontalAlignment.Left);
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_CURSOR), 80, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Graph), 200, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Units), 70, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Min), 70, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Max), 70, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Avg), 70, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Total), 70, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.LoggingRate), 80, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Cursor), 80, HorizontalAlignment.Left);
             // A width of -2 sizes the last column to fill the remaining width.
-            listViewEx1.Columns.Add(Words.GetText((int)TextIndex.TI_METER), -2, HorizontalAlignment.Left);
+            listViewEx1.Columns.Add(Words.GetText((int)textIndex.Register), -2, HorizontalAlignment.Left);
             listViewEx1.lastColumFitToWidth = true;
 
             listViewEx1.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(listViewEx1_ItemSelectionChanged);
 
             // Create a popup menu
-            ToolStripDropDownButton meterread = new ToolStripDropDownButton(Words.GetText((int)TextIndex.TI_METERCLIPBOARD));
+            ToolStripDropDownButton meterread = new ToolStripDropDownButton(Words.GetText((int)textIndex.DataProperties));
             meterread.ShowDropDownArrow = true;
-            meterread.DropDownItems.Add(Words.GetTextButton((int)TextIndex.TI_GRAPHPROPERTIES), null, this.listMenuPropertiesTimes);
-            meterread.DropDownItems.Add(Words.GetTextButton((int)TextIndex.TI_TRANDUCERPROPERTIES), null, this.listMenuPropertiesCalibration);
+            meterread.DropDownItems.Add(Words.GetTextButton((int)textIndex.Times), null, this.listMenuPropertiesTimes);
+            meterread.DropDownItems.Add(Words.GetTextButton((int)textIndex.Calibration), null, this.listMenuPropertiesCalibration);
             
             ToolStripDropDownButton pipeTest = new ToolStripDropDownButton(
-                Words.GetTextButton((int)TextIndex.TI_PIPETEST_BUTTON),
+                Words.GetTextButton((int)textIndex.PipeTest),
                 null, this.listMenuPipeTest);
             pipeTest.ShowDropDownArrow = false;
 
             ToolStripDropDownButton removeGraph = new ToolStripDropDownButton(
-                Words.GetText((int)TextIndex.TI_GRAPHREMOVE),
+                Words.GetText((int)textIndex.MenuRemoveGraph),
                 null, this.listMenuRemoveGraph);
             removeGraph.ShowDropDownArrow = false;
 
@@ -868,7 +868,7 @@ namespace cyviRel
 
                 // The meter column exists only for non-derived graphs with sensor type 0. That is
                 // why the meter update checks for more than 8 sub-items.
-                if (sepComma.graphData.dataCalibration.sensorTypeCode == 0 && sepComma.graphData.dataSource != NorveTorData.GraphDataSource.DataSourceDerived)
+                if (sepComma.graphData.dataCalibration.sensorTypeCode == 0 && sepComma.graphData.dataSource != NorveTorData.GraphDataSource.DerivedUnitData)
                 {
                     // The meter reading is pulses times thousandths, divided by 1000 twice. For
                     // example, 5000 pulses at 10000 thousandths gives 50.0.
@@ -934,7 +934,7 @@ namespace cyviRel
                     if (gph != null)
                     {
                         lvi1.SubItems[1].Text = gph.graphData.dataUnits.unitName;
-                        dataGraph.GetGraphVisibleMinMaxAvgTotal(ref gph, ref min, ref max, ref avg, ref total);
+                        dataGraph.GetGraphVisibleMinMaxAvgTotal(ref gph, out min, out max, out avg, out total);
 
                         isVolumetric = false;
                         volumetricStr = "";
@@ -1017,33 +1017,33 @@ namespace cyviRel
                             {
                                 if (seconds == 1)
                                 {
-                                    timeStr = Words.GetTextD((int)TextIndex.TI_SECOND, seconds);
+                                    timeStr = Words.GetTextD((int)textIndex.dSecond, seconds);
                                 }
                                 else
                                 {
-                                    timeStr = Words.GetTextD((int)TextIndex.TI_SECONDS, seconds);
+                                    timeStr = Words.GetTextD((int)textIndex.dSeconds, seconds);
                                 }
                             }
                             else if (seconds == 0 && minutes > 0 && hours == 0)
                             {
                                 if (minutes == 1)
                                 {
-                                    timeStr = Words.GetTextD((int)TextIndex.TI_MINUTE, minutes);
+                                    timeStr = Words.GetTextD((int)textIndex.dMinute, minutes);
                                 }
                                 else
                                 {
-                                    timeStr = Words.GetTextD((int)TextIndex.TI_MINUTES, minutes);
+                                    timeStr = Words.GetTextD((int)textIndex.dMinutes, minutes);
                                 }
                             }
                             else if (seconds == 0 && minutes == 0 && hours > 0)
                             {
                                 if (hours == 1)
                                 {
-                                    timeStr = Words.GetTextD((int)TextIndex.TI_HOUR, hours);
+                                    timeStr = Words.GetTextD((int)textIndex.dHour, hours);
                                 }
                                 else
                                 {
-                                    timeStr = Words.GetTextD((int)TextIndex.TI_HOURS, hours);
+                                    timeStr = Words.GetTextD((int)textIndex.dHours, hours);
                                 }
                             }
                             else
@@ -1059,17 +1059,17 @@ namespace cyviRel
                         {
                             // A sub-second interval that is not a whole number of milliseconds is
                             // shown as a fraction. For example, 2.5 ms is shown through
-                            // TI_MILLISECONDS.
+                            // fMilliSeconds.
                             if ((gph.graphData.dataInfo.sampleTimeTicks % (TimeCoversions.tickSecond / 1000)) != 0)
                             {
                                 float seconds;
                                 seconds = (float)gph.graphData.dataInfo.sampleTimeTicks / (float)(TimeCoversions.tickSecond / 1000);
-                                timeStr = Words.GetTextF((int)TextIndex.TI_MILLISECONDS, (double)seconds);
+                                timeStr = Words.GetTextF((int)textIndex.fMilliSeconds, (double)seconds);
                             }
                             else
                             {
                                 secondsInterval = gph.graphData.dataInfo.sampleTimeTicks / (TimeCoversions.tickSecond / 1000);
-                                timeStr = Words.GetTextD((int)TextIndex.TI_MILLISECOND, secondsInterval);
+                                timeStr = Words.GetTextD((int)textIndex.dMilliSeconds, secondsInterval);
                             }
                         }
                         lvi1.SubItems[6].Text = timeStr;
@@ -1263,7 +1263,7 @@ namespace cyviRel
 				}
 				else
 				{
-					MessageBox.Show(this, Words.GetText((int)TextIndex.TI_GRAPHINFO_NODATA_GRAPH), Words.GetText((int)TextIndex.TI_GRAPHINFO_NODATA_GRAPH_TITLE), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(this, Words.GetText((int)textIndex.NoDataFoundForSelecetdTimePeriod), Words.GetText((int)textIndex.DataError), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -1300,7 +1300,7 @@ namespace cyviRel
 
                         if (fileInf.Extension.ToLower() == ".xml")
                         {
-                            if (gcrdatabase.GCRDatabase.GetDataFileInfoFromFilename(fileInf.Name, location, databasePath, ref dataFileInfo[fileCount]) == true)
+                            if (gcrdatabase.GCRDatabase.GetDataFileInfoFromFilename(fileInf.Name, location, databasePath, out dataFileInfo[fileCount]) == true)
                             {
 
                                 recordingStartTimeTicks[fileCount] = TimeCoversions.TimeDateToTicks(dataFileInfo[fileCount].startTimeSeconds,
@@ -1353,7 +1353,7 @@ namespace cyviRel
 
             // The filename must begin with databasePath\location\, because that prefix is cut by
             // length before parsing.
-            if (GCRDatabase.GetDataFileInfoFromFilename(filename.Remove(0, tempStr.Length), location, databasePath, ref recordingDetails) == true)
+            if (GCRDatabase.GetDataFileInfoFromFilename(filename.Remove(0, tempStr.Length), location, databasePath, out recordingDetails) == true)
             {
                 LoadDataTimePeriod(databasePath, location, recordingDetails.fileNumber, recordingDetails.hardwareChannelNumber, recordingDetails.loggingMode, recordingDetails.unitSensorCode, dataPeriod);
             }
@@ -1399,9 +1399,9 @@ namespace cyviRel
 
                     // Single-point and single-burst recordings are drawn as separate points rather
                     // than joined lines.
-                    if ((graphDataList[count].loggingMode == LoggingModes.loggingMode253SinglePoint) || (graphDataList[count].loggingMode == LoggingModes.loggingMode254SingleBurst))
+                    if ((graphDataList[count].loggingMode == (int)LoggingModes.PIT) || (graphDataList[count].loggingMode == (int)LoggingModes.PITCumulative))
                     {
-                        graphDataPointer.graphData.graphLineType = NorveTorData.GraphLineType.lineTypePoints;
+                        graphDataPointer.graphData.graphLineType = NorveTorData.GraphLineType.Points;
                     }
                     else
                     {
@@ -1431,14 +1431,14 @@ namespace cyviRel
         {
             GCRDatabase.dataTextStruct[] gcrDataText = null;
 
-            GCRDatabase.LoadGCRXMLDataText(locationPath, location, fileNumber, hardwareChannel, ref gcrDataText);
+            GCRDatabase.LoadGCRXMLDataText(locationPath, location, fileNumber, hardwareChannel, out gcrDataText);
             if (gcrDataText != null)
             {
                 foreach (GCRDatabase.dataTextStruct entry in gcrDataText)
                 {
                     GraphTextStruct shortStr;
                     shortStr = new GraphTextStruct();
-                    shortStr.isPointText = (entry.textMode == GCRDatabase.dataTextEntryTypes.dataTextTypePoint);
+                    shortStr.isPointText = ((GCRDatabase.dataTextEntryTypes)entry.textMode == GCRDatabase.dataTextEntryTypes.dataTextTypePoint);
                     shortStr.pointTime = entry.pointTime;
                     // The text time is rounded to the nearest sample and turned into a sample
                     // index. For example, with start 0, a 10-tick sample and time 27, (27 + 5) /
@@ -1489,7 +1489,7 @@ namespace cyviRel
             // The location config file replaces these defaults when it can be read. Otherwise the
             // global configuration supplies DG2 and OP2, plus exceedance levels for this sensor
             // type.
-            if (GCRDatabase.ReadGCRXMLLocationConfigFile(graphData.reportConfig.configFilename, ref tempReportStruct) == true)
+            if (GCRDatabase.ReadGCRXMLLocationConfigFile(graphData.reportConfig.configFilename, out tempReportStruct) == true)
             {
                 // hardwareChannel indexes the arrays read from the file.
                 graphData.reportConfig.reportDG2Config.levelOP2 = tempReportStruct.reportDG2[hardwareChannel].levelOP2;
@@ -1643,7 +1643,7 @@ namespace cyviRel
                 exportType = ExportGraphDataType.PIT;
             }
 
-            FormExportDataPeriodSelect exportPeriod = new FormExportDataPeriodSelect(exportType, false);
+            FormExportDataPeriodSelect exportPeriod = new FormExportDataPeriodSelect(exportType, allowGCRExport);
             if (exportPeriod.ShowDialog() == DialogResult.OK)
             {
                 exportGood = true;
@@ -2114,7 +2114,7 @@ namespace cyviRel
         public void documentPrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
             printingHeadersFooters.printHeaderStruct printingDataStruct = new printingHeadersFooters.printHeaderStruct();
-            int leftEnable;
+            bool leftEnable;
             string leftPath;
             int leftPercentage;
 
@@ -2124,19 +2124,19 @@ namespace cyviRel
             printingDataStruct.headerImageFileLeft = leftPath;
             printingDataStruct.headerImageFileLeftScalingPercentage = leftPercentage;
 
-            int centreEnable = 0;
+            bool centreEnable = false;
             string centrePath = null;
             int centrePercentage = 0;
-            ConfigurationStore.Configuration.GetInstance().GetPrintingHeaderImageCenter(ref centreEnable, ref centrePath, ref centrePercentage);
+            ConfigurationStore.Configuration.GetInstance().GetPrintingHeaderImageCenter(out centreEnable, out centrePath, out centrePercentage);
 
             printingDataStruct.headerImageFileCenterEnable = centreEnable;
             printingDataStruct.headerImageFileCenter = centrePath;
             printingDataStruct.headerImageFileCenterScalingPercentage = centrePercentage;
 
-            int rightEnable = 0;
+            bool rightEnable = false;
             string rightPath = null;
             int rightPercentage = 0;
-            ConfigurationStore.Configuration.GetInstance().GetPrintingHeaderImageRight(ref rightEnable, ref rightPath, ref rightPercentage);
+            ConfigurationStore.Configuration.GetInstance().GetPrintingHeaderImageRight(out rightEnable, out rightPath, out rightPercentage);
 
             printingDataStruct.headerImageFileRightEnable = rightEnable;
             printingDataStruct.headerImageFileRight = rightPath;
@@ -2207,7 +2207,7 @@ namespace cyviRel
             Units.unitStruct unitMultiplyStruct = new Units.unitStruct();
             // Sensor code 0 gives the starting unit. It is replaced for each block once its sensor
             // type is known.
-            Units.GetInstance().GetDefaultUnit(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, 0, ref unitMultiplyStruct);
+            Units.GetInstance().GetDefaultUnit(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, 0, out unitMultiplyStruct);
 
             string gData = "";
             string lData = "";
@@ -2216,12 +2216,12 @@ namespace cyviRel
             {
                 case ImportFileType.SLI:
                     readOK = GCRDatabase.ReadSLIDataFile(filename, out sliData, true);
-                    gData = Words.GetText((int)TextIndex.TI_IMPORTEDSLIFILEGRAPH);
-                    lData = Words.GetText((int)TextIndex.TI_IMPORTEDSLIFILEGRAPH);
+                    gData = Words.GetText((int)textIndex.SLIImportData);
+                    lData = Words.GetText((int)textIndex.SLIImportData);
                     break;
 
                 case ImportFileType.GCRUSERFile:
-                    readOK = GCRDatabase.ReadGCRUserDataFile(filename, ref sliData, true);
+                    readOK = GCRDatabase.ReadGCRUserDataFile(filename, out sliData, true);
                     gData = title;
                     lData = title;
                     break;
@@ -2244,7 +2244,7 @@ namespace cyviRel
                     do
                     {
                         // create a graph entry for the zg file
-                        NorveTorData graph = new NorveTorData(NorveTorData.GraphDataType.GraphDataTypePrimary, "");
+                        NorveTorData graph = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
                         graph.graphData.filename = filename;
                         graph.graphData.graphTitle = gData;
                         graph.graphData.locationName = lData;
@@ -2394,7 +2394,7 @@ namespace cyviRel
                                     int sensorTypeCount = Units.GetInstance().GetSensorTypeCount();
                                     for (int count = 0; count < sensorTypeCount; count++)
                                     {
-                                        Units.GetInstance().GetSensorType(count, ref sensorTypeStruct);
+                                        Units.GetInstance().GetSensorType(count, out sensorTypeStruct);
                                         if (sensorTypeStruct.sensorTypeCode == sliData[tp].unitSensorCode)
                                         {
                                             unitSensorType = sensorTypeStruct;
@@ -2406,19 +2406,19 @@ namespace cyviRel
                                         }
                                     }
 
-                                    Units.GetInstance().GetDefaultUnit(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, unitSensorType.sensorTypeCode, ref unitMultiplyStruct);
+                                    Units.GetInstance().GetDefaultUnit(ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, unitSensorType.sensorTypeCode, out unitMultiplyStruct);
 
                                     switch (sliData[tp].hardwareChannelType)
                                     {
-                                        case HardwareChannelType.HardwareChannelTypeAnalogue:
-                                            graph.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.GraphCalibrationTypeAnalog;
+                                        case HardwareChannelType.Pressure:
+                                            graph.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.analogue;
                                             break;
-                                        case HardwareChannelType.HardwareChannelTypeI420mA:
-                                            graph.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.GraphCalibrationType420mA;
+                                        case HardwareChannelType.mA420:
+                                            graph.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.ma420;
                                             break;
-                                        case HardwareChannelType.HardwareChannelTypeDigital:
+                                        case HardwareChannelType.Digital:
                                         default:
-                                            graph.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.GraphCalibrationTypeDigital;
+                                            graph.graphData.dataCalibration.calMode = NorveTorData.GraphCalibrationType.digital;
                                             break;
                                     }
 
@@ -2449,7 +2449,7 @@ namespace cyviRel
                                     // which takes the file's transducer values.
                                     graph.graphData.dataCalibration.transducerDigitalUnitsPulseThousandths = 1000;
                                     graph.graphData.dataCalibration.transducerOffsetThousandths = 0;
-                                    if (graph.graphData.dataCalibration.calMode == NorveTorData.GraphCalibrationType.GraphCalibrationTypeDigital)
+                                    if (graph.graphData.dataCalibration.calMode == NorveTorData.GraphCalibrationType.digital)
                                     {
                                         graph.graphData.dataCalibration.transducerDigitalUnitsPulseThousandths = sliData[tp].userTransducer.digitalUnitsPulseThousandths;
                                         graph.graphData.dataCalibration.transducerOffsetThousandths = sliData[tp].userTransducer.offsetThousandths;
@@ -2468,7 +2468,7 @@ namespace cyviRel
                                     graph.graphData.dataCalibrationBackup.sensorName = unitSensorType.sensorTypeName;
                                     graph.graphData.dataCalibrationBackup.transducerDigitalUnitsPulseThousandths = 1000;
                                     graph.graphData.dataCalibrationBackup.transducerOffsetThousandths = 0;
-                                    if (graph.graphData.dataCalibrationBackup.calMode == NorveTorData.GraphCalibrationType.GraphCalibrationTypeDigital)
+                                    if (graph.graphData.dataCalibrationBackup.calMode == NorveTorData.GraphCalibrationType.digital)
                                     {
                                         graph.graphData.dataCalibrationBackup.transducerDigitalUnitsPulseThousandths = sliData[tp].userTransducer.digitalUnitsPulseThousandths;
                                         graph.graphData.dataCalibrationBackup.transducerOffsetThousandths = sliData[tp].userTransducer.offsetThousandths;
@@ -2598,9 +2598,9 @@ namespace cyviRel
                                 (data1.graphData.dataInfo.startTimeUTCTicks <= data2.graphData.dataInfo.graphEndTimeUTCTicks)))
                             {
                                 // create a graph entry for the zg file
-                                graphData = new NorveTorData(NorveTorData.GraphDataType.GraphDataTypeSecondary, "");
+                                graphData = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
                                 graphData.Copy(data1, true);
-                                graphData.graphData.dataSource = NorveTorData.GraphDataSource.DataSourceDerived;
+                                graphData.graphData.dataSource = NorveTorData.GraphDataSource.DerivedUnitData;
 
                                 graphData.graphData.dataInfo.sampleTimeTicks = data1.graphData.dataInfo.sampleTimeTicks;
                                 // The result covers only the overlap: the later start and the
@@ -2676,9 +2676,9 @@ namespace cyviRel
                 else
                 {
                     // With no second graph, the result is a derived copy of the first.
-                    graphData = new NorveTorData(NorveTorData.GraphDataType.GraphDataTypeSecondary, "");
+                    graphData = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
                     graphData.Copy(data1, true);
-                    graphData.graphData.dataSource = NorveTorData.GraphDataSource.DataSourceDerived;
+                    graphData.graphData.dataSource = NorveTorData.GraphDataSource.DerivedUnitData;
                 }
             }
         }

@@ -2,12 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using functionpart;
-using gcrflash;
 using norvetor;
-using gcrxmlparser;
-using parametercontrols;
-using parametercontrols.Utilities;
 
 using FileAccess = System.IO.FileAccess;
 using FileMode = System.IO.FileMode;
@@ -325,7 +320,7 @@ namespace cyviRel
         public void LoadData(ref NorveTorData sourceGraphData, long graphVisibleStartIndex)
         {
             // A new object is built for every load, so data from an earlier load is not kept.
-            pipeTestData = new NorveTorData(NorveTorData.GraphDataType.Diff, "");
+            pipeTestData = new NorveTorData(NorveTorData.GraphDataType.TimeSeries, "");
             pipeTestData.Copy(sourceGraphData, true);
 
             FindDefaultPressurisationTimes(graphVisibleStartIndex);
@@ -354,11 +349,9 @@ namespace cyviRel
             if (pipeTestData != null)
             {
                 // The peak search starts at the first visible sample, so samples scrolled off to
-                // the left never count as the peak. indexMax starts at 0, not at
-                // graphVisibleStartIndex, so if no later sample is higher the stop time falls on
-                // sample 0.
+                // the left never count as the peak.
                 float max = pipeTestData.GetGraphDataValue(graphVisibleStartIndex).yValue;
-                indexMax = 0;
+                indexMax = graphVisibleStartIndex;
                 // find max value from visible start to end
                 for (long i = graphVisibleStartIndex + 1; i < pipeTestData.graphData.dataInfo.length; i++)
                 {

@@ -98,7 +98,7 @@ namespace cyviRel {
                 }
             } if(cellRef == cellAdvancedModeFileLoggingModeCombos) {
                 LoggingModes loggingMode = default;
-                header.GetLoggingModeForLoggerConfiguration(this.fileNumber, ref loggingMode);
+                header.GetLoggingModeForLoggerConfiguration(this.fileNumber, out loggingMode);
                 if(listViewEx1.GetUserEventComboSelection(out string sVal, out int iVal)) {
                     if(iVal != (int)loggingMode) {
                         refreshUploadCells = true;
@@ -115,16 +115,16 @@ namespace cyviRel {
                     // channel index differs from the header, or when the selection moves into or
                     // out of the invalid-channel state while the index stays the same.
                     if((iVal != hardwareChannel) ||
-                       ((iVal < 0) && (currentRecordingStatus != RecordingStatus.RECORD_INVALID_CHANNEL)) ||
-                       ((iVal >= 0) && (currentRecordingStatus == RecordingStatus.RECORD_INVALID_CHANNEL))) {
+                       ((iVal < 0) && (currentRecordingStatus != RecordingStatus.Disabled)) ||
+                       ((iVal >= 0) && (currentRecordingStatus == RecordingStatus.Disabled))) {
                         if(iVal >= 0) {
                             // Only a real channel is written to the header. Choosing "none" keeps
                             // the old channel in the header and records the invalid state only in
                             // currentRecordingStatus until the header is updated from the grid.
                             header.SetHardwareChannel(fileNumber, iVal);
-                            currentRecordingStatus = RecordingStatus.RECORD_PENDING;
+                            currentRecordingStatus = RecordingStatus.Waiting;
                         } else {
-                            currentRecordingStatus= RecordingStatus.RECORD_INVALID_CHANNEL;
+                            currentRecordingStatus= RecordingStatus.Disabled;
                         }
                         // Analogue and digital channels offer different logging-mode lists, so the
                         // mode combo is rebuilt for the newly chosen channel.
@@ -204,13 +204,13 @@ namespace cyviRel {
         /// </summary>
         private void UpdateAdvancedLoggingModeCombo(int fileNumber, int hardwareChannel) {
             HardwareChannelType chType = default;
-            this.header.GetHardwareChannelType(hardwareChannel, ref chType);
+            this.header.GetHardwareChannelType(hardwareChannel, out chType);
             LoggingModes loggingMode = default;
-            header.GetLoggingModeForLoggerConfiguration(fileNumber, ref loggingMode);
-            // RTD and PALMSENS channels use the analogue list. Every other type, including an
+            header.GetLoggingModeForLoggerConfiguration(fileNumber, out loggingMode);
+            // Pressure and 4-20 mA channels use the analogue list. Every other type, including an
             // invalid index, gets the digital list.
-            if((chType == HardwareChannelType.CALIFORNIA_RTD) ||
-               (chType == HardwareChannelType.PALMSENS)) {
+            if((chType == HardwareChannelType.Pressure) ||
+               (chType == HardwareChannelType.mA420)) {
                 listViewEx1.UpdateComboBoxItem(this.cellAdvancedModeFileLoggingModeCombos, this.loggingModeStringsAnalogue, this.loggingModeValuesAnalogue, (int)loggingMode);
             } else {
                 listViewEx1.UpdateComboBoxItem(this.cellAdvancedModeFileLoggingModeCombos, this.loggingModeStringsDigital, this.loggingModeValuesDigital, (int)loggingMode);
@@ -220,7 +220,7 @@ namespace cyviRel {
         }
 
         /// <summary>
-        /// Sustained event detection does not use a sample rate, so the sample rate prompt and
+        /// Instantaneous logging does not use a sample rate, so the sample rate prompt and
         /// value are masked in that mode. The grid is redrawn when the mask changes.
         /// </summary>
         private void UpdateSampleRateVisibleState(int fileNumber) {
@@ -228,7 +228,7 @@ namespace cyviRel {
             string itemText;
             int loggingMode;
             listViewEx1.GetCellComboText(cellAdvancedModeFileLoggingModeCombos, out itemText, out loggingMode);
-            if(loggingMode == (int)LoggingModes.SUSTAINED_EVENT_DETECTION) {
+            if(loggingMode == (int)LoggingModes.Instantaneous) {
                 listViewEx1.MaskCell(this.cellAdvancedModeRecordingSampleRatePrompt, true);
                 needsRedraw = listViewEx1.MaskCell(this.cellAdvancedModeRecordingSampleRate, true);
                 if(!needsRedraw) needsRedraw = true;
@@ -255,7 +255,7 @@ namespace cyviRel {
         /// </summary>
         private void CreateAdvancedModeConfigFilesGroup() {
             this.channelCount = header.GetLoggerHardwareChannelHeaderCount();
-            header.GetRecordingStatus(fileNumber, ref currentRecordingStatus);
+            header.GetRecordingStatus(fileNumber, out currentRecordingStatus);
 
             loggingModeValuesDigital = header.GetLoggingModeValuesDigital();
             loggingModeValuesAnalogue = header.GetLoggingModeValuesAnalogue();
@@ -291,18 +291,18 @@ namespace cyviRel {
             int chLoop = 0;
             HardwareChannelType cht = default;
             for(; chLoop < this.channelCount; chLoop++) {
-                header.GetHardwareChannelType(chLoop, ref cht);
+                header.GetHardwareChannelType(chLoop, out cht);
                 strChannelList[chLoop] = Words.GetTextD(83, chLoop + 1);
                 strChannelList[chLoop] += "   -   ";
                 // A channel type not listed here gets only its number and the separator.
                 switch(cht) {
-                    case HardwareChannelType.CALIFORNIA_RTD:
+                    case HardwareChannelType.Pressure:
                     strChannelList[chLoop] += Words.GetText(115);
                     break;
-                    case HardwareChannelType.PALMSENS:
+                    case HardwareChannelType.mA420:
                     strChannelList[chLoop] += Words.GetText(117);
                     break;
-                    case HardwareChannelType.RTDS_IEPE:
+                    case HardwareChannelType.Digital:
                     strChannelList[chLoop] += Words.GetText(116);
                     break;
                 }
@@ -328,26 +328,26 @@ namespace cyviRel {
             this.cellAdvancedModeFilesUploadAll = listViewEx1.CreateListSeperatorCheckItem(ref item8, Words.GetText(750), false,
                 1, "Check to upload these parameters");
             this.listViewEx1.MakeCellPrintable(cellAdvancedModeFilesUploadAll, false);
-            header.GetRecordingStatus(fileNumber, ref recStatus);
+            header.GetRecordingStatus(fileNumber, out recStatus);
             header.GetHardwareChannel(fileNumber, out hardwareChannel);
             sTmp = Words.GetTextDPrompt(84, fileNumber + 1);
             ListViewItem item9 = listViewEx1.CreateListItem(sTmp);
             iVal = hardwareChannel;
             // A file marked with an invalid channel shows "none", even though the header still
             // holds a channel number.
-            if(recStatus == RecordingStatus.RECORD_INVALID_CHANNEL) iVal = -1;
+            if(recStatus == RecordingStatus.Disabled) iVal = -1;
             cellAdvancedModeFileChannelCombos = listViewEx1.CreateListComboSubItem(ref item9,
                 strChannelList,
                 iChannelValueList,
                 iVal,
                 2, "Select Main Recording Memory Type");
 
-            header.GetLoggingModeForLoggerConfiguration(fileNumber, ref loggingMode);
+            header.GetLoggingModeForLoggerConfiguration(fileNumber, out loggingMode);
             // The mode list is chosen from the stored channel's type, including when the status is
             // invalid.
-            header.GetHardwareChannelType(hardwareChannel, ref cht);
-            if((cht == HardwareChannelType.CALIFORNIA_RTD) ||
-               (cht == HardwareChannelType.PALMSENS)) {
+            header.GetHardwareChannelType(hardwareChannel, out cht);
+            if((cht == HardwareChannelType.Pressure) ||
+               (cht == HardwareChannelType.mA420)) {
                 cellAdvancedModeFileLoggingModeCombos = listViewEx1.CreateListComboSubItem(ref item9,
                     loggingModeStringsAnalogue,
                     loggingModeValuesAnalogue,
@@ -445,25 +445,25 @@ namespace cyviRel {
         }
 
         /// <summary>
-        /// Shows the recording status on the button. Only pending and in-progress files keep the
+        /// Shows the recording status on the button. Only waiting and recording files keep the
         /// button editable and so can open the stop dialog. Other states lock it. This method never
         /// makes the button editable again once it has been locked.
         /// </summary>
         private void UpdateFileRecordingStates() {
             RecordingStatus recStatus = default;
-            header.GetRecordingStatus(fileNumber, ref recStatus);
+            header.GetRecordingStatus(fileNumber, out recStatus);
             string recordState = "";
             switch(recStatus) {
-                case RecordingStatus.COMPLETE:
+                case RecordingStatus.Stopped:
                 recordState += Words.GetText(254);
                 break;
-                case RecordingStatus.RECORD_PENDING:
+                case RecordingStatus.Waiting:
                 recordState += Words.GetTextButton(255);
                 break;
-                case RecordingStatus.RECORD_IN_PROGRESS:
+                case RecordingStatus.Recording:
                 recordState += Words.GetTextButton(256);
                 break;
-                case RecordingStatus.RECORD_INVALID_CHANNEL:
+                case RecordingStatus.Disabled:
                 default:
                 // An invalid channel and any unknown status both show the same text as the "none"
                 // channel entry.
@@ -472,10 +472,10 @@ namespace cyviRel {
             }
             this.listViewEx1.SetCellText(this.cellAdvancedModeFileRecordingStateButton, recordState);
             switch(recStatus) {
-                case RecordingStatus.RECORD_PENDING:
-                case RecordingStatus.RECORD_IN_PROGRESS:
+                case RecordingStatus.Waiting:
+                case RecordingStatus.Recording:
                 break;
-                case RecordingStatus.COMPLETE:
+                case RecordingStatus.Stopped:
                 default:
                 this.listViewEx1.MakeCellEditable(this.cellAdvancedModeFileRecordingStateButton, false);
                 break;
@@ -490,43 +490,43 @@ namespace cyviRel {
             string retStr;
 
             switch(loggingMode) {
-                case LoggingModes.LOW_RANGE_LOGGING:
+                case LoggingModes.Cumulative:
                 retStr = Words.GetText(163);
                 break;
-                case LoggingModes.EVENT_DETECTION_LOGGING:
+                case LoggingModes.Event:
                 retStr = Words.GetText(486);
                 break;
-                case LoggingModes.SUSTAINED_EVENT_DETECTION:
+                case LoggingModes.Instantaneous:
                 retStr = Words.GetText(165);
                 break;
-                case LoggingModes.RAPID_DETECTION:
+                case LoggingModes.Maximum:
                 retStr = Words.GetText(166);
                 break;
-                case LoggingModes.FAST_DETECTION:
+                case LoggingModes.Minimum:
                 retStr = Words.GetText(167);
                 break;
-                case LoggingModes.MANUAL_LOW:
+                case LoggingModes.MaximumCount:
                 retStr = Words.GetText(305);
                 break;
-                case LoggingModes.MANUAL_HIGH:
+                case LoggingModes.MinimumCount:
                 retStr = Words.GetText(306);
                 break;
-                case LoggingModes.MANUAL_LOW_PLUS_ONE:
+                case LoggingModes.MaximumEvent:
                 retStr = Words.GetText(307);
                 break;
-                case LoggingModes.MANUAL_HIGH_MINUS_ONE:
+                case LoggingModes.MinimumEvent:
                 retStr = Words.GetText(308);
                 break;
-                case LoggingModes.ZERO_SPEED_DETECTION:
+                case LoggingModes.Average:
                 retStr = Words.GetText(168);
                 break;
-                case LoggingModes.ZERO_THEN_LOW_RANGE_LOGGING:
+                case LoggingModes.PIT:
                 retStr = Words.GetText(585);
                 break;
-                case LoggingModes.ZERO_THEN_EVENT_LOGGING:
+                case LoggingModes.PITCumulative:
                 retStr = Words.GetText(586);
                 break;
-                case LoggingModes.ZERO_THEN_SUSTAINED_EVENT_LOGGING:
+                case LoggingModes.StateTime:
                 retStr = Words.GetText(587);
                 break;
                 default:
@@ -540,8 +540,8 @@ namespace cyviRel {
 
         /// <summary>
         /// Copies every cell of this file back into the header. Choosing a real channel always sets
-        /// the status to pending, whatever status the file had before. Choosing "none" sets it to
-        /// invalid.
+        /// the status to waiting, whatever status the file had before. Choosing "none" sets it to
+        /// disabled.
         /// </summary>
         public void UpdateSYBEVANHeaderFromAdvancedList() {
             int dataRecordsCount = this.header.GetLoggerDataHeaderCount();
@@ -580,9 +580,9 @@ namespace cyviRel {
             listViewEx1.GetCellComboText(cellAdvancedModeFileChannelCombos, out sVal, out iTmp);
             if(iTmp >= 0) {
                 header.SetHardwareChannel(fileNumber, iTmp);
-                header.SetRecordingStatus(fileNumber, RecordingStatus.RECORD_PENDING);
+                header.SetRecordingStatus(fileNumber, RecordingStatus.Waiting);
             } else {
-                header.SetRecordingStatus(fileNumber, RecordingStatus.RECORD_INVALID_CHANNEL);
+                header.SetRecordingStatus(fileNumber, RecordingStatus.Disabled);
             }
 
             // set logging mode

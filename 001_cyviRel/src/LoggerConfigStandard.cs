@@ -76,9 +76,9 @@ namespace cyviRel
             parentForm = parent;
             header = configHeader;
 
-            // The PIT divider group, its event handling and its upload exist only when the SW
-            // protocol setting is enabled.
-            if (ConfigurationStore.Configuration.GetInstance().GetSWProtocol() == ConfigurationStore.Configuration.SWProtocol.enabled)
+            // The PIT divider group, its event handling and its upload exist only under the silo
+            // protocol.
+            if (ConfigurationStore.Configuration.GetInstance().GetSWProtocol() == ConfigurationStore.Configuration.SWProtocol.silo)
             {
                 displayPITPulseDivider = true;
             }
@@ -94,43 +94,43 @@ namespace cyviRel
 
             switch (loggingMode)
             {
-                case LoggingModes.PressureLevelVol:
+                case LoggingModes.Cumulative:
                     loggingModeText = WordFiles.Words.GetText(163);
                     break;
-                case LoggingModes.PressureLevelMass:
+                case LoggingModes.Event:
                     loggingModeText = WordFiles.Words.GetText(486);
                     break;
-                case LoggingModes.Level2Vol:
+                case LoggingModes.Instantaneous:
                     loggingModeText = WordFiles.Words.GetText(165);
                     break;
-                case LoggingModes.Level2Mass:
+                case LoggingModes.Maximum:
                     loggingModeText = WordFiles.Words.GetText(166);
                     break;
-                case LoggingModes.Level1Vol:
+                case LoggingModes.Minimum:
                     loggingModeText = WordFiles.Words.GetText(167);
                     break;
-                case LoggingModes.Level1_de:
+                case LoggingModes.MaximumCount:
                     loggingModeText = WordFiles.Words.GetText(305);
                     break;
-                case LoggingModes.Level1_bot:
+                case LoggingModes.MinimumCount:
                     loggingModeText = WordFiles.Words.GetText(306);
                     break;
-                case LoggingModes.Level2_de:
+                case LoggingModes.MaximumEvent:
                     loggingModeText = WordFiles.Words.GetText(307);
                     break;
-                case LoggingModes.PressureLevel_de:
+                case LoggingModes.MinimumEvent:
                     loggingModeText = WordFiles.Words.GetText(308);
                     break;
-                case LoggingModes.Disabled:
+                case LoggingModes.Average:
                     loggingModeText = WordFiles.Words.GetText(168);
                     break;
-                case LoggingModes.Pressure:
+                case LoggingModes.PIT:
                     loggingModeText = WordFiles.Words.GetText(585);
                     break;
-                case LoggingModes.Flow:
+                case LoggingModes.PITCumulative:
                     loggingModeText = WordFiles.Words.GetText(586);
                     break;
-                case LoggingModes.absPressure:
+                case LoggingModes.StateTime:
                     loggingModeText = WordFiles.Words.GetText(587);
                     break;
                 default:
@@ -252,7 +252,7 @@ namespace cyviRel
                     if (cell == cellStandardModeFileLoggingModeCombos[i])
                     {
                         LoggingModes loggingMode = default;
-                        header.GetLoggingModeForLoggerConfiguration(i, ref loggingMode);
+                        header.GetLoggingModeForLoggerConfiguration(i, out loggingMode);
                         if (listViewExStandardModeConfig.GetUserEventComboSelection(out string comboText, out int comboItem))
                         {
                             // The combo value is compared with the logging mode enum value,
@@ -274,8 +274,8 @@ namespace cyviRel
                             // file between recording and not recording, because the status and the
                             // channel code are tracked separately.
                             if (comboItem != currentChannelCode ||
-                                (comboItem < 0 && currentRecordingStatus[i] != RecordingStatus.noRecording) ||
-                                (comboItem >= 0 && currentRecordingStatus[i] == RecordingStatus.noRecording))
+                                (comboItem < 0 && currentRecordingStatus[i] != RecordingStatus.Disabled) ||
+                                (comboItem >= 0 && currentRecordingStatus[i] == RecordingStatus.Disabled))
                             
                             {
                                 // A -1 selection leaves the header's hardware channel untouched
@@ -287,16 +287,16 @@ namespace cyviRel
                                     // currentRecordingStatus is this grid's own view of each file.
                                     // It is compared against later combo events, so it must change
                                     // together with the header.
-                                    currentRecordingStatus[i] = RecordingStatus.recording;
+                                    currentRecordingStatus[i] = RecordingStatus.Waiting;
                                 }
                                 else
                                 {
-                                    currentRecordingStatus[i] = RecordingStatus.noRecording;
+                                    currentRecordingStatus[i] = RecordingStatus.Disabled;
                                 }
                                 UpdateStandardLoggingModeCombo(i, comboItem);
                                 listViewExStandardModeConfig.UpdateCellCheck(cellStandardModeFilesUpload, true);
                             }
-                            else if (comboItem < 0 && currentRecordingStatus[i] != RecordingStatus.noRecording)
+                            else if (comboItem < 0 && currentRecordingStatus[i] != RecordingStatus.Disabled)
                             {
                                 listViewExStandardModeConfig.UpdateCellCheck(cellStandardModeFilesUpload, true);
                             }
@@ -334,7 +334,7 @@ namespace cyviRel
                         // The display unit codes are the hex values listed in
                         // UpdateStandardModeConfigUnitsCombo, so they fit in a ushort.
                         ushort currentUnits = 0;
-                        header.GetHardwareChannelUnits(i, ref currentUnits);
+                        header.GetHardwareChannelUnits(i, out currentUnits);
                         if (listViewExStandardModeConfig.GetUserEventComboSelection(out string comboText, out int comboItem))
                         {
                             if (currentUnits != (ushort)comboItem)
@@ -376,11 +376,11 @@ namespace cyviRel
                         if (cell == cellStandardModeDisplay1ChannelCombos[i])
                         {
                             HardwareChannelType analogueType = default;
-                            header.GetHardwareChannelType(currentLeftChannel, ref analogueType);
+                            header.GetHardwareChannelType(currentLeftChannel, out analogueType);
 
                             switch (analogueType)
                             {
-                                case HardwareChannelType.analogue4_20:
+                                case HardwareChannelType.Pressure:
                                     UpdateStandardDisplayLeftPressureChannelModeCombo(cellStandardModeDisplay1ModeCombos[i], currentLeftMode);
                                     break;                     
                                 default:
@@ -394,11 +394,11 @@ namespace cyviRel
                         if (cell == cellStandardModeDisplay2ChannelCombos[i] || cell == cellStandardModeDisplay1ModeCombos[i])
                         {
                             HardwareChannelType analogueType = default;
-                            header.GetHardwareChannelType(currentRightChannel, ref analogueType);
+                            header.GetHardwareChannelType(currentRightChannel, out analogueType);
 
                             switch (analogueType)
                             {
-                                case HardwareChannelType.analogue4_20:
+                                case HardwareChannelType.Pressure:
                                     UpdateStandardDisplayRightPressureChannelModeCombo(cellStandardModeDisplay2ModeCombos[i], currentRightMode, currentLeftMode);
                                     break;
                                 default:
@@ -477,10 +477,10 @@ namespace cyviRel
                 for (int i = 0; i < channelCount; ++i)
                 {
                     HardwareChannelType analogueType = default;
-                    header.GetHardwareChannelType(i, ref analogueType);
+                    header.GetHardwareChannelType(i, out analogueType);
                     switch (analogueType)
                     {
-                        case HardwareChannelType.digital:
+                        case HardwareChannelType.Digital:
                             listViewExStandardModeConfig.GetCellDecimal(cellStandardModeDigitalChannelCal[i], out double doubleValue);
                             // The calibration is stored as an unsigned integer in thousandths,
                             // truncated rather than rounded. For example, 2.5 becomes 2500 and
@@ -501,7 +501,7 @@ namespace cyviRel
                             long dblong = (long)doubleValue;
                             header.SetHardwareChannelMeterPulses(i, dblong);
                             break;
-                        case HardwareChannelType.analogue0_5:
+                        case HardwareChannelType.mA420:
                             listViewExStandardModeConfig.GetCellDecimal(cellStandardModeChannelCalmAmVEngUnitsLow[i], out doubleValue);
                             // Engineering range values are stored as integers in thousandths,
                             // truncated. For example, 2.3456 becomes 2345, which is shown again as
@@ -539,11 +539,11 @@ namespace cyviRel
                 if (comboNum >= 0)
                 {
                     header.SetHardwareChannel(index, comboNum);
-                    header.SetRecordingStatus(index, RecordingStatus.recording);
+                    header.SetRecordingStatus(index, RecordingStatus.Waiting);
                 }
                 else
                 {
-                    header.SetRecordingStatus(index, RecordingStatus.noRecording);
+                    header.SetRecordingStatus(index, RecordingStatus.Disabled);
                 }
 
                 listViewExStandardModeConfig.GetCellComboText(cellStandardModeFileLoggingModeCombos[index], out comboText, out comboNum);
@@ -696,28 +696,25 @@ namespace cyviRel
             int files = header.GetLoggerDataHeaderCount();
             for (int i = 0; i < files; i++)
             {
-                // Files whose status cannot be read are skipped, the same as ignored or
-                // non-recording files.
-                if (!header.GetRecordingStatus(i, ref fileStatus))
+                // Files whose status cannot be read are skipped, the same as disabled files.
+                if (!header.GetRecordingStatus(i, out fileStatus))
                     continue;
 
                 switch (fileStatus)
                 {
-                    case RecordingStatus.ignored:
+                    case RecordingStatus.Disabled:
                         continue;
-                    case RecordingStatus.noRecording:
-                        continue;
-                    case RecordingStatus.finished:
+                    case RecordingStatus.Stopped:
                         if (lastIndex != -1)
                             continue;
                         lastIndex = i;
                         continue;
-                    case RecordingStatus.recording:
+                    case RecordingStatus.Waiting:
                         if (lastEnabledIndex != -1)
                             continue;
                         lastEnabledIndex = i;
                         continue;
-                    case RecordingStatus.paused:
+                    case RecordingStatus.Recording:
                         if (lastModeIndex != -1)
                             continue;
                         lastModeIndex = i;
@@ -726,9 +723,9 @@ namespace cyviRel
                         continue;
                 }
             }
-            // Later tests override earlier ones, so the priority is paused, then recording, then
-            // finished, then file 0. For example, with file 1 finished and file 3 recording, file
-            // 3's times are shown.
+            // Later tests override earlier ones, so the priority is recording, then waiting, then
+            // stopped, then file 0. For example, with file 1 stopped and file 3 waiting, file 3's
+            // times are shown.
             displayIndex = 0;
             if (lastIndex >= 0)
             {
@@ -820,7 +817,7 @@ namespace cyviRel
                 Units.sensorTypeStruct sensorType = new Units.sensorTypeStruct();
                 for (int i = 0; i < sensorTypeCount; i++)
                 {
-                    Units.GetInstance().GetSensorType(i, ref sensorType);
+                    Units.GetInstance().GetSensorType(i, out sensorType);
                     strSensorType[i] = sensorType.sensorTypeName;
                     sensorTypeCode[i] = sensorType.sensorTypeCode;
                 }
@@ -828,7 +825,7 @@ namespace cyviRel
                 for (int i = 0; i < channelCount; i++)
                 {
                     HardwareChannelType analogueType = default;
-                    header.GetHardwareChannelType(i, ref analogueType);
+                    header.GetHardwareChannelType(i, out analogueType);
                     // Each channel gets cells only for its own type. Every other entry stays at
                     // -1.
                     cellStandardModeDigitalChannelCal[i] = -1;    //Initialise controls to none
@@ -843,7 +840,7 @@ namespace cyviRel
 
                     switch (analogueType)
                     {
-                        case HardwareChannelType.digital:
+                        case HardwareChannelType.Digital:
                             prompt = WordFiles.Words.GetTextD(83, (i + 1));
                             prompt += " - ";
                             prompt += WordFiles.Words.GetTextPrompt(116);
@@ -864,7 +861,7 @@ namespace cyviRel
 
                             listViewExStandardModeConfig.CreateListSubItem(ref item, WordFiles.Words.GetTextPrompt(178), 1);
                             long meterPulses = 0;
-                            header.GetHardwareChannelMeterPulses(i, ref meterPulses);
+                            header.GetHardwareChannelMeterPulses(i, out meterPulses);
 
                             // This is the inverse of the upload conversion: pulses × units / 1000
                             // / 1000. For example, 4000 pulses with units 2500 give 4000 × 2500 /
@@ -879,7 +876,7 @@ namespace cyviRel
                             cellStandardModeTotalizer[i] = listViewExStandardModeConfig.CreateListDecimalSubItem(ref item, dvdend, 0, 999999999.0, "000000000.0000", 1, "");
                             listViewExStandardModeConfig.UpdateCellDecimalColor(cellStandardModeTotalizer[i], Color.Black, Color.Red);
                             break;
-                        case HardwareChannelType.analogue0_5:
+                        case HardwareChannelType.mA420:
                             dblMin = -10000.0;
                             dblMax = 10000.0;
                             prompt = WordFiles.Words.GetTextD(83, (i + 1));
@@ -901,7 +898,7 @@ namespace cyviRel
 
                             header.GetHardwareChannelmAmVEngUnitsRange(i, out int mAEnglow, out int mAEnghigh);
                             ushort mAEngUnits = 0;
-                            header.GetHardwareChannelmAmVEngUnits(i, ref mAEngUnits);
+                            header.GetHardwareChannelmAmVEngUnits(i, out mAEngUnits);
 
                             // This is the inverse of the ×1000 used on upload, so the grid shows
                             // three decimal places.
@@ -945,7 +942,7 @@ namespace cyviRel
             currentRecordingStatus = new RecordingStatus[fileCount];
             for (int i = 0; i < fileCount; i++)
             {
-                header.GetRecordingStatus(i, ref currentRecordingStatus[i]);
+                header.GetRecordingStatus(i, out currentRecordingStatus[i]);
             }
 
             ListViewItem separatorItem = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText(82), 2);
@@ -970,18 +967,18 @@ namespace cyviRel
             for (int i = 0; i < channelCount; i++)
             {
                 HardwareChannelType analogueType = default;
-                header.GetHardwareChannelType(i, ref analogueType);
+                header.GetHardwareChannelType(i, out analogueType);
                 strChannel[i] = WordFiles.Words.GetTextD(83, (i + 1));
                 strChannel[i] += "   -   ";
                 switch (analogueType)
                 {
-                    case HardwareChannelType.analogue4_20:
+                    case HardwareChannelType.Pressure:
                         strChannel[i] += WordFiles.Words.GetText(115);
                         break;
-                    case HardwareChannelType.analogue0_5:
+                    case HardwareChannelType.mA420:
                         strChannel[i] += WordFiles.Words.GetText(117);
                         break;
-                    case HardwareChannelType.digital:
+                    case HardwareChannelType.Digital:
                         strChannel[i] += WordFiles.Words.GetText(116);
                         break;
                 }
@@ -998,28 +995,28 @@ namespace cyviRel
             {
                 prompt = WordFiles.Words.GetTextDPrompt(84, (i + 1));
                 item = listViewExStandardModeConfig.CreateListItem(prompt);
-                header.GetRecordingStatus(i, ref recordingStatus);
+                header.GetRecordingStatus(i, out recordingStatus);
                 header.GetHardwareChannel(i, out byte recordingChannel);
                 // A file that is not recording shows "none" even though the header still holds a
                 // hardware channel.
                 int comboCode = recordingChannel;
-                if (recordingStatus == RecordingStatus.noRecording)
+                if (recordingStatus == RecordingStatus.Disabled)
                 {
                     comboCode = -1;
                 }
                 cellStandardModeFileChannelCombos[i] = listViewExStandardModeConfig.CreateListComboSubItem(ref item, strChannel, channelCode, comboCode, 2, "Select Main Recording Memory Type");
 
                 LoggingModes loggingMode = default;
-                header.GetLoggingModeForLoggerConfiguration(i, ref loggingMode);
+                header.GetLoggingModeForLoggerConfiguration(i, out loggingMode);
                 HardwareChannelType analogueType = default;
                 // The logging mode list follows the type of the stored channel, even when the file
                 // currently shows "none".
-                header.GetHardwareChannelType(recordingChannel, ref analogueType);
+                header.GetHardwareChannelType(recordingChannel, out analogueType);
 
                 switch (analogueType)
                 {
-                    case HardwareChannelType.analogue4_20:
-                    case HardwareChannelType.analogue0_5:
+                    case HardwareChannelType.Pressure:
+                    case HardwareChannelType.mA420:
                         cellStandardModeFileLoggingModeCombos[i] = listViewExStandardModeConfig.CreateListComboSubItem(ref item, loggingModeStringsAnalogue, loggingModeValuesAnalogue, (int)loggingMode, 1, "Select Logging Mode");
                         break;
                     default:
@@ -1043,34 +1040,34 @@ namespace cyviRel
             int fileCount = header.GetLoggerDataHeaderCount();
             for (int i = 0; i < fileCount; i++)
             {
-                header.GetRecordingStatus(i, ref recordingStatus);
+                header.GetRecordingStatus(i, out recordingStatus);
                 string buttonText = "";
                 switch (recordingStatus)
                 {
-                    case RecordingStatus.finished:
+                    case RecordingStatus.Stopped:
                         buttonText += WordFiles.Words.GetText(254);
                         break;
-                    case RecordingStatus.recording:
+                    case RecordingStatus.Waiting:
                         buttonText += WordFiles.Words.GetTextButton(255);
                         break;
-                    case RecordingStatus.paused:
+                    case RecordingStatus.Recording:
                         buttonText += WordFiles.Words.GetTextButton(256);
                         break;
-                    case RecordingStatus.noRecording:
+                    case RecordingStatus.Disabled:
                     default:
                         buttonText += WordFiles.Words.GetText(111);
                         break;
                 }
                 listViewExStandardModeConfig.SetCellText(cellStandardModeFileRecordingStateButton[i], buttonText);
 
-                // The state button stays editable only while a file is paused or recording, the
+                // The state button stays editable only while a file is recording or waiting, the
                 // only states the stop form can act on.
                 switch (recordingStatus)
                 {
-                    case RecordingStatus.paused:
-                    case RecordingStatus.recording:
+                    case RecordingStatus.Recording:
+                    case RecordingStatus.Waiting:
                         break;
-                    case RecordingStatus.finished:
+                    case RecordingStatus.Stopped:
                     default:
                         listViewExStandardModeConfig.MakeCellEditable(cellStandardModeFileRecordingStateButton[i], false);
                         break;
@@ -1082,14 +1079,14 @@ namespace cyviRel
         private void UpdateStandardLoggingModeCombo(int fileNumber, int hardwareChannel)
         {
             HardwareChannelType analogueType = default;
-            header.GetHardwareChannelType(hardwareChannel, ref analogueType);
+            header.GetHardwareChannelType(hardwareChannel, out analogueType);
             LoggingModes currentLoggingMode = default;
-            header.GetLoggingModeForLoggerConfiguration(fileNumber, ref currentLoggingMode);
+            header.GetLoggingModeForLoggerConfiguration(fileNumber, out currentLoggingMode);
 
             switch (analogueType)
             {
-                case HardwareChannelType.analogue4_20:
-                case HardwareChannelType.analogue0_5:
+                case HardwareChannelType.Pressure:
+                case HardwareChannelType.mA420:
                     listViewExStandardModeConfig.UpdateComboBoxItem(cellStandardModeFileLoggingModeCombos[fileNumber], loggingModeStringsAnalogue, loggingModeValuesAnalogue, (int)currentLoggingMode);
                     break;
                 default:
@@ -1120,18 +1117,18 @@ namespace cyviRel
                 ListViewItem item = listViewExStandardModeConfig.CreateListItem(prompt);
 
                 HardwareChannelType analogueType = default;
-                header.GetHardwareChannelType(i, ref analogueType);
+                header.GetHardwareChannelType(i, out analogueType);
 
                 string channelType;
                 switch (analogueType)
                 {
-                    case HardwareChannelType.analogue4_20:
+                    case HardwareChannelType.Pressure:
                         channelType = WordFiles.Words.GetText(115);
                         break;
-                    case HardwareChannelType.analogue0_5:
+                    case HardwareChannelType.mA420:
                         channelType = WordFiles.Words.GetText(117);
                         break;
-                    case HardwareChannelType.digital:
+                    case HardwareChannelType.Digital:
                         channelType = WordFiles.Words.GetText(116);
                         break;
                     default:
@@ -1167,7 +1164,7 @@ namespace cyviRel
             int[] unitCode1 = new int[unitCount];
             for (int index = 0; index < unitCount; ++index)
             {
-                Units.GetInstance().GetUnit(index, ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType,sensor, ref unitstruct);
+                Units.GetInstance().GetUnit(index, ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType,sensor, out unitstruct);
                 strUnits[index] = unitstruct.unitName;
                 // Unit codes here are list positions, not the hex unit codes used by the display
                 // units combo.
@@ -1179,7 +1176,7 @@ namespace cyviRel
         private void UpdateStandardModeConfigDisplayUnitsGroup(int channel)
         {
             ushort currrentUnits = 0;
-            header.GetHardwareChannelUnits(channel, ref currrentUnits);            
+            header.GetHardwareChannelUnits(channel, out currrentUnits);            
             UpdateStandardModeConfigUnitsCombo(channel, cellStandardModeDisplayChannelUnitsCombos[channel], currrentUnits);
         }
 
@@ -1199,14 +1196,14 @@ namespace cyviRel
             int[] undefUnitCode = new int[1] { 0x1000 };
 
             HardwareChannelType analogueType = default;
-            header.GetHardwareChannelType(channel, ref analogueType);
+            header.GetHardwareChannelType(channel, out analogueType);
 
             ushort currentUnits = 0;
-            header.GetHardwareChannelUnits(channel, ref currentUnits);
+            header.GetHardwareChannelUnits(channel, out currentUnits);
 
             switch (analogueType)
             {
-                case HardwareChannelType.analogue4_20:
+                case HardwareChannelType.Pressure:
                     // A stored unit outside the pressure code range, 0x1000 to 0x1004, falls back
                     // to the first entry, "m". This keeps the combo selection valid.
                     if (currentUnits < presUnitCode[0] || currentUnits > presUnitCode[presUnitCode.Length - 1])
@@ -1215,7 +1212,7 @@ namespace cyviRel
                     }
                     listViewExStandardModeConfig.UpdateComboBoxItem(cellcombo, presUnits, presUnitCode, currentUnits);
                     break;
-                case HardwareChannelType.digital:
+                case HardwareChannelType.Digital:
                     // Base type 2 selects gallons. Base type 1 and any unknown value select litres
                     // and m3.
                     switch (ConfigurationStore.Configuration.GetInstance().GetConfiguration().Units.unitsBaseType)
@@ -1237,7 +1234,7 @@ namespace cyviRel
                             break;
                     }
                     break;
-                case HardwareChannelType.analogue0_5:
+                case HardwareChannelType.mA420:
                     header.GetHardwareChannelSensor(channel,out byte sensor);
                     // For 0-5V channels, sensor 0 uses flow units and sensor 1 uses pressure
                     // units. Any other sensor gets a single blank entry.
@@ -1303,7 +1300,7 @@ namespace cyviRel
             for (int index = 0; index < channelCount; index++)
             {
                 HardwareChannelType analogueType = default;
-                header.GetHardwareChannelType(index, ref analogueType);
+                header.GetHardwareChannelType(index, out analogueType);
                 fileStrings[index] = WordFiles.Words.GetTextD(83, (index + 1));
                 fileValues[index] = index;
             }
@@ -1321,11 +1318,11 @@ namespace cyviRel
                 cellStandardModeDisplay1ChannelCombos[display] = listViewExStandardModeConfig.CreateListComboSubItem(ref item, fileStrings, fileValues, display1LeftChannel, 1, "");
 
                 HardwareChannelType analogueType = default;
-                header.GetHardwareChannelType(display1LeftChannel, ref analogueType);
+                header.GetHardwareChannelType(display1LeftChannel, out analogueType);
 
                 switch (analogueType)
                 {
-                    case HardwareChannelType.analogue4_20:
+                    case HardwareChannelType.Pressure:
                         // 4-20mA channels get the pressure mode list. Every other type gets the
                         // flow list.
                         cellStandardModeDisplay1ModeCombos[display] = CreateStandardDisplayLeftPressureChannelModeCombo(ref item, display1LeftMode);                        
@@ -1340,11 +1337,11 @@ namespace cyviRel
 
                 cellStandardModeDisplay2ChannelCombos[display] = listViewExStandardModeConfig.CreateListComboSubItem(ref item, fileStrings, fileValues, display1RightChannel, 1, "Select Right Display Channel");
 
-                header.GetHardwareChannelType(display1RightChannel, ref analogueType);
+                header.GetHardwareChannelType(display1RightChannel, out analogueType);
 
                 switch (analogueType)
                 {
-                    case HardwareChannelType.analogue4_20:
+                    case HardwareChannelType.Pressure:
                         cellStandardModeDisplay2ModeCombos[display] = CreateStandardDisplayRightPressureChannelModeCombo(ref item, display1RightMode, display1LeftMode);
                         break;
                     default:
@@ -1695,23 +1692,23 @@ namespace cyviRel
                     // their calibration blocks, while other types send the sensor alone.
                     for (index = 0; index < channelCount; index++)
                     {
-                        header.CreateUploadSensorByteArray(ref byteSubArray, index);
+                        header.CreateUploadSensorByteArray(out byteSubArray, index);
                         commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray, byteSubArray.Length, ref parameterStringCount);
-                        header.GetHardwareChannelType(index, ref analogueType);
+                        header.GetHardwareChannelType(index, out analogueType);
 
                         switch (analogueType)
                         {
-                            case HardwareChannelType.digital:
-                                header.CreateUploadDigitalUnitsPulseByteArray(ref byteSubArray1, index);
+                            case HardwareChannelType.Digital:
+                                header.CreateUploadDigitalUnitsPulseByteArray(out byteSubArray1, index);
                                 commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray1, byteSubArray1.Length, ref parameterStringCount);
-                                header.CreateUploadMeterReadPulsesByteArray(ref byteSubArray2, index);
+                                header.CreateUploadMeterReadPulsesByteArray(out byteSubArray2, index);
                                 commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray2, byteSubArray2.Length, ref parameterStringCount);
                                 changesMade = true;
                                 break;
-                            case HardwareChannelType.analogue0_5:
-                                header.CreateUploadmAMvEngUnitsByteArray(ref byteSubArray3, index);
+                            case HardwareChannelType.mA420:
+                                header.CreateUploadmAMvEngUnitsByteArray(out byteSubArray3, index);
                                 commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray3, byteSubArray3.Length, ref parameterStringCount);
-                                header.CreateUploadmAMvRawByteArray(ref byteSubArray4, index);
+                                header.CreateUploadmAMvRawByteArray(out byteSubArray4, index);
                                 commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray4, byteSubArray4.Length, ref parameterStringCount);
                                 changesMade = true;
                                 break;
@@ -1732,13 +1729,13 @@ namespace cyviRel
                 // sample rate, block mode.
                 for (index = 0; index < files; index++)
                 {
-                    header.CreateUploadStartRecordTimeByteArray(ref byteSubArray, index);
+                    header.CreateUploadStartRecordTimeByteArray(out byteSubArray, index);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray, byteSubArray.Length, ref parameterStringCount);
-                    header.CreateUploadStopRecordTimeByteArray(ref byteSubArray2, index);
+                    header.CreateUploadStopRecordTimeByteArray(out byteSubArray2, index);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray2, byteSubArray2.Length, ref parameterStringCount);
-                    header.CreateUploadSampleRateByteArray(ref byteSubArray3, index);
+                    header.CreateUploadSampleRateByteArray(out byteSubArray3, index);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray3, byteSubArray3.Length, ref parameterStringCount);
-                    header.CreateUploadBlockCyclicByteArray(ref byteSubArray4, index);
+                    header.CreateUploadBlockCyclicByteArray(out byteSubArray4, index);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray4, byteSubArray4.Length, ref parameterStringCount);
                 }
                 changesMade = true;
@@ -1753,10 +1750,10 @@ namespace cyviRel
 
                 for (index = 0; index < files; index++)
                 {
-                    header.GetLoggingModeForLoggerConfiguration(index, ref value);
-                    header.CreateUploadHardwareChannelByteArray(ref byteSubArray, index);
+                    header.GetLoggingModeForLoggerConfiguration(index, out value);
+                    header.CreateUploadHardwareChannelByteArray(out byteSubArray, index);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray, byteSubArray.Length, ref parameterStringCount);
-                    header.CreateUploadLoggingModeByteArray(ref byteSubArray2, index);
+                    header.CreateUploadLoggingModeByteArray(out byteSubArray2, index);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray2, byteSubArray2.Length, ref parameterStringCount);
                 }
                 // With the PIT divider shown, the divider is also sent with the files group. If
@@ -1789,7 +1786,7 @@ namespace cyviRel
                     byte[] byteSubArray = null;
                     for (int channel = 0; channel < channelCount; channel++)
                     {
-                        header.CreateUploadUnitsByteArray(ref byteSubArray, channel);
+                        header.CreateUploadUnitsByteArray(out byteSubArray, channel);
                         commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray, byteSubArray.Length, ref parameterStringCount);
                         changesMade = true;
                     }
@@ -1811,7 +1808,7 @@ namespace cyviRel
                 byte[] byteSubArray = null;
                 for (index = 0; index < files; index++)
                 {
-                    header.CreateUploadFileRecordingStateFileByteArray(ref byteSubArray, index);
+                    header.CreateUploadFileRecordingStateFileByteArray(out byteSubArray, index);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray, byteSubArray.Length, ref parameterStringCount);
                     changesMade = true;
                 }

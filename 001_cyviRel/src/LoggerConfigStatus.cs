@@ -260,17 +260,17 @@ namespace cyviRel
 
             for (int i = 0; i < channelCount; i++)
             {
-                header.GetHardwareChannelType(i, ref hcType);
+                header.GetHardwareChannelType(i, out hcType);
 
                 switch (hcType)
                 {
-                    case HardwareChannelType.flow:
+                    case HardwareChannelType.Pressure:
                         typeStr = Words.GetText(115);
                         break;
-                    case HardwareChannelType.velocity:
+                    case HardwareChannelType.mA420:
                         typeStr = Words.GetText(117);
                         break;
-                    case HardwareChannelType.level:
+                    case HardwareChannelType.Digital:
                         typeStr = Words.GetText(116);
                         break;
                     default:
@@ -281,14 +281,14 @@ namespace cyviRel
                 hwItem = listViewExStatusConfig.CreateListItem(Words.GetTextDPrompt(83, i + 1));
                 listViewExStatusConfig.CreateListSubItem(ref hwItem, typeStr);
 
-                // Only flow and velocity channels carry a last-calibration date. "..." stands in
+                // Only pressure and 4-20 mA channels carry a last-calibration date. "..." stands in
                 // when the header reports no date.
-                if ((hcType == HardwareChannelType.flow) || (hcType == HardwareChannelType.velocity))
+                if ((hcType == HardwareChannelType.Pressure) || (hcType == HardwareChannelType.mA420))
                 {
                     listViewExStatusConfig.CreateListSubItem(ref hwItem, Words.GetTextPrompt(485));
-                    if (header.GetLastCalDate(i, ref day, ref month, ref year))
+                    if (header.GetLastCalDate(i, out day, out month, out year))
                     {
-                        TimeCoversions.DateComponentsToLongDateString(day, month, year, ref dateString);
+                        TimeCoversions.DateComponentsToLongDateString(day, month, year, out dateString);
                         listViewExStatusConfig.CreateListSubItem(ref hwItem, dateString);
                     }
                     else
@@ -421,7 +421,7 @@ namespace cyviRel
         public bool DoSYBEVANStatusUpload(uploadTypes uploadType, string telNumber, bool[] fileUploadList, bool validateOnly)
         {
             // The flag passed here is true for every upload type but GPRS FTP.
-            SYBEVANUploadCommandStringBuilder sybeVanUploadCommandStringBuilder = new SYBEVANUploadCommandStringBuilder(!(uploadType == uploadTypes.gprsftp));
+            GCRUploadCommandStringBuilder sybeVanUploadCommandStringBuilder = new GCRUploadCommandStringBuilder(!(uploadType == uploadTypes.gprsftp));
             int fileIndex = 0;
 
             // Must come before the byte arrays are made, or the upload carries the header's old
@@ -431,29 +431,29 @@ namespace cyviRel
             byte[] uploadByteString;
             // The buffer is sized at 2500 bytes. The returned index is where the first record goes
             // and is advanced by each append.
-            int uploadStringIndex = sybeVanUploadCommandStringBuilder.InitSYBEVANUploadString(out uploadByteString, 2500);
+            int uploadStringIndex = sybeVanUploadCommandStringBuilder.InitGCRUploadString(out uploadByteString, 2500);
 
 
             byte[] byteArray7a;
             header.CreateUploadSerialNumberByteArray(out byteArray7a);
-            sybeVanUploadCommandStringBuilder.UpdateSYBEVANUploadString(uploadByteString, ref uploadStringIndex, byteArray7a, byteArray7a.Length, ref fileIndex);
+            sybeVanUploadCommandStringBuilder.UpdateGCRUploadString(uploadByteString, ref uploadStringIndex, byteArray7a, byteArray7a.Length, ref fileIndex);
 
 
             byte[] byteArray7b;
             header.CreateUploadDateOfManufactureByteArray(out byteArray7b);
-            sybeVanUploadCommandStringBuilder.UpdateSYBEVANUploadString(uploadByteString, ref uploadStringIndex, byteArray7b, byteArray7b.Length, ref fileIndex);
+            sybeVanUploadCommandStringBuilder.UpdateGCRUploadString(uploadByteString, ref uploadStringIndex, byteArray7b, byteArray7b.Length, ref fileIndex);
 
             byte[] byteArray8b;
             header.CreateUploadBatteryVoltageThresholdByteArray(out byteArray8b);
-            sybeVanUploadCommandStringBuilder.UpdateSYBEVANUploadString(uploadByteString, ref uploadStringIndex, byteArray8b, byteArray8b.Length, ref fileIndex);
+            sybeVanUploadCommandStringBuilder.UpdateGCRUploadString(uploadByteString, ref uploadStringIndex, byteArray8b, byteArray8b.Length, ref fileIndex);
 
             byte[] byteArray8;
             // The end-of-parameters record must be appended last, after every setting record.
             header.CreateUploadEndOfParametersFileByteArray(out byteArray8);
-            sybeVanUploadCommandStringBuilder.UpdateSYBEVANUploadString(uploadByteString, ref uploadStringIndex, byteArray8, byteArray8.Length, ref fileIndex);
+            sybeVanUploadCommandStringBuilder.UpdateGCRUploadString(uploadByteString, ref uploadStringIndex, byteArray8, byteArray8.Length, ref fileIndex);
 
 
-            sybeVanUploadCommandStringBuilder.TerminateSYBEVANUploadString(0, 2, uploadByteString, 0u, uploadStringIndex, fileIndex, out uploadStringIndex);
+            sybeVanUploadCommandStringBuilder.TerminateGCRUploadString(0, 2, uploadByteString, 0u, uploadStringIndex, fileIndex, out uploadStringIndex);
 
 
             if (!validateOnly)

@@ -4,7 +4,6 @@ using System.Resources;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using FPCommon.GetDocRef;
 using CustomListView;
 using norvetor;
 

@@ -13,7 +13,6 @@ using ConfigurationStore;
 using LocationConfigurationStore;
 using printingHeadersFooters;
 using splitcontainerex;
-using gcrvarioushelperfunctions;
 using CustomListView;
 using WordFiles;
 
@@ -407,7 +406,7 @@ namespace cyviRel
 				// IntToTime and IntToDate write into these refs. The date string is written for
 				// every time shown below, but only the start and end rows use it.
 				string str=null;
-				dataGraph.IntToTime(pressurisationStartTime,ref str,true,false);
+				dataGraph.IntToTime(pressurisationStartTime,out str,true,false);
 				dataGraph.IntToDate(pressurisationStartTime,ref date);
 				item=listViewEx1.CreateListItem(Words.GetTextPrompt(550));
 				string text=str;
@@ -415,7 +414,7 @@ namespace cyviRel
 				text+=date;
 				listViewEx1.CreateListPromptSubItem(ref item,text,1,"");
 
-				dataGraph.IntToTime(pressurisationStopTime,ref str,true,false);
+				dataGraph.IntToTime(pressurisationStopTime,out str,true,false);
 				dataGraph.IntToDate(pressurisationStopTime,ref date);
 				item=listViewEx1.CreateListItem(Words.GetTextPrompt(551));
 				text=str;
@@ -464,7 +463,7 @@ namespace cyviRel
 				item=listViewEx1.CreateListItem(text);
 				listViewEx1.CreateListPromptSubItem(ref item,n2.ToString("0.000"),1,"");
 
-				dataGraph.IntToTime((long)deltaDays2+pressurisationStopTime,ref str,true,false);
+				dataGraph.IntToTime((long)deltaDays2+pressurisationStopTime,out str,true,false);
 				dataGraph.IntToDate((long)deltaDays2+pressurisationStopTime,ref date);
 				text="P1 ";
 				text+=Words.GetText(567);//"at "
@@ -473,7 +472,7 @@ namespace cyviRel
 				text=p1.ToString("0.000");
 				listViewEx1.CreateListPromptSubItem(ref item,text,1,"");
 
-				dataGraph.IntToTime((long)deltaDays3+pressurisationStopTime,ref str,true,false);
+				dataGraph.IntToTime((long)deltaDays3+pressurisationStopTime,out str,true,false);
 				dataGraph.IntToDate((long)deltaDays3+pressurisationStopTime,ref date);
 				text="P2 ";
 				text+=Words.GetText(567);//"at "
@@ -482,7 +481,7 @@ namespace cyviRel
 				text=p2.ToString("0.000");
 				listViewEx1.CreateListPromptSubItem(ref item,text,1,"");
 
-				dataGraph.IntToTime((long)deltaDays4+pressurisationStopTime,ref str,true,false);
+				dataGraph.IntToTime((long)deltaDays4+pressurisationStopTime,out str,true,false);
 				dataGraph.IntToDate((long)deltaDays4+pressurisationStopTime,ref date);
 				text="P3 ";
 				text+=Words.GetText(567);//"at "
@@ -701,7 +700,7 @@ namespace cyviRel
 					// A return of 2 from CreateLoggerFolder is the only case in which the location
 					// config is loaded for a custom name. Any other result keeps the trimmed
 					// location name.
-					if(SYBEVANDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
+					if(GCRDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
 						graphDataPointer.graphData.locationName,out folder)==2)
 					{
 						LocationConfiguration locationConfigObj=new LocationConfiguration(graphDataPointer.graphData.locationName,folder);
@@ -784,7 +783,7 @@ namespace cyviRel
 					filename=filename.Replace('?','_');
 					//try to use keeper name
 					string folder;
-					if(SYBEVANDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
+					if(GCRDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
 						graphDataPointer.graphData.locationName,out folder)==2)
 					{
 						LocationConfiguration locationConfigObj=new LocationConfiguration(graphDataPointer.graphData.locationName,folder);
@@ -994,7 +993,7 @@ namespace cyviRel
 					filename=filename.Replace('?','_');
 					//try to use keeper name
 					string folder;
-					if(SYBEVANDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
+					if(GCRDatabase.CreateLoggerFolder(Configuration.GetInstance().GetConfiguration().Database1.databasePath,
 						graphDataPointer.graphData.locationName,out folder)==2)
 					{
 						LocationConfiguration locationConfigObj=new LocationConfiguration(graphDataPointer.graphData.locationName,folder);
@@ -1139,8 +1138,8 @@ namespace cyviRel
 		{//add header and footer for logger sheet... then graph
 			printHeaderStruct header=default(printHeaderStruct);
 			Configuration.GetInstance().GetPrintingHeaderImageLeft(out header.headerImageFileLeftEnable,out header.headerImageFileLeft,out header.headerImageFileLeftScalingPercentage);
-			Configuration.GetInstance().GetPrintingHeaderImageCenter(ref header.headerImageFileCenterEnable,ref header.headerImageFileCenter,ref header.headerImageFileCenterScalingPercentage);
-			Configuration.GetInstance().GetPrintingHeaderImageRight(ref header.headerImageFileRightEnable,ref header.headerImageFileRight,ref header.headerImageFileRightScalingPercentage);
+			Configuration.GetInstance().GetPrintingHeaderImageCenter(out header.headerImageFileCenterEnable,out header.headerImageFileCenter,out header.headerImageFileCenterScalingPercentage);
+			Configuration.GetInstance().GetPrintingHeaderImageRight(out header.headerImageFileRightEnable,out header.headerImageFileRight,out header.headerImageFileRightScalingPercentage);
 			PrintingHeadersFooters printObject=new PrintingHeadersFooters(header);
 			int yGraph=printObject.PrintHeaderAndTitle(e.Graphics,e.MarginBounds,0,0,"");
 			int footeryGraph=printObject.GetFooterHeight();

@@ -261,7 +261,7 @@ public class ReportViewTabPage : TabPage
 		ReportingLevelsUpdated ();
 		gcrdatabase.GCRDatabase.GCRLocationConfigStruct config = default(gcrdatabase.GCRDatabase.GCRLocationConfigStruct);
 		if (reportGraphDataPointer != null) {
-			gcrdatabase.GCRDatabase.ReadGCRXMLLocationConfigFile (reportGraphDataPointer.graphData.reportConfig.configFilename, ref config);
+			gcrdatabase.GCRDatabase.ReadGCRXMLLocationConfigFile (reportGraphDataPointer.graphData.reportConfig.configFilename, out config);
 			config.reportDG2 [reportGraphDataPointer.graphData.reportConfig.hardwareChannel].levelOP2 = reportGraphDataPointer.graphData.reportConfig.reportDG2Config.levelOP2;
 			config.reportDG2 [reportGraphDataPointer.graphData.reportConfig.hardwareChannel].levelDG2 = reportGraphDataPointer.graphData.reportConfig.reportDG2Config.levelDG2;
 			config.reportDG2 [reportGraphDataPointer.graphData.reportConfig.hardwareChannel].isSavedValue = true;
@@ -739,7 +739,6 @@ public class ReportViewTabPage : TabPage
 				if (dataIndex < viewDataGraph.graphData.dataInfo.length) {
 					long timeValueTicks;
 					timeValueTicks = viewDataGraph.graphData.dataInfo.startTimeUTCTicks + viewDataGraph.graphData.dataInfo.sampleTimeTicks * (dataIndex);
-					System.Windows.Forms.DataGridViewCell firstDisplayedCell = grid.FirstDisplayedCell;
 					string dateText;
 					string timeText;
 					reportViewDataGraphPointer.CreateTimeDateDisplayStrings (timeValueTicks, out timeText, out dateText);
@@ -757,7 +756,7 @@ public class ReportViewTabPage : TabPage
 					}
 					// The header shows the date of the top visible row. It is recomputed on every
 					// first-column cell request.
-					dataIndex = firstDisplayedCell.RowIndex * (grid.ColumnCount - 1);
+					dataIndex = grid.FirstDisplayedScrollingRowIndex * (grid.ColumnCount - 1);
 					timeValueTicks = viewDataGraph.graphData.dataInfo.startTimeUTCTicks + viewDataGraph.graphData.dataInfo.sampleTimeTicks * (dataIndex);
 					reportViewDataGraphPointer.CreateTimeDateDisplayStrings (timeValueTicks, out timeText, out dateText);
 					grid.Columns [0].HeaderText = dateText;
@@ -1504,7 +1503,7 @@ public class ReportViewTabPage : TabPage
 							viewDataGraph = reportViewDataGraphPointer.GetGraphData (graphNumber);
 							if(viewDataGraph != null) {
 								listViewItem.SubItems [1].Text = viewDataGraph.graphData.dataUnits.unitName;
-								reportViewDataGraphPointer.GetGraphVisibleMinMaxAvgTotal (graphNumber, ref min, ref max, ref avg, ref total);
+								reportViewDataGraphPointer.GetGraphVisibleMinMaxAvgTotal (graphNumber, out min, out max, out avg, out total);
 								calcTotal = false;
 								txt = "";
 								switch (viewDataGraph.graphData.dataCalibration.sensorTypeCode) {

@@ -8,23 +8,13 @@ namespace cyviRel
     using System.Text;
     using System.Windows.Forms;
 
-    using backgroundComms;
-
     using CodeVendor.Controls;
 
     using CustomListView;
 
-    using ErrorLogger;
-
     using formcomms;
 
-    using FPLog;
-
-    using gcrDataTranslator;
-
     using valbeLia;
-
-    using LoggerToPCCommunications;
 
     using serialComms;
 
@@ -127,7 +117,7 @@ namespace cyviRel
                         }
                         // commandBuffer is refilled for each checked recording and appended
                         // straight away, so reusing it is fine.
-                        this.header.CreateUploadStopByteArray(ref commandBuffer, recordingIndex);
+                        this.header.CreateUploadStopByteArray(out commandBuffer, recordingIndex);
                         StringBuilder.UpdateGCRUploadString(CommandString, ref arrayLength, commandBuffer, commandBuffer.Length, ref buildStringIndex);
                         isTestToBePerformed = true;
                     }
@@ -187,7 +177,7 @@ namespace cyviRel
                                 this.stopRecordingFilesListViewEx.GetCellCheck((long)cellFileEnabled[recordingIndex], out cellCheck);
                                 if (cellCheck == true)
                                 {
-                                    this.header.SetRecordingStatus(recordingIndex, RecordingStatus.STOPPED);
+                                    this.header.SetRecordingStatus(recordingIndex, RecordingStatus.Stopped);
                                 }
                             }
                         }
@@ -240,7 +230,7 @@ namespace cyviRel
 
             for (int index = 0; index < numberOfRecordings; index++)
             {
-                this.header.GetRecordingStatus(index, ref recordingStatus);
+                this.header.GetRecordingStatus(index, out recordingStatus);
 
                 // The default of -1 marks "no check cell". It stays -1 for every recording that is
                 // not listed below.
@@ -248,24 +238,24 @@ namespace cyviRel
 
                 switch (recordingStatus)
                 {
-                    case RecordingStatus.STOPPED:
+                    case RecordingStatus.Stopped:
                         statusText = Words.GetText((int)textIndex.Stopped);
                         break;
-                    case RecordingStatus.RECORDING:
+                    case RecordingStatus.Recording:
                         statusText = Words.GetText((int)textIndex.Recording);
                         break;
-                    case RecordingStatus.RECORDING_FULL:
+                    case RecordingStatus.Waiting:
                         statusText = Words.GetText((int)textIndex.Recording);
                         break;
-                    case RecordingStatus.DISABLED:
+                    case RecordingStatus.Disabled:
                     default:
                         statusText = Words.GetText((int)textIndex.Disabled);
                         break;
                 }
 
-                // Only recordings that are active or full get a row, so only they can be selected.
+                // Only recordings that are recording or waiting get a row, so only they can be selected.
                 // The label number is the index plus 1.
-                if ((recordingStatus == RecordingStatus.RECORDING) || (recordingStatus == RecordingStatus.RECORDING_FULL))
+                if ((recordingStatus == RecordingStatus.Recording) || (recordingStatus == RecordingStatus.Waiting))
                 {
                     itemText = Words.GetTextDPrompt((int)textIndex.Filed, (long)(index + 1));
                     fileItem = this.stopRecordingFilesListViewEx.CreateListItem(itemText);
@@ -277,8 +267,8 @@ namespace cyviRel
                     // The check cell starts unchecked, and its cell index is kept for the OK
                     // handler.
                     this.cellFileEnabled[index] = this.stopRecordingFilesListViewEx.CreateListCheckItem(ref fileItem, testingText, false);
-                    if ((recordingStatus != RecordingStatus.RECORDING) &&
-                        (recordingStatus != RecordingStatus.RECORDING_FULL))
+                    if ((recordingStatus != RecordingStatus.Recording) &&
+                        (recordingStatus != RecordingStatus.Waiting))
                     {
                         this.stopRecordingFilesListViewEx.MaskCell(this.cellFileEnabled[index], true);
                     }

@@ -6,8 +6,6 @@ using ConfigurationStore;
 using serialComms;
 using valbeLia;
 using gcrTelemetryHeader;
-using loggerHeaderCommon;
-using loggerConfig;
 using WordFiles;
 using formcomms;
 
@@ -302,22 +300,22 @@ namespace cyviRel
             // row labels are numbered from 1.
             ListViewItem loggerCallOutTime_1_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed , 1));
             telemetryHeader.GetCalloutTime1(0,out hour,out minute,out boolCheck);
-            cellTelemetryCallout1_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_1_Item, -1, (int)hour, (int)minute);
+            cellTelemetryCallout1_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_1_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck1_1 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_1_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
             
             ListViewItem loggerCallOutTime_2_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 2));
             telemetryHeader.GetCalloutTime1(1, out hour, out minute, out boolCheck);
-            cellTelemetryCallout1_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_2_Item, -1, (int)hour, (int)minute);
+            cellTelemetryCallout1_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_2_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck1_2 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_2_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             ListViewItem loggerCallOutTime_3_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 3));
             telemetryHeader.GetCalloutTime1(2, out hour, out minute, out boolCheck);
-            cellTelemetryCallout1_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_3_Item, -1, (int)hour, (int)minute);
+            cellTelemetryCallout1_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_3_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck1_3 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_3_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             ListViewItem loggerCallOutTime_4_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 4));
             telemetryHeader.GetCalloutTime1(3, out hour, out minute, out boolCheck);
-            cellTelemetryCallout1_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_4_Item, -1, (int)hour, (int)minute);
+            cellTelemetryCallout1_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref loggerCallOutTime_4_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck1_4 = listViewExTelemetryConfig.CreateListCheckItem(ref loggerCallOutTime_4_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             listViewExTelemetryConfig.CreateListItem("");
@@ -383,23 +381,23 @@ namespace cyviRel
             ListViewItem logger2CallOutTime_1_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 1));
             // Mode 2 times are read with ref arguments. So hour, minute and boolCheck carry over
             // from the previous read unless GetCalloutTime2 overwrites them.
-            telemetryHeader.GetCalloutTime2(0, ref hour, ref minute, ref boolCheck);
-            cellTelemetryCallout2_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_1_Item, -1, (int)hour, (int)minute);
+            telemetryHeader.GetCalloutTime2(0, out hour, out minute, out boolCheck);
+            cellTelemetryCallout2_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_1_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck2_1 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_1_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             ListViewItem logger2CallOutTime_2_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 2));
-            telemetryHeader.GetCalloutTime2(1, ref hour, ref minute, ref boolCheck);
-            cellTelemetryCallout2_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_2_Item, -1, (int)hour, (int)minute);
+            telemetryHeader.GetCalloutTime2(1, out hour, out minute, out boolCheck);
+            cellTelemetryCallout2_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_2_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck2_2 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_2_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             ListViewItem logger2CallOutTime_3_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 3));
-            telemetryHeader.GetCalloutTime2(2, ref hour, ref minute, ref boolCheck);
-            cellTelemetryCallout2_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_3_Item, -1, (int)hour, (int)minute);
+            telemetryHeader.GetCalloutTime2(2, out hour, out minute, out boolCheck);
+            cellTelemetryCallout2_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_3_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck2_3 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_3_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             ListViewItem logger2CallOutTime_4_Item = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.CallTimed, 4));
-            telemetryHeader.GetCalloutTime2(3, ref hour, ref minute, ref boolCheck);
-            cellTelemetryCallout2_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_4_Item, -1, (int)hour, (int)minute);
+            telemetryHeader.GetCalloutTime2(3, out hour, out minute, out boolCheck);
+            cellTelemetryCallout2_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref logger2CallOutTime_4_Item, -1, (int)minute, (int)hour);
             cellTelemetryCalloutCheck2_4 = listViewExTelemetryConfig.CreateListCheckItem(ref logger2CallOutTime_4_Item, Words.GetText((int)textIndex.Enabled), boolCheck);
 
             listViewExTelemetryConfig.CreateListItem("");
@@ -474,8 +472,8 @@ namespace cyviRel
             ListViewItem tempPowerWindow_1 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 1));
             // hour, minute and uintDur are reused for each window and refilled by GetPowerWindow
             // through ref.
-            telemetryHeader.GetPowerWindow(0, ref hour, ref minute, ref uintDur);
-            cellTelemetryPowerWindow_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_1, -1, hour, minute);
+            telemetryHeader.GetPowerWindow(0, out hour, out minute, out uintDur);
+            cellTelemetryPowerWindow_1 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_1, -1, minute, hour);
             // This adds a fixed label cell between the time and the duration combo. It is not
             // stored, so it has no handle.
             listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_1, Words.GetTextPrompt((int)textIndex.Duration), 1);
@@ -487,8 +485,8 @@ namespace cyviRel
 
 
             ListViewItem tempPowerWindow_2 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 2));
-            telemetryHeader.GetPowerWindow(1, ref hour, ref minute, ref uintDur);
-            cellTelemetryPowerWindow_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_2, -1, hour, minute);
+            telemetryHeader.GetPowerWindow(1, out hour, out minute, out uintDur);
+            cellTelemetryPowerWindow_2 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_2, -1, minute, hour);
             listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_2, Words.GetTextPrompt((int)textIndex.Duration), 1);
             cellTelemetryPowerWindowDuration_2 = listViewExTelemetryConfig.CreateListComboSubItem(ref tempPowerWindow_2,
                                                                                                         windowDurationStrings,
@@ -497,8 +495,8 @@ namespace cyviRel
                                                                                                         2);
 
             ListViewItem tempPowerWindow_3 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 3));
-            telemetryHeader.GetPowerWindow(2, ref hour, ref minute, ref uintDur);
-            cellTelemetryPowerWindow_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_3, -1, hour, minute);
+            telemetryHeader.GetPowerWindow(2, out hour, out minute, out uintDur);
+            cellTelemetryPowerWindow_3 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_3, -1, minute, hour);
             listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_3, Words.GetTextPrompt((int)textIndex.Duration), 1);
             cellTelemetryPowerWindowDuration_3 = listViewExTelemetryConfig.CreateListComboSubItem(ref tempPowerWindow_3,
                                                                                                         windowDurationStrings,
@@ -507,8 +505,8 @@ namespace cyviRel
                                                                                                         2);
 
             ListViewItem tempPowerWindow_4 = listViewExTelemetryConfig.CreateListItem(Words.GetTextDPrompt((int)textIndex.PowerWindowd, 4));
-            telemetryHeader.GetPowerWindow(3, ref hour, ref minute, ref uintDur);
-            cellTelemetryPowerWindow_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_4, -1, hour, minute);
+            telemetryHeader.GetPowerWindow(3, out hour, out minute, out uintDur);
+            cellTelemetryPowerWindow_4 = listViewExTelemetryConfig.CreateListTimeSubItem(ref tempPowerWindow_4, -1, minute, hour);
             listViewExTelemetryConfig.CreateListSubItem(ref tempPowerWindow_4, Words.GetTextPrompt((int)textIndex.Duration), 1);
             cellTelemetryPowerWindowDuration_4 = listViewExTelemetryConfig.CreateListComboSubItem(ref tempPowerWindow_4,
                                                                                                         windowDurationStrings,
@@ -712,53 +710,53 @@ namespace cyviRel
 
             // itemValue from the time cell is not used. Only the hour and minute are narrowed to
             // bytes for the header.
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_1, out int itemValue, out int hourValue, out int minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_1, out int itemValue, out int minValue, out int hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck1_1, out bool cellChecked);
             telemetryHeader.SetCalloutTime1(0, (byte)hourValue, (byte)minValue, cellChecked);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_2,out itemValue,out hourValue,out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_2,out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck1_2, out cellChecked);
             telemetryHeader.SetCalloutTime1(1, (byte)hourValue, (byte)minValue, cellChecked);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_3,out itemValue,out hourValue,out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_3,out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck1_3, out cellChecked);
             telemetryHeader.SetCalloutTime1(2, (byte)hourValue, (byte)minValue, cellChecked);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_4, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout1_4, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck1_4, out cellChecked);
             telemetryHeader.SetCalloutTime1(3, (byte)hourValue, (byte)minValue, cellChecked);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_1, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_1, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck2_1, out cellChecked);
             telemetryHeader.SetCalloutTime2(0, (byte)hourValue, (byte)minValue, cellChecked);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_2, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_2, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck2_2, out cellChecked);
             telemetryHeader.SetCalloutTime2(1, (byte)hourValue, (byte)minValue, cellChecked);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_3, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_3, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck2_3, out cellChecked);
             telemetryHeader.SetCalloutTime2(2, (byte)hourValue, (byte)minValue, cellChecked);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_4, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryCallout2_4, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellCheck(cellTelemetryCalloutCheck2_4, out cellChecked);
             telemetryHeader.SetCalloutTime2(3, (byte)hourValue, (byte)minValue, cellChecked);
 
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_1, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_1, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellComboText(cellTelemetryPowerWindowDuration_1, out comboString, out comboValue);
             telemetryHeader.SetPowerWindow(0, (byte)hourValue, (byte)minValue, (ushort)comboValue);
 
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_2, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_2, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellComboText(cellTelemetryPowerWindowDuration_2, out comboString, out comboValue);
             telemetryHeader.SetPowerWindow(1, (byte)hourValue, (byte)minValue, (ushort)comboValue);
             
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_3, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_3, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellComboText(cellTelemetryPowerWindowDuration_3, out comboString, out comboValue);
             telemetryHeader.SetPowerWindow(2, (byte)hourValue, (byte)minValue, (ushort)comboValue);
 
-            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_4, out itemValue, out hourValue, out minValue);
+            listViewExTelemetryConfig.GetCellTime(cellTelemetryPowerWindow_4, out itemValue, out minValue, out hourValue);
             listViewExTelemetryConfig.GetCellComboText(cellTelemetryPowerWindowDuration_4, out comboString, out comboValue);
             telemetryHeader.SetPowerWindow(3, (byte)hourValue, (byte)minValue, (ushort)comboValue);
 

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 using WordFiles;
 using valbeLia;
-using sybevanTelemetryHeader;
+using gcrTelemetryHeader;
 using ConfigurationStore;
 
 namespace cyviRel
@@ -11,7 +11,7 @@ namespace cyviRel
     /// <summary>
     /// Tab page that shows the two FTP server settings from the telemetry header as an editable
     /// list and writes edits back. The list is writable only when the telemetry access level is
-    /// WriteOnly.
+    /// Full.
     /// </summary>
     public class TelemetryConfigFTPTabPage : TabPage
     {
@@ -19,7 +19,7 @@ namespace cyviRel
         private readonly CustomListView.ListViewEx listViewEx1 = null;
 
         readonly valbeLia.ValbeLia header = null;
-        readonly SYBEVANTelemetryHeader telemetryHeader = null;
+        readonly GCRTelemetryHeader telemetryHeader = null;
 
         /// <summary>
         /// Cell references returned by the list when each cell is created. They are only valid
@@ -43,7 +43,7 @@ namespace cyviRel
         long cellFTPUsername2;
         long cellFTPPassword2;
 
-        public TelemetryConfigFTPTabPage(Form1 parent, ValbeLia header, SYBEVANTelemetryHeader telemetryHeader, TabControl tabctrl) : base("")
+        public TelemetryConfigFTPTabPage(Form1 parent, ValbeLia header, GCRTelemetryHeader telemetryHeader, TabControl tabctrl) : base("")
         {
             parentForm = parent;
             this.header = header;
@@ -65,9 +65,9 @@ namespace cyviRel
 
             // If access level to configuration is set to write, activate it.
             var configInstance = Configuration.GetInstance();
-            // Any access level other than WriteOnly leaves the whole list read-only, so the values
+            // Any access level other than Full leaves the whole list read-only, so the values
             // can be viewed but not edited.
-            if (configInstance.GetConfiguration().CyvirelMode.telemetryConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.WriteOnly)
+            if (configInstance.GetConfiguration().CyvirelMode.telemetryConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.Full)
             {
                 listViewEx1.IsReadOnly = false;
             }

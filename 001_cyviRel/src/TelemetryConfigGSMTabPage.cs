@@ -1,5 +1,5 @@
 using valbeLia;
-using sybevanTelemetryHeader;
+using gcrTelemetryHeader;
 using ConfigurationStore;
 using WordFiles;
 using System;
@@ -17,11 +17,11 @@ namespace cyviRel
         public CustomListView.ListViewEx listViewEx1 = null;
 
         ValbeLia header = null;
-        SYBEVANTelemetryHeader telemetryHeader = null;
+        GCRTelemetryHeader telemetryHeader = null;
 
         long cellUploadCheck;
 
-        public TelemetryConfigGSMTabPage(Form1 parent, ValbeLia header, SYBEVANTelemetryHeader telemetryHeader, TabControl tabctrl) : base("")
+        public TelemetryConfigGSMTabPage(Form1 parent, ValbeLia header, GCRTelemetryHeader telemetryHeader, TabControl tabctrl) : base("")
         {
             parentForm = parent;
             this.header = header;
@@ -45,8 +45,8 @@ namespace cyviRel
 
             // If access level to configuration is set to write, activate it.
             var configInstance = Configuration.GetInstance();
-            // The list is editable only at the WriteOnly access level and read-only otherwise.
-            if (configInstance.GetConfiguration().CyvirelMode.telemetryConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.WriteOnly)
+            // The list is editable only at the Full access level and read-only otherwise.
+            if (configInstance.GetConfiguration().CyvirelMode.telemetryConfigurationAccessLevel == Configuration.LoggerConfigurationAccessLevels.Full)
             {
                 listViewEx1.IsReadOnly = false;
             }

@@ -1,10 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Resources;
-using gcrDataProcessing;
 using valbeLia;
-
-using ErrorLogger;
 
 namespace cyviRel
 {
@@ -44,11 +41,11 @@ namespace cyviRel
             this.listViewEx1.UseCompatibleStateImageBehavior = false;
             listViewEx1.OnUserEvent += new ListViewEx.UserEvent(this.TelemetryConfigUserEvent);
           
-            // The list is editable only when the configured telemetry access level is WRITE. Any
+            // The list is editable only when the configured telemetry access level is Full. Any
             // other level makes it read-only.
             if (
                 ConfigurationStore.Configuration.GetInstance().GetConfiguration().CyvirelMode.
-                    telemetryConfigurationAccessLevel == ConfigurationStore.Configuration.LoggerConfigurationAccessLevels.WRITE)
+                    telemetryConfigurationAccessLevel == ConfigurationStore.Configuration.LoggerConfigurationAccessLevels.Full)
             {
                 this.listViewEx1.IsReadOnly = false;
             }

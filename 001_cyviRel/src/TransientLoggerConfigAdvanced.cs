@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using serialComms;
-using classComms;
 using ConfigurationStore;
-using DataSetTransient;
 
 using valbeLia;
 using CustomListView;
@@ -13,11 +11,6 @@ using WordFiles;
 using timeConvert;
 using loggercomms;
 using formcomms;
-using CommonCode;
-using ListViewStuff;
-using gcrHAB10Header;
-using HelpPage;
-using GPRSFTPManager;
 using UnitStore;
 
 namespace cyviRel
@@ -86,34 +79,34 @@ namespace cyviRel
          string loggingModeText;
          switch (loggingMode)
          {
-            case valbeLia.LoggingModes.RECORDER_MODE:
+            case valbeLia.LoggingModes.Cumulative:
                loggingModeText = Words.GetText(163);
                break;
-            case valbeLia.LoggingModes.PRESSURE_SURGE_RECORDER_MODE:
+            case valbeLia.LoggingModes.Event:
                loggingModeText = Words.GetText(486);
                break;
-            case valbeLia.LoggingModes.TRANSIENT_USER_MODE:
+            case valbeLia.LoggingModes.Instantaneous:
                loggingModeText = Words.GetText(165);
                break;
-            case valbeLia.LoggingModes.TRANSIENT_MONITOR_MODE:
+            case valbeLia.LoggingModes.Maximum:
                loggingModeText = Words.GetText(166);
                break;
-            case valbeLia.LoggingModes.TRANSIENT_MODE:
+            case valbeLia.LoggingModes.Minimum:
                loggingModeText = Words.GetText(167);
                break;
-            case valbeLia.LoggingModes.INTERVAL_MODE:
+            case valbeLia.LoggingModes.MaximumCount:
                loggingModeText = Words.GetText(305);
                break;
-            case valbeLia.LoggingModes.COMPLIANCE_MODE:
+            case valbeLia.LoggingModes.MinimumCount:
                loggingModeText = Words.GetText(306);
                break;
-            case valbeLia.LoggingModes.TOU_PROFILE_MODE:
+            case valbeLia.LoggingModes.MaximumEvent:
                loggingModeText = Words.GetText(307);
                break;
-            case valbeLia.LoggingModes.TIMED_RECORDER_MODE:
+            case valbeLia.LoggingModes.MinimumEvent:
                loggingModeText = Words.GetText(308);
                break;
-            case valbeLia.LoggingModes.TIMED_MODE:
+            case valbeLia.LoggingModes.Average:
                loggingModeText = Words.GetText(168);
                break;
             default:
@@ -236,12 +229,12 @@ namespace cyviRel
                   rightMode = header.GetDisplayModeRight(i);
 
                   // When the left channel changes, the left mode list is rebuilt to match that
-                  // channel's type. Analogue channels get the pressure list and all others get the
+                  // channel's type. Pressure channels get the pressure list and all others get the
                   // flow list.
                   if (sourceCell == cellAdvancedModeDisplay1ChannelCombos[i])
                   {
-                     header.GetHardwareChannelType(leftChannel, ref channelType);
-                     if (channelType == valbeLia.HardwareChannelType.Analogue)
+                     header.GetHardwareChannelType(leftChannel, out channelType);
+                     if (channelType == valbeLia.HardwareChannelType.Pressure)
                      {
                         UpdateAdvancedDisplayLeftPressureChannelModeCombo(cellAdvancedModeDisplay1ModeCombos[i], leftMode);
                      }
@@ -257,8 +250,8 @@ namespace cyviRel
                   // have turned on or off.
                   if ((sourceCell == cellAdvancedModeDisplay2ChannelCombos[i]) || (sourceCell == cellAdvancedModeDisplay1ModeCombos[i]))
                   { 
-                     header.GetHardwareChannelType(rightChannel, ref channelType);
-                     if (channelType == valbeLia.HardwareChannelType.Analogue)
+                     header.GetHardwareChannelType(rightChannel, out channelType);
+                     if (channelType == valbeLia.HardwareChannelType.Pressure)
                      {
                         UpdateAdvancedDisplayRightPressureChannelModeCombo(cellAdvancedModeDisplay2ModeCombos[i], rightMode, leftMode);
                      }
@@ -316,7 +309,7 @@ namespace cyviRel
 
             for (int i = 0; i < channelCount; i++)
             {
-               header.GetHardwareChannelType(i, ref channelType);
+               header.GetHardwareChannelType(i, out channelType);
                switch (channelType)
                {
                   case valbeLia.HardwareChannelType.Digital:
@@ -334,7 +327,7 @@ namespace cyviRel
                      header.SetHardwareChannelMeterPulses(i, lng);
                      break;
 
-                  case valbeLia.HardwareChannelType.Analogue400:
+                  case valbeLia.HardwareChannelType.mA420:
                      listViewExAdvancedModeConfig.GetCellDecimal(cellAdvancedModeChannelCalmAmVEngUnitsLow[i], out dbl);
                      // Engineering-unit limits are stored as thousandths in an int, so 12.345
                      // becomes 12345. The cast truncates any further decimals.
@@ -554,7 +547,7 @@ namespace cyviRel
 
             for (i = 0; i < sensorTypes; i++)
             {
-               UnitStore.Units.GetInstance().GetSensorType(i, ref sensorTypeStruct);
+               UnitStore.Units.GetInstance().GetSensorType(i, out sensorTypeStruct);
                sensorTypeStrings[i] = sensorTypeStruct.sensorTypeName;
                sensorTypeValues[i] = sensorTypeStruct.sensorTypeCode;
             }
@@ -564,7 +557,7 @@ namespace cyviRel
 
             for (int loop = 0; loop < channelCount; loop++)
             {
-               header.GetHardwareChannelType(loop, ref channelType);
+               header.GetHardwareChannelType(loop, out channelType);
                // Each slot is reset to -1 so that only the cells belonging to this channel's type
                // hold real references.
                cellAdvancedModeDigitalChannelCal[loop] = -1;
@@ -604,7 +597,7 @@ namespace cyviRel
                      // Turns the stored pulse count back into engineering units: pulses times
                      // units-per-pulse thousandths, divided by 1000 twice. This is the inverse of
                      // the conversion in UpdateGCRHeaderFromAdvancedList.
-                     header.GetHardwareChannelMeterPulses(loop, ref tmpLong);
+                     header.GetHardwareChannelMeterPulses(loop, out tmpLong);
                      tmpDouble = tmpLong;
                      tmpDouble *= unitsPulse;
                      tmpDouble /= 1000.0;
@@ -614,7 +607,7 @@ namespace cyviRel
                      listViewExAdvancedModeConfig.UpdateCellDecimalColor(cellAdvancedModeTotalizer[loop], Color.Black, Color.Red);
                      break;
 
-                  case valbeLia.HardwareChannelType.Analogue400:
+                  case valbeLia.HardwareChannelType.mA420:
                      min = -10000;
                      max = 10000;
 
@@ -636,7 +629,7 @@ namespace cyviRel
                      cellAdvancedModeChannelCalmAmVUnits[loop] = listViewExAdvancedModeConfig.CreateListPromptSubItem(ref item2, "units combo", 1, "");
 
                      header.GetHardwareChannelmAmVEngUnitsRange(loop, out scratchInt1, out scratchInt2);
-                     header.GetHardwareChannelmAmVEngUnits(loop, ref units);
+                     header.GetHardwareChannelmAmVEngUnits(loop, out units);
 
                      // Stored thousandths are shown as decimals, so 12345 is shown as 12.345.
                      tmpDouble = scratchInt1;
@@ -678,7 +671,7 @@ namespace cyviRel
          valbeLia.HardwareChannelType channelType = default(valbeLia.HardwareChannelType);
          for (int loop = 0; loop < channelCount; loop++)
          {
-            header.GetHardwareChannelType(loop, ref channelType);
+            header.GetHardwareChannelType(loop, out channelType);
             channelStrings[loop] =  Words.GetTextD(83, loop + 1);
             channelValues[loop] = loop;
          }
@@ -700,9 +693,9 @@ namespace cyviRel
             cellAdvancedModeDisplay1ChannelCombos[i] = listViewExAdvancedModeConfig.CreateListComboSubItem(ref item1, channelStrings, channelValues, left, 1, "");
             
             // remember that at this point, we don;t actually know if the channel "left" is an analogue or a digital channel
-            header.GetHardwareChannelType(left, ref channelType);
+            header.GetHardwareChannelType(left, out channelType);
 
-            if (channelType == valbeLia.HardwareChannelType.Analogue)
+            if (channelType == valbeLia.HardwareChannelType.Pressure)
             {
                cellAdvancedModeDisplay1ModeCombos[i] = CreateAdvancedDisplayLeftPressureChannelModeCombo(ref item1, leftMode);
             }
@@ -717,9 +710,9 @@ namespace cyviRel
 
             cellAdvancedModeDisplay2ChannelCombos[i] = listViewExAdvancedModeConfig.CreateListComboSubItem(ref item1, channelStrings, channelValues, right, 1, "Select Right Display Channel");
 
-            header.GetHardwareChannelType(right, ref channelType);
+            header.GetHardwareChannelType(right, out channelType);
 
-            if (channelType == valbeLia.HardwareChannelType.Analogue)
+            if (channelType == valbeLia.HardwareChannelType.Pressure)
             {
                cellAdvancedModeDisplay2ModeCombos[i] = CreateAdvancedDisplayRightPressureChannelModeCombo(ref item1, rightMode, leftMode);
             }
@@ -1081,24 +1074,24 @@ namespace cyviRel
                 // form.
                 for (j = 0; j < channelCount; j++)
                 {
-                   header.CreateUploadSensorByteArray(ref sensorByteArray, j);
+                   header.CreateUploadSensorByteArray(out sensorByteArray, j);
                    strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, sensorByteArray, sensorByteArray.Length, ref checkSum);
-                   header.GetHardwareChannelType(j, ref channelType);
+                   header.GetHardwareChannelType(j, out channelType);
                   
                    switch (channelType)
                    {
                        case valbeLia.HardwareChannelType.Digital:
-                           header.CreateUploadDigitalUnitsPulseByteArray(ref unitsPulseByteArray, j);
+                           header.CreateUploadDigitalUnitsPulseByteArray(out unitsPulseByteArray, j);
                            strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, unitsPulseByteArray, unitsPulseByteArray.Length, ref checkSum);
-                           header.CreateUploadMeterReadPulsesByteArray(ref meterReadByteArray, j);
+                           header.CreateUploadMeterReadPulsesByteArray(out meterReadByteArray, j);
                            strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, meterReadByteArray, meterReadByteArray.Length, ref checkSum);
                            dataDownloaded = true;
                            break;
 
-                       case valbeLia.HardwareChannelType.Analogue400:
-                           header.CreateUploadmAMvEngUnitsByteArray(ref engUnitsByteArray, j);
+                       case valbeLia.HardwareChannelType.mA420:
+                           header.CreateUploadmAMvEngUnitsByteArray(out engUnitsByteArray, j);
                            strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, engUnitsByteArray, engUnitsByteArray.Length, ref checkSum);
-                           header.CreateUploadmAMvRawByteArray(ref rawByteArray, j);
+                           header.CreateUploadmAMvRawByteArray(out rawByteArray, j);
                            strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, rawByteArray, rawByteArray.Length, ref checkSum);
                            dataDownloaded = true;
                            break;
@@ -1129,45 +1122,45 @@ namespace cyviRel
                continue;
             }
 
-            header.GetFileType(j, ref fileType);
+            header.GetFileType(j, out fileType);
 
             // Non-transient files always get their sample rate reset to 1, 0, 0, 0 before packing.
             // This overwrites whatever the header held for them.
-            if (fileType != valbeLia.FileLoggingTypes.TRANSIENT)
+            if (fileType != valbeLia.FileLoggingTypes.TransientLoggingFile)
             {
                header.SetDataSampleRate(j, 1, 0,0,0);
             }
 
-            header.CreateUploadStartRecordTimeByteArray(ref startTimeByteArray, j);
+            header.CreateUploadStartRecordTimeByteArray(out startTimeByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, startTimeByteArray, startTimeByteArray.Length, ref checkSum);
-            header.CreateUploadStopRecordTimeByteArray(ref stopTimeByteArray, j);
+            header.CreateUploadStopRecordTimeByteArray(out stopTimeByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, stopTimeByteArray, stopTimeByteArray.Length, ref checkSum);
-            header.CreateUploadSampleRateByteArray(ref sampleRateByteArray, j);
+            header.CreateUploadSampleRateByteArray(out sampleRateByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, sampleRateByteArray, sampleRateByteArray.Length, ref checkSum);
-            header.CreateUploadBlockCyclicByteArray(ref blockCyclicByteArray, j);
+            header.CreateUploadBlockCyclicByteArray(out blockCyclicByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, blockCyclicByteArray, blockCyclicByteArray.Length, ref checkSum);
-            header.CreateUploadHardwareChannelByteArray(ref hardwareChannelByteArray, j);
+            header.CreateUploadHardwareChannelByteArray(out hardwareChannelByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, hardwareChannelByteArray, hardwareChannelByteArray.Length, ref checkSum);
-            header.CreateUploadLoggingModeByteArray(ref loggingModeByteArray, j);
+            header.CreateUploadLoggingModeByteArray(out loggingModeByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, loggingModeByteArray, loggingModeByteArray.Length, ref checkSum);
 
             // Rate-of-change threshold and duration are packed only for TRANSIENT files. They come
             // after the logging mode and before the file scratch pad.
-            if (header.GetFileType(j, ref fileType) == true)
+            if (header.GetFileType(j, out fileType) == true)
             {
-               if (fileType == valbeLia.FileLoggingTypes.TRANSIENT)
+               if (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile)
                {
-                  header.CreateUploadTransientROCThresholByteArray(ref rocThresholdByteArray, j);
+                  header.CreateUploadTransientROCThresholByteArray(out rocThresholdByteArray, j);
                   strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, rocThresholdByteArray, rocThresholdByteArray.Length, ref checkSum);
-                  header.CreateUploadTransientROCDurationByteArray(ref rocDurationByteArray, j);
+                  header.CreateUploadTransientROCDurationByteArray(out rocDurationByteArray, j);
                   strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, rocDurationByteArray, rocDurationByteArray.Length, ref checkSum);
                }
             }
 
-            header.CreateUploadFileScratchPadByteArray(ref fileScratchPadByteArray, j);
+            header.CreateUploadFileScratchPadByteArray(out fileScratchPadByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, fileScratchPadByteArray, fileScratchPadByteArray.Length, ref checkSum);
 
-            header.CreateUploadFileRecordingStateFileByteArray(ref recordingStateByteArray, j);
+            header.CreateUploadFileRecordingStateFileByteArray(out recordingStateByteArray, j);
             strBuilder.UpdateGCRUploadString(tmpByteArray, ref arrayCount, recordingStateByteArray, recordingStateByteArray.Length, ref checkSum);
 
             dataDownloaded = true;

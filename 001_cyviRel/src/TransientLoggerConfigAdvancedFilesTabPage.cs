@@ -108,7 +108,7 @@ namespace cyviRel
             if (modifyCellReference == cellAdvancedModeFileLoggingModeCombos)
             {
                 LoggingModes currLoggingMode = default;
-                this.header.GetLoggingModeForLoggerConfiguration(this.fileNumber, ref currLoggingMode);
+                this.header.GetLoggingModeForLoggerConfiguration(this.fileNumber, out currLoggingMode);
                 bool match = listViewEx1.GetUserEventComboSelection(out _, out int cellItemSelectedIntValue);
                 if (match)
                 {
@@ -133,8 +133,8 @@ namespace cyviRel
                     // file marked as unassigned still holds an old channel number. Picking that
                     // same number must still count as a change.
                     if ((cellItemSelectedIntValue != currHardwareChannel) ||
-                        ((cellItemSelectedIntValue < 0) && (currentRecordingStatus != RecordingStatus.RECORDING_CONFIG_ASSIGN_NONE)) ||
-                        ((cellItemSelectedIntValue >= 0) && (currentRecordingStatus == RecordingStatus.RECORDING_CONFIG_ASSIGN_NONE)))
+                        ((cellItemSelectedIntValue < 0) && (currentRecordingStatus != RecordingStatus.Disabled)) ||
+                        ((cellItemSelectedIntValue >= 0) && (currentRecordingStatus == RecordingStatus.Disabled)))
                     {
                         
                         // A negative value is the final 'none' entry. The stored hardware channel
@@ -142,11 +142,11 @@ namespace cyviRel
                         if (cellItemSelectedIntValue >= 0)
                         {
                             this.header.SetHardwareChannel(this.fileNumber, cellItemSelectedIntValue);
-                            currentRecordingStatus = RecordingStatus.RECORDING_CONFIG_ASSIGN_CHANNEL;
+                            currentRecordingStatus = RecordingStatus.Waiting;
                         }
                         else
                         {
-                            currentRecordingStatus = RecordingStatus.RECORDING_CONFIG_ASSIGN_NONE;
+                            currentRecordingStatus = RecordingStatus.Disabled;
                         }
 
                         // Rebuilds the logging-mode combo so it shows the mode stored in the
@@ -254,7 +254,7 @@ namespace cyviRel
         {
             switch (loggingMode)
             {
-                case TransientLoggingModes.TRANSIENT_LOGGING_NONE:
+                case TransientLoggingModes.Simple:
                     //Hide differentiator
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingDurationPrompt, true);
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingDuration, true);
@@ -269,8 +269,8 @@ namespace cyviRel
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingTheshold2Prompt, true);
                     listViewEx1.Refresh();
                     break;
-                case TransientLoggingModes.TRANSIENT_LOGGING_RATE_COUNTER:
-                case TransientLoggingModes.TRANSIENT_LOGGING_ROC_POSITION:
+                case TransientLoggingModes.ROCSlow:
+                case TransientLoggingModes.ROCFast:
                     //Show differentiator
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingDurationPrompt, false);
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingDuration, false);
@@ -288,8 +288,8 @@ namespace cyviRel
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingTheshold2Prompt, true);
                     listViewEx1.Refresh();
                     break;
-                case TransientLoggingModes.TRANSIENT_LOGGING_DUAL_LIMIT_SWITCH:
-                case TransientLoggingModes.TRANSIENT_LOGGING_ROC_SPEED: 
+                case TransientLoggingModes.ThresholdSlow:
+                case TransientLoggingModes.ThresholdFast: 
                     //Show differentiator
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingDurationPrompt, false);
                     listViewEx1.MaskCell(this.cellAdvancedModeTransientFileRecordingDuration, false);
@@ -315,9 +315,9 @@ namespace cyviRel
         private void UpdateAdvancedLoggingModeCombo(int fileNumber, int hardwareChannel)
         {
             HardwareChannelType hardwareChannelType = default;
-            this.header.GetHardwareChannelType(hardwareChannel, ref hardwareChannelType);
+            this.header.GetHardwareChannelType(hardwareChannel, out hardwareChannelType);
             TransientLoggingModes currentLoggingMode = default;
-            this.header.GetTransientLoggingMode(fileNumber, ref currentLoggingMode);
+            this.header.GetTransientLoggingMode(fileNumber, out currentLoggingMode);
 
             //update the combo box items
             listViewEx1.UpdateComboBoxItem(this.cellAdvancedModeFileLoggingModeCombos, this.loggingModeTransientStrings, this.loggingModeTransientValues, (int)currentLoggingMode);
@@ -335,7 +335,7 @@ namespace cyviRel
         {
             //This function is different to the upload inspection where it is the channels assigned to each recording
             this.channelCount = this.header.GetLoggerHardwareChannelHeaderCount();
-            this.header.GetRecordingStatus(fileNumber, ref currentRecordingStatus); 
+            this.header.GetRecordingStatus(fileNumber, out currentRecordingStatus); 
             this.loggingModeTransientValues = this.header.GetLoggingModeValuesTransient();
             // The mode names are built in the same order as the header's mode values, so index i
             // in one array matches index i in the other.
@@ -368,8 +368,8 @@ namespace cyviRel
             int assignableChannelCount = 0;
             for (int channel = 0; channel < this.channelCount; channel++)
             {
-                this.header.GetHardwareChannelType(channel, ref hardwareChannelType);
-                if (hardwareChannelType == HardwareChannelType.LOGGER_CHANNEL_TYPE_ANALOGUE)
+                this.header.GetHardwareChannelType(channel, out hardwareChannelType);
+                if (hardwareChannelType == HardwareChannelType.Pressure)
                 {
                     assignableChannelCount++;
                 }
@@ -381,13 +381,13 @@ namespace cyviRel
             int channelIndex = 0;
             for (int channel = 0; channel < this.channelCount; channel++)
             {
-                this.header.GetHardwareChannelType(channel, ref hardwareChannelType);
+                this.header.GetHardwareChannelType(channel, out hardwareChannelType);
                 channelStrings[channelIndex] = WordFiles.Words.GetTextD(83, channel + 1);
                 channelStrings[channelIndex] += "   -   ";
                 // A non-analogue channel's text is written into the current slot but the index is
                 // not advanced. The next analogue channel or the final 'none' entry overwrites it,
                 // so only analogue channels remain in the list.
-                if (hardwareChannelType != HardwareChannelType.LOGGER_CHANNEL_TYPE_ANALOGUE)
+                if (hardwareChannelType != HardwareChannelType.Pressure)
                 {
                     continue;
                 }
@@ -412,7 +412,7 @@ namespace cyviRel
 
             //file assignement combo
             RecordingStatus recordingStatus = default;
-            this.header.GetRecordingStatus(fileNumber, ref recordingStatus);
+            this.header.GetRecordingStatus(fileNumber, out recordingStatus);
             this.header.GetHardwareChannel(fileNumber, out byte assignedHardwareChannel);
             dispText = WordFiles.Words.GetTextDPrompt(84, this.fileNumber + 1);
             listItem = listViewEx1.CreateListItem("");
@@ -421,14 +421,14 @@ namespace cyviRel
             int selectedChannel = assignedHardwareChannel;
             // While the status is unassigned, the combo shows 'none' whatever channel number the
             // header still holds.
-            if (recordingStatus == RecordingStatus.RECORDING_CONFIG_ASSIGN_NONE)
+            if (recordingStatus == RecordingStatus.Disabled)
             {
                 selectedChannel = -1;
             }
             this.cellAdvancedModeFileChannelCombos = listViewEx1.CreateListComboSubItem(ref listItem, channelStrings, channelValues, selectedChannel, 2, "Select Main Recording Memory Type");
             TransientLoggingModes currLoggingMode = default;
-            this.header.GetTransientLoggingMode(fileNumber, ref currLoggingMode);
-            this.header.GetHardwareChannelType(assignedHardwareChannel, ref hardwareChannelType);
+            this.header.GetTransientLoggingMode(fileNumber, out currLoggingMode);
+            this.header.GetHardwareChannelType(assignedHardwareChannel, out hardwareChannelType);
 
             this.cellAdvancedModeFileLoggingModeCombos = listViewEx1.CreateListComboSubItem(ref listItem, this.loggingModeTransientStrings, this.loggingModeTransientValues, (int)currLoggingMode, 1, "Select Logging Mode");
             
@@ -577,28 +577,28 @@ namespace cyviRel
 
 
         /// <summary>
-        /// Sets the state button's text from the header's recording status. For started, unassigned
-        /// and unknown states it makes the button not editable. Channel-assigned and ready leave
-        /// the button's editable state as it is.
+        /// Sets the state button's text from the header's recording status. For stopped, disabled
+        /// and unknown states it makes the button not editable. Waiting and recording leave the
+        /// button's editable state as it is.
         /// </summary>
         private void UpdateFileRecordingStates()
         {
             RecordingStatus recordingStatus = default;
-            this.header.GetRecordingStatus(this.fileNumber, ref recordingStatus);
+            this.header.GetRecordingStatus(this.fileNumber, out recordingStatus);
 
             string dispText = "";
             switch (recordingStatus)
             {
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_STARTED:
+                case RecordingStatus.Stopped:
                     dispText += WordFiles.Words.GetText(254);
                     break;
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_CHANNEL:
+                case RecordingStatus.Waiting:
                     dispText += WordFiles.Words.GetTextButton(255);
                     break;
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_READY:
+                case RecordingStatus.Recording:
                     dispText += WordFiles.Words.GetTextButton(256);
                     break;
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_NONE:
+                case RecordingStatus.Disabled:
                 default:
                     dispText += WordFiles.Words.GetText(111); //none
                     break;
@@ -607,11 +607,11 @@ namespace cyviRel
 
             switch (recordingStatus)
             {
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_CHANNEL:
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_READY:
+                case RecordingStatus.Waiting:
+                case RecordingStatus.Recording:
                     break;
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_STARTED:
-                case RecordingStatus.RECORDING_CONFIG_ASSIGN_NONE:
+                case RecordingStatus.Stopped:
+                case RecordingStatus.Disabled:
                 default:
                     listViewEx1.MakeCellEditable(this.cellAdvancedModeFileRecordingStateButton, false);
                     break;
@@ -623,19 +623,19 @@ namespace cyviRel
             string retStr;
             switch (loggingMode)
             {
-                case TransientLoggingModes.TRANSIENT_LOGGING_NONE:
+                case TransientLoggingModes.Simple:
                     retStr = WordFiles.Words.GetText(297);
                     break;
-                case TransientLoggingModes.TRANSIENT_LOGGING_DUAL_LIMIT_SWITCH:
+                case TransientLoggingModes.ThresholdSlow:
                     retStr = WordFiles.Words.GetText(298);
                     break;
-                case TransientLoggingModes.TRANSIENT_LOGGING_RATE_COUNTER:
+                case TransientLoggingModes.ROCSlow:
                     retStr = WordFiles.Words.GetText(299);
                     break;
-                case TransientLoggingModes.TRANSIENT_LOGGING_ROC_SPEED:
+                case TransientLoggingModes.ThresholdFast:
                     retStr = WordFiles.Words.GetText(300);
                     break;
-                case TransientLoggingModes.TRANSIENT_LOGGING_ROC_POSITION:
+                case TransientLoggingModes.ROCFast:
                 default:
                     retStr = WordFiles.Words.GetText(301);
                     break;
@@ -682,11 +682,11 @@ namespace cyviRel
             if (assignedChannel >= 0)
             {
                 this.header.SetHardwareChannel(this.fileNumber, assignedChannel);
-                this.header.SetRecordingStatus(this.fileNumber, RecordingStatus.RECORDING_CONFIG_ASSIGN_CHANNEL);
+                this.header.SetRecordingStatus(this.fileNumber, RecordingStatus.Waiting);
             }
             else
             {
-                this.header.SetRecordingStatus(this.fileNumber, RecordingStatus.RECORDING_CONFIG_ASSIGN_NONE);
+                this.header.SetRecordingStatus(this.fileNumber, RecordingStatus.Disabled);
             }
 
             //The logging mode is defined sepearately for each channel

@@ -7,21 +7,17 @@ using System.Drawing;
 using WordFiles;
 
 using serialComms;
-using compuLog2000Serial;
 
 using timeConvert;
 
 using UnitStore;
 
-using cyviRel.CustomListView;
+using CustomListView;
 
 using loggercomms;
 using formcomms;
-using comtest;
 
-using configurationComms;
 using ConfigurationStore;
-using cyviRel.Misc;
 
 namespace cyviRel
 {
@@ -86,44 +82,44 @@ namespace cyviRel
             string ret;
             switch (loggingMode)
             {
-                case valbeLia.LoggingModes.absMin:
-                    ret = Words.GetText(163);    // Abs Min
+                case valbeLia.LoggingModes.Cumulative:
+                    ret = Words.GetText(163);    // Cumulative
                     break;
 
-                case valbeLia.LoggingModes.absMax:
-                    ret = Words.GetText(486);    // Abs Max
+                case valbeLia.LoggingModes.Event:
+                    ret = Words.GetText(486);    // PIT event
                     break;
 
-                case valbeLia.LoggingModes.max:
-                    ret = Words.GetText(165);    // Max
+                case valbeLia.LoggingModes.Instantaneous:
+                    ret = Words.GetText(165);    // Instantaneous
                     break;
 
-                case valbeLia.LoggingModes.min:
-                    ret = Words.GetText(166);    // Min
+                case valbeLia.LoggingModes.Maximum:
+                    ret = Words.GetText(166);    // Maximum
                     break;
 
-                case valbeLia.LoggingModes.average:
-                    ret = Words.GetText(167);    // Avg
+                case valbeLia.LoggingModes.Minimum:
+                    ret = Words.GetText(167);    // Minimum
                     break;
 
-                case valbeLia.LoggingModes.sum:
-                    ret = Words.GetText(305);    // Sum
+                case valbeLia.LoggingModes.MaximumCount:
+                    ret = Words.GetText(305);    // Maximum count
                     break;
 
-                case valbeLia.LoggingModes.spot:
-                    ret = Words.GetText(306);    // Spot
+                case valbeLia.LoggingModes.MinimumCount:
+                    ret = Words.GetText(306);    // Minimum count
                     break;
 
-                case valbeLia.LoggingModes.diffMax:
-                    ret = Words.GetText(307);    // Diff Max
+                case valbeLia.LoggingModes.MaximumEvent:
+                    ret = Words.GetText(307);    // Maximum event
                     break;
 
-                case valbeLia.LoggingModes.diffMin:
-                    ret = Words.GetText(308);    // Diff Min
+                case valbeLia.LoggingModes.MinimumEvent:
+                    ret = Words.GetText(308);    // Minimum event
                     break;
 
-                case valbeLia.LoggingModes.still:
-                    ret = Words.GetText(168);    // Still
+                case valbeLia.LoggingModes.Average:
+                    ret = Words.GetText(168);    // Average
                     break;
 
                 // future
@@ -342,7 +338,7 @@ namespace cyviRel
                 // Rate is written only when a transient header exists, and always to
                 // transientFileNumber rather than headerNumber, so several transient headers write
                 // the same slot repeatedly.
-                if ((header.GetFileType(headerNumber, ref fileType)) && (fileType == valbeLia.FileLoggingTypes.transient))
+                if ((header.GetFileType(headerNumber, out fileType)) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
 
                     // the thing has to be changed to the same as the basic header
@@ -365,11 +361,11 @@ namespace cyviRel
             {
                 for (int channel = 0; channel < channelCount; channel++)
                 {
-                    header.GetHardwareChannelType(channel, ref currentType);
+                    header.GetHardwareChannelType(channel, out currentType);
 
                     switch (currentType)
                     {
-                        case valbeLia.HardwareChannelType.digital:
+                        case valbeLia.HardwareChannelType.Digital:
                             uint unitsPulse;
                             // pulse calibration sent as milli pulses per millisec
                             listViewExBasicModeConfig.GetCellDecimal(cellBasicModeDigitalChannelCal[channel], out currentValue);
@@ -396,7 +392,7 @@ namespace cyviRel
                             break;
 
 
-                        case valbeLia.HardwareChannelType.mAmVIn:
+                        case valbeLia.HardwareChannelType.mA420:
                             int engLow, engHigh;
 
                             listViewExBasicModeConfig.GetCellDecimal(cellBasicModeChannelCalmAmVEngUnitsLow[channel], out currentValue);
@@ -431,7 +427,7 @@ namespace cyviRel
 
             for (headerNumber = 0; headerNumber < headerCount; headerNumber++)
             {
-                if ((header.GetFileType(headerNumber, ref fileType)) && (fileType == valbeLia.FileLoggingTypes.transient))
+                if ((header.GetFileType(headerNumber, out fileType)) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
                     // Transient headers are always tied to hardware channel 0, matching the
                     // channel shown in the files group.
@@ -443,11 +439,11 @@ namespace cyviRel
                     listViewExBasicModeConfig.GetCellCheck(cellTransientFileEnabled[headerNumber], out cellCheck);
                     if (cellCheck)
                     {
-                        header.SetRecordingStatus(headerNumber, valbeLia.RecordingStatus.pending);
+                        header.SetRecordingStatus(headerNumber, valbeLia.RecordingStatus.Waiting);
                     }
                     else
                     {
-                        header.SetRecordingStatus(headerNumber, valbeLia.RecordingStatus.disabled);
+                        header.SetRecordingStatus(headerNumber, valbeLia.RecordingStatus.Disabled);
                     }
 
                 }
@@ -455,10 +451,10 @@ namespace cyviRel
                 {
                     // Non-transient headers are always disabled on upload, whatever their earlier
                     // state.
-                    header.SetRecordingStatus(headerNumber, valbeLia.RecordingStatus.disabled);
+                    header.SetRecordingStatus(headerNumber, valbeLia.RecordingStatus.Disabled);
                 }
 
-                if ((header.GetFileType(headerNumber, ref fileType)) && (fileType == valbeLia.FileLoggingTypes.transient))
+                if ((header.GetFileType(headerNumber, out fileType)) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
                     // Mode 0 is forced for both transient and standard headers; the user cannot
                     // choose it on this screen.
@@ -522,7 +518,7 @@ namespace cyviRel
             // the rate and memory rows read transientFileNumber.
             channelCount = this.header.GetLoggerHardwareChannelHeaderCount();
             // transientFileNumber keeps 3 unless the header supplies another index.
-            header.GetFirstTransientFileNumber(ref transientFileNumber);
+            header.GetFirstTransientFileNumber(out transientFileNumber);
 
             this.CreateBasicModeConfigIdentityGroup(isCurrentDownloadHeader);
 
@@ -622,19 +618,18 @@ namespace cyviRel
             #region get index of important headers
             #region find headers shat to be recorded to be summarized.
 
-            // Records the first recording, first pending and first triggered header; completed and
-            // disabled headers are skipped.
+            // Records the first stopped, first waiting and first recording header; disabled headers
+            // are skipped.
             for (int cc = 0; cc < channelCount; cc++)
             {
-                if (header.GetRecordingStatus(cc, ref status))
+                if (header.GetRecordingStatus(cc, out status))
                 {
                     switch (status)
                     {
-                        case valbeLia.RecordingStatus.complete:
-                        case valbeLia.RecordingStatus.disabled:
+                        case valbeLia.RecordingStatus.Disabled:
                             continue;
 
-                        case valbeLia.RecordingStatus.recording:
+                        case valbeLia.RecordingStatus.Stopped:
 
                             if (recordingStartTimeIndex != -1)
                             {
@@ -647,7 +642,7 @@ namespace cyviRel
 
                             break;
 
-                        case valbeLia.RecordingStatus.pending:
+                        case valbeLia.RecordingStatus.Waiting:
 
                             if (recordingStopTimeIndex != -1)
                             {
@@ -661,7 +656,7 @@ namespace cyviRel
                             break;
 
 
-                        case valbeLia.RecordingStatus.triggered:
+                        case valbeLia.RecordingStatus.Recording:
 
                             if (recordingSingleTimeIndex == -1)
                             {
@@ -859,7 +854,7 @@ namespace cyviRel
                 sensorCodes = new int[sensorCount];
                 for (int i = 0; i < sensorCount; i++)
                 {
-                    UnitStore.Units.GetInstance().GetSensorType(i, ref tempSensor);
+                    UnitStore.Units.GetInstance().GetSensorType(i, out tempSensor);
                     sensorTypes[i] = tempSensor.sensorTypeName;
                     sensorCodes[i] = tempSensor.sensorTypeCode;
 
@@ -889,7 +884,7 @@ namespace cyviRel
                 // event reference.
                 for (int channel = 0; channel < this.channelCount; channel++)
                 {
-                    header.GetHardwareChannelType(channel, ref type);
+                    header.GetHardwareChannelType(channel, out type);
                     cellBasicModeDigitalChannelCal[channel] = -1;
                     cellBasicModeTotalizer[channel] = -1;
                     cellBasicModeChannelCalmAmVEngUnitsLow[channel] = -1;
@@ -906,7 +901,7 @@ namespace cyviRel
 
                     switch (type)
                     {
-                        case valbeLia.HardwareChannelType.digital:
+                        case valbeLia.HardwareChannelType.Digital:
 
                             displayString = Words.GetTextD(83, channel + 1);        // channel 1
                             displayString += " - ";
@@ -949,7 +944,7 @@ namespace cyviRel
                             double pulseTotal;
 
 
-                            header.GetHardwareChannelMeterPulses(channel, ref pulses);
+                            header.GetHardwareChannelMeterPulses(channel, out pulses);
                             pulseTotal = (double)pulses;
 
                             // Inverse of the upload conversion: stored pulses times
@@ -968,14 +963,14 @@ namespace cyviRel
                             
                             break;
 
-                        case valbeLia.HardwareChannelType.mAmVIn:
+                        case valbeLia.HardwareChannelType.mA420:
 
 
                             calMin = -10000.0;
                             calMax = 10000.0;
                             displayString = Words.GetTextD(83, channel + 1);       // channel 1
                             displayString += " - ";
-                            displayString += Words.GetTextPrompt(117);   // Analogue Input
+                            displayString += Words.GetTextPrompt(117);   // 4-20 mA
 
 
                             itemHolder = this.listViewExBasicModeConfig.CreateListItem(displayString);
@@ -1013,7 +1008,7 @@ namespace cyviRel
 
                             header.GetHardwareChannelmAmVEngUnitsRange(channel, out tempLow, out tempHigh);
                             
-                            header.GetHardwareChannelmAmVEngUnits(channel, ref units);
+                            header.GetHardwareChannelmAmVEngUnits(channel, out units);
                             
 
                             dispLow = tempLow;
@@ -1072,9 +1067,9 @@ namespace cyviRel
             for (int i = 0; i < recordHeadersCount; i++)
             {
                 this.cellTransientFileEnabled[i] = -1;
-                header.GetFileType(i, ref fileType);
+                header.GetFileType(i, out fileType);
 
-                if (fileType == valbeLia.FileLoggingTypes.transient)
+                if (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile)
                 {
 
                     displayString = Words.GetTextDPrompt(84, i + 1); // file 1
@@ -1085,21 +1080,21 @@ namespace cyviRel
 
 
                     // Select channel from transient logging configuration
-                    header.GetHardwareChannelType(0, ref type);
+                    header.GetHardwareChannelType(0, out type);
 
                     pendingHwChannel = Words.GetTextD(83, 1);        // channel 1
                     pendingHwChannel += " - ";
                     switch (type)
                     {
-                        case valbeLia.HardwareChannelType.edgeCounter:
-                            pendingHwChannel += Words.GetText(115);      // Edge Counter
+                        case valbeLia.HardwareChannelType.Pressure:
+                            pendingHwChannel += Words.GetText(115);      // Analogue
                             break;
-                        case valbeLia.HardwareChannelType.mAmVIn:
-                            pendingHwChannel += Words.GetText(117);      // Analogue Input
+                        case valbeLia.HardwareChannelType.mA420:
+                            pendingHwChannel += Words.GetText(117);      // 4-20 mA
                             break;
 
-                        case valbeLia.HardwareChannelType.digital:
-                            pendingHwChannel += Words.GetText(116);      // Counter Input
+                        case valbeLia.HardwareChannelType.Digital:
+                            pendingHwChannel += Words.GetText(116);      // Digital
                             break;
                     }
 
@@ -1114,9 +1109,9 @@ namespace cyviRel
 
 
                     // Enabled
-                    header.GetRecordingStatus(i, ref status);
+                    header.GetRecordingStatus(i, out status);
                     // Any state other than disabled counts as enabled.
-                    recordingEnabled = (status != valbeLia.RecordingStatus.disabled);
+                    recordingEnabled = (status != valbeLia.RecordingStatus.Disabled);
 
 
                     // force files 1 to be enabled if only one hardware channel
@@ -1161,22 +1156,22 @@ namespace cyviRel
                 // -1 marks headers that are not transient and have no row.
                 if (cellTransientFileEnabled[i] != -1)
                 {
-                    header.GetRecordingStatus(i, ref status);
+                    header.GetRecordingStatus(i, out status);
 
 
                     string displayString = "";
                     switch (status)
                     {
 
-                        case valbeLia.RecordingStatus.recording:
+                        case valbeLia.RecordingStatus.Stopped:
                             displayString += Words.GetText(254);
                             break;
 
-                        case valbeLia.RecordingStatus.pending:
+                        case valbeLia.RecordingStatus.Waiting:
                             displayString += Words.GetTextButton(255);
                             break;
 
-                        case valbeLia.RecordingStatus.triggered:
+                        case valbeLia.RecordingStatus.Recording:
                             displayString += Words.GetTextButton(256);
                             break;
 
@@ -1191,10 +1186,10 @@ namespace cyviRel
 
                     switch (status)
                     {
-                        // Only pending and triggered files keep an active state button; every
+                        // Only waiting and recording files keep an active state button; every
                         // other state becomes read-only.
-                        case valbeLia.RecordingStatus.triggered:
-                        case valbeLia.RecordingStatus.pending:
+                        case valbeLia.RecordingStatus.Recording:
+                        case valbeLia.RecordingStatus.Waiting:
 
                             break;
 
@@ -1296,30 +1291,30 @@ namespace cyviRel
                     // Byte counter limits this to 255 channels.
                     for (byte channel = 0; channel < this.channelCount; channel++)
                     {
-                        this.header.CreateUploadSensorByteArray(ref uploadStringBytes, channel);
+                        this.header.CreateUploadSensorByteArray(out uploadStringBytes, channel);
                         gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
 
-                        this.header.GetHardwareChannelType(channel, ref currentType);
+                        this.header.GetHardwareChannelType(channel, out currentType);
                         switch (currentType)
                         {
-                            case valbeLia.HardwareChannelType.digital:
-                                this.header.CreateUploadDigitalUnitsPulseByteArray(ref uploadStringBytes, channel);
+                            case valbeLia.HardwareChannelType.Digital:
+                                this.header.CreateUploadDigitalUnitsPulseByteArray(out uploadStringBytes, channel);
                                 gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
 
-                                this.header.CreateUploadMeterReadPulsesByteArray(ref uploadStringBytes, channel);
+                                this.header.CreateUploadMeterReadPulsesByteArray(out uploadStringBytes, channel);
                                 gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
                                 atLeastOneUploadParameter = true;
                                 break;
 
 
-                            case valbeLia.HardwareChannelType.mAmVIn:
-                                this.header.CreateUploadmAMvEngUnitsByteArray(ref uploadStringBytes, channel);
+                            case valbeLia.HardwareChannelType.mA420:
+                                this.header.CreateUploadmAMvEngUnitsByteArray(out uploadStringBytes, channel);
                                 gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
-                                this.header.CreateUploadmAMvRawByteArray(ref uploadStringBytes, channel);
+                                this.header.CreateUploadmAMvRawByteArray(out uploadStringBytes, channel);
                                 gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
                                 atLeastOneUploadParameter = true;
@@ -1341,29 +1336,29 @@ namespace cyviRel
             {
                 for (byte dataHeaderCount = 0; dataHeaderCount < loggerDataHeaderCount; dataHeaderCount++)
                 {
-                    this.header.GetFileType(dataHeaderCount, ref fileType);
+                    this.header.GetFileType(dataHeaderCount, out fileType);
                     // Non-transient headers are given a fixed rate of 1 before their sample rate
                     // record is built.
-                    if (fileType != valbeLia.FileLoggingTypes.transient)
+                    if (fileType != valbeLia.FileLoggingTypes.TransientLoggingFile)
                     {
                         this.header.SetDataSampleRate(dataHeaderCount, 1, 0, 0, 0);
                     }
 
-                    this.header.CreateUploadStartRecordTimeByteArray(ref uploadStringBytes, dataHeaderCount);
+                    this.header.CreateUploadStartRecordTimeByteArray(out uploadStringBytes, dataHeaderCount);
                     gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
 
-                    this.header.CreateUploadStopRecordTimeByteArray(ref uploadStringBytes, dataHeaderCount);
+                    this.header.CreateUploadStopRecordTimeByteArray(out uploadStringBytes, dataHeaderCount);
                     gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
 
 
 
-                    this.header.CreateUploadSampleRateByteArray(ref uploadStringBytes, dataHeaderCount);
+                    this.header.CreateUploadSampleRateByteArray(out uploadStringBytes, dataHeaderCount);
                     gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
 
-                    this.header.CreateUploadBlockCyclicByteArray(ref uploadStringBytes, dataHeaderCount);
+                    this.header.CreateUploadBlockCyclicByteArray(out uploadStringBytes, dataHeaderCount);
                     gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
                 }
 
@@ -1380,11 +1375,11 @@ namespace cyviRel
                 for (byte dataHeaderCount = 0; dataHeaderCount < loggerDataHeaderCount; dataHeaderCount++)
                 {
 
-                    this.header.CreateUploadHardwareChannelByteArray(ref uploadStringBytes, dataHeaderCount);
+                    this.header.CreateUploadHardwareChannelByteArray(out uploadStringBytes, dataHeaderCount);
                     gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
 
-                    this.header.CreateUploadLoggingModeByteArray(ref uploadStringBytes, dataHeaderCount);
+                    this.header.CreateUploadLoggingModeByteArray(out uploadStringBytes, dataHeaderCount);
                     gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
                 }
 
@@ -1400,7 +1395,7 @@ namespace cyviRel
                 // including disabled ones.
                 for (byte dataHeaderCount = 0; dataHeaderCount < loggerDataHeaderCount; dataHeaderCount++)
                 {
-                    this.header.CreateUploadFileRecordingStateFileByteArray(ref uploadStringBytes, dataHeaderCount);
+                    this.header.CreateUploadFileRecordingStateFileByteArray(out uploadStringBytes, dataHeaderCount);
                     gcrUploadCommand.UpdateGCRUploadString(uploadArray, ref bufferSize, uploadStringBytes, uploadStringBytes.Length, ref uploadStringLength);
 
                     atLeastOneUploadParameter = true;

@@ -1,13 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using valbeLia = GCRDatSvcs.ValbeLia;
-using CustomListView = FPControls.ListViewExCode;
-using WordFiles = FPCommon.Words.WordStoreCode;
-using ConfigurationStore = ConfigDatSvcs.ConfigurationStore;
-using UnitStore = UnitData.Units;
-using timeConvert = FPCommon.Time.TimeCoversionsCode;
-using serialComms = GCRCommDatSvcs.SerialCommsCode;
 
 namespace cyviRel
 {
@@ -80,38 +73,38 @@ namespace cyviRel
 
             switch (loggingMode)
             {
-                case valbeLia.LoggingModes.LinearContinuous:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_linear_continuous);
+                case valbeLia.LoggingModes.Cumulative:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.Cumulative);
                     break;
-                case valbeLia.LoggingModes.RateOfChangeContinuous:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_rate_of_change_continuous);
+                case valbeLia.LoggingModes.Event:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.PITEvent);
                     break;
-                case valbeLia.LoggingModes.RateOfChangeIntermittent:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_rate_of_change_intermittent);
+                case valbeLia.LoggingModes.Instantaneous:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.Instantaneous);
                     break;
-                case valbeLia.LoggingModes.ThresholdIntermittent:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_threshold_intermittent);
+                case valbeLia.LoggingModes.Maximum:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.Maximum);
                     break;
-                case valbeLia.LoggingModes.ThresholdContinuous:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_threshold_continuous);
+                case valbeLia.LoggingModes.Minimum:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.Minimum);
                     break;
-                case valbeLia.LoggingModes.GasNonRestartableDemandIntermittent:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_gas_billing_intermittent);
+                case valbeLia.LoggingModes.MaximumCount:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.MaximumCount);
                     break;
-                case valbeLia.LoggingModes.GasRestartableDemandIntermittent:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_gas_profile_intermittent);
+                case valbeLia.LoggingModes.MinimumCount:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.MinimumCount);
                     break;
-                case valbeLia.LoggingModes.DailyIntermittent:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_daily_intermittent);
+                case valbeLia.LoggingModes.MaximumEvent:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.MaximumEvent);
                     break;
-                case valbeLia.LoggingModes.AlarmContinuous:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_alarm_continuous);
+                case valbeLia.LoggingModes.MinimumEvent:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.MinimumEvent);
                     break;
-                case valbeLia.LoggingModes.None:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_logging_off);
+                case valbeLia.LoggingModes.Average:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.Average);
                     break;
                 default:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_unknown);
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.Count);
                     break;
             }
 
@@ -124,21 +117,21 @@ namespace cyviRel
 
             switch (loggingMode)
             {
-                case valbeLia.TransientLoggingModes.None:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_transient_none);
+                case valbeLia.TransientLoggingModes.Simple:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.TransientSimple);
                     break;
-                case valbeLia.TransientLoggingModes.RateOfChangeContinuous:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_transient_rate_of_change_continuous);
+                case valbeLia.TransientLoggingModes.ROCSlow:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.TransientROCSlow);
                     break;
-                case valbeLia.TransientLoggingModes.ThresholdContinuous:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_transient_threshold_continuous);
+                case valbeLia.TransientLoggingModes.ThresholdSlow:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.TransientThresholdSlow);
                     break;
-                case valbeLia.TransientLoggingModes.RateOfChangeIntermittent:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_transient_rate_of_change_intermittent);
+                case valbeLia.TransientLoggingModes.ROCFast:
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.TransientROCFast);
                     break;
-                case valbeLia.TransientLoggingModes.ThresholdIntermittent:
+                case valbeLia.TransientLoggingModes.ThresholdFast:
                 default:
-                    loggingModeStr = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_transient_threshold_intermittent);
+                    loggingModeStr = WordFiles.Words.GetText((int)textIndex.TransientThresholdFast);
                     break;
             }
 
@@ -161,7 +154,7 @@ namespace cyviRel
             else if (cell == cellStandardModeScratchPadButton)
             {
                 scratchPadString = header.GetScratchPadString();
-                scratchPadForm = new ScratchpadForm(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_scratch_pad), WordFiles.Words.GetText((int)WordFiles.LUWords.lu_scratch_pad_managment_form), scratchPadString, 128);
+                scratchPadForm = new ScratchpadForm(WordFiles.Words.GetText((int)textIndex.LoggerComment), WordFiles.Words.GetText((int)textIndex.EnterEditLoggerComment), scratchPadString, 128);
                 if (scratchPadForm.ShowDialog() == DialogResult.OK)
                 {
                     scratchPadString = scratchPadForm.GetScratchPadString();
@@ -237,7 +230,7 @@ namespace cyviRel
                         // The mode is written to the header immediately, not at upload time, so
                         // the next comparison sees the new value.
                         valbeLia.TransientLoggingModes oldTransientLoggingMode = default(valbeLia.TransientLoggingModes);
-                        header.GetTransientLoggingMode(ii, ref oldTransientLoggingMode);
+                        header.GetTransientLoggingMode(ii, out oldTransientLoggingMode);
                         if (listViewExStandardModeConfig.GetUserEventComboSelection(out sComboText, out comboSelection))
                         {
                             if (comboSelection != (int)oldTransientLoggingMode)
@@ -261,8 +254,8 @@ namespace cyviRel
                             // stored channel number is unchanged. A disabled file keeps its old
                             // channel number in the header.
                             if ((comboSelection != (int)oldHardwareChannel) ||
-                                ((comboSelection < 0) && (currentRecordingStatus[ii] != valbeLia.RecordingStatus.FILE_RECORDING_DISABLED)) ||
-                                ((comboSelection >= 0) && (currentRecordingStatus[ii] == valbeLia.RecordingStatus.FILE_RECORDING_DISABLED)))
+                                ((comboSelection < 0) && (currentRecordingStatus[ii] != valbeLia.RecordingStatus.Disabled)) ||
+                                ((comboSelection >= 0) && (currentRecordingStatus[ii] == valbeLia.RecordingStatus.Disabled)))
                             {
                                 // Only a non-negative selection is written as the hardware
                                 // channel. "None" marks the file disabled and leaves the stored
@@ -270,11 +263,11 @@ namespace cyviRel
                                 if (comboSelection >= 0)
                                 {
                                     header.SetHardwareChannel(ii, comboSelection);
-                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.FILE_RECORDING_STOPPED;
+                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.Recording;
                                 }
                                 else
                                 {
-                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.FILE_RECORDING_DISABLED;
+                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.Disabled;
                                 }
                                 listViewExStandardModeConfig.UpdateCellCheck(cellStandardModeTransientFilesUpload, true);
                             }
@@ -310,7 +303,7 @@ namespace cyviRel
                     {
                         valbeLia.LoggingModes oldLoggingMode = default(valbeLia.LoggingModes);
 
-                        header.GetLoggingModeForLoggerConfiguration(ii, ref oldLoggingMode);
+                        header.GetLoggingModeForLoggerConfiguration(ii, out oldLoggingMode);
                         if (listViewExStandardModeConfig.GetUserEventComboSelection(out sComboText, out comboSelection))
                         {
                             if (comboSelection != (int)oldLoggingMode)
@@ -327,17 +320,17 @@ namespace cyviRel
                         if (listViewExStandardModeConfig.GetUserEventComboSelection(out sComboText, out comboSelection))
                         {
                             if ((comboSelection != (int)oldHardwareChannel) ||
-                                ((comboSelection < 0) && (currentRecordingStatus[ii] != valbeLia.RecordingStatus.FILE_RECORDING_DISABLED)) ||
-                                ((comboSelection >= 0) && (currentRecordingStatus[ii] == valbeLia.RecordingStatus.FILE_RECORDING_DISABLED)))
+                                ((comboSelection < 0) && (currentRecordingStatus[ii] != valbeLia.RecordingStatus.Disabled)) ||
+                                ((comboSelection >= 0) && (currentRecordingStatus[ii] == valbeLia.RecordingStatus.Disabled)))
                             {
                                 if (comboSelection >= 0)
                                 {
                                     header.SetHardwareChannel(ii, comboSelection);
-                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.FILE_RECORDING_STOPPED;
+                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.Recording;
                                 }
                                 else
                                 {
-                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.FILE_RECORDING_DISABLED;
+                                    currentRecordingStatus[ii] = valbeLia.RecordingStatus.Disabled;
                                 }
                                 // The logging-mode combo is rebuilt for the new channel type,
                                 // because digital and analogue channels offer different mode
@@ -345,7 +338,7 @@ namespace cyviRel
                                 UpdateStandardLoggingModeCombo(ii, comboSelection);
                                 listViewExStandardModeConfig.UpdateCellCheck(cellStandardModeFilesUpload, true);
                             }
-                            else if ((comboSelection < 0) && (currentRecordingStatus[ii] != valbeLia.RecordingStatus.FILE_RECORDING_DISABLED))
+                            else if ((comboSelection < 0) && (currentRecordingStatus[ii] != valbeLia.RecordingStatus.Disabled))
                             {
                                 listViewExStandardModeConfig.UpdateCellCheck(cellStandardModeFilesUpload, true);
                             }
@@ -403,12 +396,12 @@ namespace cyviRel
                         // list (6 entries) and the flow list (8 entries).
                         if (cell == cellStandardModeDisplay1ChannelCombos[ii2])
                         {
-                            header.GetHardwareChannelType(channel, ref hardwareChannelType);
-                            if (hardwareChannelType == valbeLia.HardwareChannelType.GcrChannelType420mAmps)
+                            header.GetHardwareChannelType(channel, out hardwareChannelType);
+                            if (hardwareChannelType == valbeLia.HardwareChannelType.mA420)
                             {
                                 UpdateStandardDisplayLeftFlowChannelModeCombo(cellStandardModeDisplay1ModeCombos[ii2], displayMode);
                             }
-                            else if (hardwareChannelType == valbeLia.HardwareChannelType.GcrChannelTypePressure)
+                            else if (hardwareChannelType == valbeLia.HardwareChannelType.Pressure)
                             {
                                 UpdateStandardDisplayLeftPressureChannelModeCombo(cellStandardModeDisplay1ModeCombos[ii2], displayMode);
                             }
@@ -421,12 +414,12 @@ namespace cyviRel
                         // left mode changes as well as when the right channel changes.
                         if ((cell == cellStandardModeDisplay2ChannelCombos[ii2]) || (cell == cellStandardModeDisplay1ModeCombos[ii2]))
                         {
-                            header.GetHardwareChannelType(channel1, ref hardwareChannelType);
-                            if (hardwareChannelType == valbeLia.HardwareChannelType.GcrChannelType420mAmps)
+                            header.GetHardwareChannelType(channel1, out hardwareChannelType);
+                            if (hardwareChannelType == valbeLia.HardwareChannelType.mA420)
                             {
                                 UpdateStandardDisplayRightFlowChannelModeCombo(cellStandardModeDisplay2ModeCombos[ii2], displayMode1, displayMode);
                             }
-                            else if (hardwareChannelType == valbeLia.HardwareChannelType.GcrChannelTypePressure)
+                            else if (hardwareChannelType == valbeLia.HardwareChannelType.Pressure)
                             {
                                 UpdateStandardDisplayRightPressureChannelModeCombo(cellStandardModeDisplay2ModeCombos[ii2], displayMode1, displayMode);
                             }
@@ -449,7 +442,7 @@ namespace cyviRel
             // Modes not listed here leave the masking unchanged.
             switch (loggingMode)
             {
-                case valbeLia.TransientLoggingModes.None:
+                case valbeLia.TransientLoggingModes.Simple:
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingDurationPrompt[fileNumber], true);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingDuration[fileNumber], true);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingROC[fileNumber], true);
@@ -458,8 +451,8 @@ namespace cyviRel
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingTheshold1Prompt[fileNumber], true);
                     listViewExStandardModeConfig.Refresh();
                     break;
-                case valbeLia.TransientLoggingModes.ThresholdContinuous:
-                case valbeLia.TransientLoggingModes.ThresholdIntermittent:
+                case valbeLia.TransientLoggingModes.ThresholdSlow:
+                case valbeLia.TransientLoggingModes.ThresholdFast:
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingDurationPrompt[fileNumber], false);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingDuration[fileNumber], false);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingROC[fileNumber], false);
@@ -467,11 +460,11 @@ namespace cyviRel
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingTheshold1[fileNumber], false);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingTheshold1Prompt[fileNumber], false);
                     // Threshold modes label the threshold cell as a "below" limit.
-                    listViewExStandardModeConfig.SetCellText(cellStandardModeTransientFileRecordingTheshold1Prompt[fileNumber], WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_below_prompt));
+                    listViewExStandardModeConfig.SetCellText(cellStandardModeTransientFileRecordingTheshold1Prompt[fileNumber], WordFiles.Words.GetTextPrompt((int)textIndex.ThresholdHighm));
                     listViewExStandardModeConfig.Refresh();
                     break;
-                case valbeLia.TransientLoggingModes.RateOfChangeContinuous:
-                case valbeLia.TransientLoggingModes.RateOfChangeIntermittent:
+                case valbeLia.TransientLoggingModes.ROCSlow:
+                case valbeLia.TransientLoggingModes.ROCFast:
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingDurationPrompt[fileNumber], false);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingDuration[fileNumber], false);
                     // Rate-of-change modes hide the separate rate-of-change cell and reuse the
@@ -480,7 +473,7 @@ namespace cyviRel
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingROCPrompt[fileNumber], true);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingTheshold1[fileNumber], false);
                     listViewExStandardModeConfig.MaskCell(cellStandardModeTransientFileRecordingTheshold1Prompt[fileNumber], false);
-                    listViewExStandardModeConfig.SetCellText(cellStandardModeTransientFileRecordingTheshold1Prompt[fileNumber], WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_per_second));
+                    listViewExStandardModeConfig.SetCellText(cellStandardModeTransientFileRecordingTheshold1Prompt[fileNumber], WordFiles.Words.GetTextPrompt((int)textIndex.SlowDiffm));
                     listViewExStandardModeConfig.Refresh();
                     break;
             }
@@ -537,7 +530,7 @@ namespace cyviRel
             // their rate from the sample-rate combo in the following loop.
             for (ii = 0; ii < recordingCount; ii++)
             {
-                if (header.GetFileType(ii, ref fileType) && (fileType != valbeLia.FileLoggingTypes.Transient))
+                if (header.GetFileType(ii, out fileType) && (fileType != valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
                     header.SetDataLoggingRate(ii, hh, mm, ss, 0);
                 }
@@ -545,7 +538,7 @@ namespace cyviRel
             listViewExStandardModeConfig.GetCellComboText(cellStandardModeTransientRecordingLoggingRate, out sComboText, out comboSelection);
             for (ii = 0; ii < recordingCount; ii++)
             {
-                if (header.GetFileType(ii, ref fileType) && (fileType == valbeLia.FileLoggingTypes.Transient))
+                if (header.GetFileType(ii, out fileType) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
                     // The fourth argument carries the transient rate value taken from the combo.
                     // It is the same field that GetDataLoggingRate returns at index 3.
@@ -560,10 +553,10 @@ namespace cyviRel
                 valbeLia.HardwareChannelType hardwareChannelType = default(valbeLia.HardwareChannelType);
                 for (ii = 0; ii < channelCount; ii++)
                 {
-                    header.GetHardwareChannelType(ii, ref hardwareChannelType);
+                    header.GetHardwareChannelType(ii, out hardwareChannelType);
                     switch (hardwareChannelType)
                     {
-                        case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                        case valbeLia.HardwareChannelType.Digital:
                             {
                                 UInt32 hardwareChannelUnitsPulse;
                                 double digitalResult;
@@ -586,7 +579,7 @@ namespace cyviRel
                                 header.SetHardwareChannelMeterPulses(ii, digitalPulseResult);
                             }
                             break;
-                        case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
+                        case valbeLia.HardwareChannelType.mA420:
                             {
                                 double analogResult;
                                 listViewExStandardModeConfig.GetCellDecimal(cellStandardModeChannelCalmAmVEngUnitsLow[ii], out analogResult);
@@ -616,7 +609,7 @@ namespace cyviRel
             {
                 // Transient and normal files read their channel from different combo arrays. The
                 // array not used for a file holds -1 at that index.
-                if (header.GetFileType(ii, ref fileType) && (fileType == valbeLia.FileLoggingTypes.Transient))
+                if (header.GetFileType(ii, out fileType) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
                     listViewExStandardModeConfig.GetCellComboText(cellStandardModeTransientFileChannelCombos[ii], out sComboText, out comboSelection);
                 }
@@ -629,13 +622,13 @@ namespace cyviRel
                 if (comboSelection >= 0)
                 {
                     header.SetHardwareChannel(ii, comboSelection);
-                    header.SetRecordingStatus(ii, valbeLia.RecordingStatus.FILE_RECORDING_STOPPED);
+                    header.SetRecordingStatus(ii, valbeLia.RecordingStatus.Recording);
                 }
                 else
                 {
-                    header.SetRecordingStatus(ii, valbeLia.RecordingStatus.FILE_RECORDING_DISABLED);
+                    header.SetRecordingStatus(ii, valbeLia.RecordingStatus.Disabled);
                 }
-                if (header.GetFileType(ii, ref fileType) && (fileType == valbeLia.FileLoggingTypes.Transient))
+                if (header.GetFileType(ii, out fileType) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
                     listViewExStandardModeConfig.GetCellComboText(cellStandardModeTransientFileLoggingModeCombos[ii], out sComboText, out comboSelection);
                     header.SetTransientLoggingMode(ii, (valbeLia.TransientLoggingModes)comboSelection);
@@ -727,7 +720,7 @@ namespace cyviRel
             channelCount = header.GetLoggerHardwareChannelHeaderCount();
             // This sets which file is treated as the transient file when the recording group picks
             // which file's times to show.
-            header.GetFirstTransientFileNumber(ref transientFileNumber);
+            header.GetFirstTransientFileNumber(out transientFileNumber);
 
             CreateStandardModeConfigIdentityGroup(isCurrentDownloadHeader);
             CreateStandardModeConfigRecordingInfoGroup();
@@ -746,16 +739,16 @@ namespace cyviRel
         {
             long cellA;
 
-            ListViewItem subgroupItem1 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_identification), 3);
+            ListViewItem subgroupItem1 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)textIndex.Identity), 3);
             listViewExStandardModeConfig.CreateListSeperatorItemSpacers(ref subgroupItem1, 3);
-            cellStandardModeIdentityCommentUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem1, WordFiles.Words.GetText((int)WordFiles.LUWords.lu_upload), false, 1, "Check to upload these parameters");
+            cellStandardModeIdentityCommentUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem1, WordFiles.Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExStandardModeConfig.MakeCellPrintable(cellStandardModeIdentityCommentUpload, false);
             System.Windows.Forms.ListViewItem standardMode = listViewExStandardModeConfig.CreateListItem("");
-            cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref standardMode, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_station_id_prompt), 1, "");
+            cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref standardMode, WordFiles.Words.GetTextPrompt((int)textIndex.Location), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(cellA, false);
             cellStandardModeIdentity = listViewExStandardModeConfig.CreateListFolderSubItem(ref standardMode, header.GetIdentityString(), 64, 4, "");
             System.Windows.Forms.ListViewItem realTimeItem = listViewExStandardModeConfig.CreateListItem("");
-            cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref realTimeItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_current_date_time_prompt), 1, "");
+            cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref realTimeItem, WordFiles.Words.GetTextPrompt((int)textIndex.LoggerTime), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(cellA, false);
             Int32[] realTime;
             header.GetRealTime(out realTime);
@@ -774,13 +767,13 @@ namespace cyviRel
                 if ((realTimeError >= 300) ||
                     (realTimeError <= -300))
                 {
-                    cellA = listViewExStandardModeConfig.CreateListSubItem(ref realTimeItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_clock_error_s_prompt));
+                    cellA = listViewExStandardModeConfig.CreateListSubItem(ref realTimeItem, WordFiles.Words.GetTextPrompt((int)textIndex.ErrorSecs));
                     cellA = listViewExStandardModeConfig.CreateListSubItem(ref realTimeItem, realTimeError.ToString());
                 }
             }
 
             System.Windows.Forms.ListViewItem scratchPadItem = listViewExStandardModeConfig.CreateListItem("");
-            cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref scratchPadItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUWords.lu_scratch_pad), 1, "");
+            cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref scratchPadItem, WordFiles.Words.GetTextPrompt((int)textIndex.LoggerComment), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(cellA, false);
             string scratchPadString;
             scratchPadString = header.GetScratchPadString();
@@ -792,9 +785,9 @@ namespace cyviRel
         private void CreateStandardModeConfigRecordingInfoGroup()
         {
             long celll;
-            ListViewItem subgroupItem1 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_recording_information), 3);
+            ListViewItem subgroupItem1 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)textIndex.RecordingsConfiguration), 3);
             listViewExStandardModeConfig.CreateListSeperatorItemSpacers(ref subgroupItem1, 3);
-            cellStandardModeRecordingInfoUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem1, WordFiles.Words.GetText((int)WordFiles.LUWords.lu_upload), false, 1, "Check to upload these parameters");
+            cellStandardModeRecordingInfoUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem1, WordFiles.Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExStandardModeConfig.MakeCellPrintable(cellStandardModeRecordingInfoUpload, false);
 
             Int32 ii;
@@ -812,30 +805,29 @@ namespace cyviRel
             numberFiles = header.GetLoggerDataHeaderCount();
             for (ii = 0; ii < numberFiles; ii++)
             {
-                if (header.GetRecordingStatus(ii, ref recordingStatus) && (ii != transientFileNumber))
+                if (header.GetRecordingStatus(ii, out recordingStatus) && (ii != transientFileNumber))
                 {
                     switch (recordingStatus)
                     {
-                        case valbeLia.RecordingStatus.FILE_RECORDING_RESTART:
-                        case valbeLia.RecordingStatus.FILE_RECORDING_DISABLED:
-                            // Restarting and disabled files are never chosen.
+                        case valbeLia.RecordingStatus.Disabled:
+                            // Disabled files are never chosen.
                             continue;
 
-                        case valbeLia.RecordingStatus.FILE_RECORDING_LOCKED:
+                        case valbeLia.RecordingStatus.Stopped:
                             if (lockedFileNumber != -1)
                             {
                                 continue;
                             }
                             lockedFileNumber = ii;
                             continue;
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STOPPED:
+                        case valbeLia.RecordingStatus.Recording:
                             if (staticFileNumber != -1)
                             {
                                 continue;
                             }
                             staticFileNumber = ii;
                             continue;
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STARTED:
+                        case valbeLia.RecordingStatus.Waiting:
                             break;
                         default:
                             continue;
@@ -865,12 +857,12 @@ namespace cyviRel
             recordingFileNumber = fileNumber;
             // An active or stopped transient file overrides the choice for start, stop,
             // stop-enable and memory type.
-            if (header.GetRecordingStatus(transientFileNumber, ref recordingStatus))
+            if (header.GetRecordingStatus(transientFileNumber, out recordingStatus))
             {
                 switch (recordingStatus)
                 {
-                    case valbeLia.RecordingStatus.FILE_RECORDING_STARTED:
-                    case valbeLia.RecordingStatus.FILE_RECORDING_STOPPED:
+                    case valbeLia.RecordingStatus.Waiting:
+                    case valbeLia.RecordingStatus.Recording:
                         fileNumber = transientFileNumber;
                         break;
                     default:
@@ -881,7 +873,7 @@ namespace cyviRel
             Int32[] tempStartTime;
             header.GetRecordStartTime(fileNumber, out tempStartTime);
             System.Windows.Forms.ListViewItem startTimeItem = listViewExStandardModeConfig.CreateListItem("");
-            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref startTimeItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_start_time_and_date_prompt), 1, "");
+            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref startTimeItem, WordFiles.Words.GetTextPrompt((int)textIndex.StartTime), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(celll, false);
             cellStandardModeRecordingStartTime = listViewExStandardModeConfig.CreateListTimeSubItem(ref startTimeItem, tempStartTime[0], tempStartTime[1], tempStartTime[2], "Enter Main Recording Start Record Time");
             cellStandardModeRecordingStartDate = listViewExStandardModeConfig.CreateListDateSubItem(ref startTimeItem, tempStartTime[3], tempStartTime[4], tempStartTime[5], "Enter Main Recording Start Record Date");
@@ -889,27 +881,27 @@ namespace cyviRel
             Int32[] tempStopTime;
             header.GetRecordStopTime(fileNumber, out tempStopTime);
             System.Windows.Forms.ListViewItem stopTimeItem = listViewExStandardModeConfig.CreateListItem("");
-            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref stopTimeItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_stop_time_and_date_prompt), 1, "");
+            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref stopTimeItem, WordFiles.Words.GetTextPrompt((int)textIndex.StopTime), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(celll, false);
             cellStandardModeRecordingStopTime = listViewExStandardModeConfig.CreateListTimeSubItem(ref stopTimeItem, tempStopTime[0], tempStopTime[1], tempStopTime[2], "Enter Main Recording Stop Time");
             cellStandardModeRecordingStopDate = listViewExStandardModeConfig.CreateListDateSubItem(ref stopTimeItem, tempStopTime[3], tempStopTime[4], tempStopTime[5], "Enter Main Recording Stop Date");
 
             bool stopEnabled;
             header.GetStopEnabled(fileNumber, out stopEnabled);
-            cellStandardModeRecordingStopEnable = listViewExStandardModeConfig.CreateListCheckItem(ref stopTimeItem, WordFiles.Words.GetText((int)WordFiles.LUWords.lu_time_stop_enable), stopEnabled);
+            cellStandardModeRecordingStopEnable = listViewExStandardModeConfig.CreateListCheckItem(ref stopTimeItem, WordFiles.Words.GetText((int)textIndex.Enabled), stopEnabled);
 
             System.Windows.Forms.ListViewItem transientRecordingLoggingRateItem = listViewExStandardModeConfig.CreateListItem("");
-            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref transientRecordingLoggingRateItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_transient_sample_rate_prompt), 1, "");
+            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref transientRecordingLoggingRateItem, WordFiles.Words.GetTextPrompt((int)textIndex.TransientLoggingRate), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(celll, false);
 
             Int32[] tempLoggingRate;
             header.GetDataLoggingRate(transientFileNumber, out tempLoggingRate);
 
             string[] dataLoggingStrings = new string[4];
-            dataLoggingStrings[0] = WordFiles.Words.GetTextDD((int)WordFiles.LUPDDs.lupdd_hz, 100, 10);
-            dataLoggingStrings[1] = WordFiles.Words.GetTextDD((int)WordFiles.LUPDDs.lupdd_hz, 50, 20);
-            dataLoggingStrings[2] = WordFiles.Words.GetTextDD((int)WordFiles.LUPDDs.lupdd_hz, 10, 100);
-            dataLoggingStrings[3] = WordFiles.Words.GetTextDD((int)WordFiles.LUPDDs.lupdd_sec, 1, 1);
+            dataLoggingStrings[0] = WordFiles.Words.GetTextDD((int)textIndex.d1mSecd2Hz, 100, 10);
+            dataLoggingStrings[1] = WordFiles.Words.GetTextDD((int)textIndex.d1mSecd2Hz, 50, 20);
+            dataLoggingStrings[2] = WordFiles.Words.GetTextDD((int)textIndex.d1mSecd2Hz, 10, 100);
+            dataLoggingStrings[3] = WordFiles.Words.GetTextDD((int)textIndex.d1mSecd2KHz, 1, 1);
 
             // These are the preset transient rates, with labels in the same order. 100, 50 and 10
             // are labelled in Hz; 1 is labelled as one second.
@@ -947,15 +939,15 @@ namespace cyviRel
 
                 if (transientDataRateValue >= 3600)
                 {
-                    tempDataLoggingStrings[tempDataLoggingValues.Length - 1] = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_hours, transientDataRateValue / 3600);
+                    tempDataLoggingStrings[tempDataLoggingValues.Length - 1] = WordFiles.Words.GetTextD((int)textIndex.dHours, transientDataRateValue / 3600);
                 }
                 else if (transientDataRateValue >= 60)
                 {
-                    tempDataLoggingStrings[tempDataLoggingValues.Length - 1] = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_minutes, transientDataRateValue / 60);
+                    tempDataLoggingStrings[tempDataLoggingValues.Length - 1] = WordFiles.Words.GetTextD((int)textIndex.dMinutes, transientDataRateValue / 60);
                 }
                 else
                 {
-                    tempDataLoggingStrings[tempDataLoggingValues.Length - 1] = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_seconds, transientDataRateValue);
+                    tempDataLoggingStrings[tempDataLoggingValues.Length - 1] = WordFiles.Words.GetTextD((int)textIndex.dSeconds, transientDataRateValue);
                 }
             }
             else
@@ -967,7 +959,7 @@ namespace cyviRel
             cellStandardModeTransientRecordingLoggingRate = listViewExStandardModeConfig.CreateListComboSubItem(ref transientRecordingLoggingRateItem, tempDataLoggingStrings, tempDataLoggingValues, transientDataRateValue, "Select Main Recording Sample Rate");
 
             System.Windows.Forms.ListViewItem loggingRateItem = listViewExStandardModeConfig.CreateListItem("");
-            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref loggingRateItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_sample_period_prompt), 1, "");
+            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref loggingRateItem, WordFiles.Words.GetTextPrompt((int)textIndex.LoggingRate), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(celll, false);
 
             Int32[] tempChannelLoggingRate;
@@ -975,9 +967,9 @@ namespace cyviRel
             cellStandardModeRecordingLoggingRate = listViewExStandardModeConfig.CreateListTimeSubItem(ref loggingRateItem, tempChannelLoggingRate[0], tempChannelLoggingRate[1], tempChannelLoggingRate[2], "Enter Main Recording Stop Time");
 
             System.Windows.Forms.ListViewItem recordingMemoryItem = listViewExStandardModeConfig.CreateListItem("");
-            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref recordingMemoryItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_memory_type_prompt), 1, "");
+            celll = listViewExStandardModeConfig.CreateListPromptSubItem(ref recordingMemoryItem, WordFiles.Words.GetTextPrompt((int)textIndex.MemoryMode), 1, "");
             listViewExStandardModeConfig.MakeCellEditable(celll, false);
-            string[] recordingMemVStrings = new string[] { WordFiles.Words.GetText((int)WordFiles.LUWords.lu_cyclic), WordFiles.Words.GetText((int)WordFiles.LUWords.lu_non_cyclic) };
+            string[] recordingMemVStrings = new string[] { WordFiles.Words.GetText((int)textIndex.Cyclic), WordFiles.Words.GetText((int)textIndex.Block) };
             // Values 0 and 1 are the array bounds, so value 0 is cyclic and value 1 is non-cyclic.
             Int32[] recordingMemVValues = new Int32[] { (int)recordingMemVStrings.GetLowerBound(0), (int)recordingMemVStrings.GetUpperBound(0) };
             bool cyclic;
@@ -1017,9 +1009,9 @@ namespace cyviRel
             // and totalizer arrays exist, and the analogue arrays stay null.
             if ((header.GetDigitalChannelCount() > 0) || (header.Get420mAChannelCount() > 0))
             {
-                System.Windows.Forms.ListViewItem subgroupItem2 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_channels), 3);
+                System.Windows.Forms.ListViewItem subgroupItem2 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)textIndex.Calibration), 3);
                 listViewExStandardModeConfig.CreateListSeperatorItemSpacers(ref subgroupItem2, 3);
-                cellStandardModeChannelUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem2, WordFiles.Words.GetText((int)WordFiles.LUWords.lu_upload), false, 1, "Check to upload these parameters");
+                cellStandardModeChannelUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem2, WordFiles.Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
                 listViewExStandardModeConfig.MakeCellPrintable(cellStandardModeChannelUpload, false);
 
                 channelCount = header.GetLoggerHardwareChannelHeaderCount();
@@ -1043,7 +1035,7 @@ namespace cyviRel
 
                 for (ii = 0; ii < sensorCount; ii++)
                 {
-                    UnitStore.Units.GetInstance().GetSensorType(ii, ref sensorTypeIn);
+                    UnitStore.Units.GetInstance().GetSensorType(ii, out sensorTypeIn);
                     sensorTypeNameCombo[ii] = sensorTypeIn.sensorTypeName;
                     sensorTypeNameValue[ii] = sensorTypeIn.sensorTypeCode;
                 }
@@ -1056,7 +1048,7 @@ namespace cyviRel
 
                 for (channel = 0; channel < channelCount; channel++)
                 {
-                    header.GetHardwareChannelType(channel, ref hardwareChannelType);
+                    header.GetHardwareChannelType(channel, out hardwareChannelType);
                     cellStandardModeDigitalChannelCal[channel] = -1;
                     cellStandardModeTotalizer[channel] = -1;
                     cellStandardModeChannelCalmAmVEngUnitsLow[channel] = -1;
@@ -1069,10 +1061,10 @@ namespace cyviRel
                     header.GetHardwareChannelSensor(channel, out hardwareChannelSensor);
                     switch (hardwareChannelType)
                     {
-                        case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
-                            channelString = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_channel, channel+1);
+                        case valbeLia.HardwareChannelType.Digital:
+                            channelString = WordFiles.Words.GetTextD((int)textIndex.Channeld, channel+1);
                             channelString += " - ";
-                            channelString += WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_digital_options);
+                            channelString += WordFiles.Words.GetTextPrompt((int)textIndex.Digital);
                             System.Windows.Forms.ListViewItem firstDigital = listViewExStandardModeConfig.CreateListItem("");
                             cell = listViewExStandardModeConfig.CreateListPromptSubItem(ref firstDigital, channelString, 1, "");
                             listViewExStandardModeConfig.MakeCellEditable(cell, false);
@@ -1086,11 +1078,11 @@ namespace cyviRel
                             header.GetHardwareChannelUnitsPulse(channel, out hardwareChannelUnitsPulse);
                             digitalResult = hardwareChannelUnitsPulse;
                             digitalResult /= 1000;
-                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstDigital, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_digital_pre));
+                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstDigital, WordFiles.Words.GetTextPrompt((int)textIndex.Litrespulse));
                             cellStandardModeDigitalChannelCal[channel] = listViewExStandardModeConfig.CreateListDecimalSubItem(ref firstDigital, digitalResult, digitalEngUnitsLow, digitalEngUnitsHigh, "", 1, "");
-                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstDigital, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_digital_intro), 1);
+                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstDigital, WordFiles.Words.GetTextPrompt((int)textIndex.Register), 1);
                             long hardwareMeterPulses = 0;
-                            header.GetHardwareChannelMeterPulses(channel, ref hardwareMeterPulses);
+                            header.GetHardwareChannelMeterPulses(channel, out hardwareMeterPulses);
                             // Pulse count back to a totalizer reading: 25000 pulses * 500 / 1000 /
                             // 1000 = 12.5 units. It must stay the mirror of the upload conversion
                             // in UpdateGCRHeaderFromStandardList.
@@ -1101,12 +1093,12 @@ namespace cyviRel
                             cellStandardModeTotalizer[channel] = listViewExStandardModeConfig.CreateListDecimalSubItem(ref firstDigital, digitalResult, 0.0, 999999999.0, "000000000.0000", 1, "");
                             listViewExStandardModeConfig.UpdateCellDecimalColor(cellStandardModeTotalizer[channel], Color.Black, Color.Red);
                             break;
-                        case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
+                        case valbeLia.HardwareChannelType.mA420:
                             double analogEngUnitsLow = analogueEngUnitsLow;
                             double analogEngUnitsHigh = analogueEngUnitsHigh;
-                            channelString = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_channel, channel+1);
+                            channelString = WordFiles.Words.GetTextD((int)textIndex.Channeld, channel+1);
                             channelString += " - ";
-                            channelString += WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_420mamps_active_options);
+                            channelString += WordFiles.Words.GetTextPrompt((int)textIndex.mA420);
                             System.Windows.Forms.ListViewItem firstAnalog = listViewExStandardModeConfig.CreateListItem("");
                             cell = listViewExStandardModeConfig.CreateListPromptSubItem(ref firstAnalog, channelString, 1, "");
                             listViewExStandardModeConfig.MakeCellEditable(cell, false);
@@ -1116,10 +1108,10 @@ namespace cyviRel
                             Int32 hardwareChannelHighmAmVRaw;
                             header.GetHardwareChannelmARawRange(channel, out hardwareChanneLowmAmVRaw, out hardwareChannelHighmAmVRaw);
 
-                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstAnalog, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_20ma_prompt));
+                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstAnalog, WordFiles.Words.GetTextPrompt((int)textIndex.mAmVLow));
                             cellStandardModeChannelCalmAmVRawLow[channel] = listViewExStandardModeConfig.CreateListNumericSubItem(ref firstAnalog, hardwareChanneLowmAmVRaw, (Int64)analogEngUnitsLow, (Int64)analogEngUnitsHigh, "", 1, "");
 
-                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstAnalog, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_4ma_prompt));
+                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstAnalog, WordFiles.Words.GetTextPrompt((int)textIndex.mAmVHigh));
                             cellStandardModeChannelCalmAmVRawHigh[channel] = listViewExStandardModeConfig.CreateListNumericSubItem(ref firstAnalog, hardwareChannelHighmAmVRaw, (Int64)analogEngUnitsLow, (Int64)analogEngUnitsHigh, "", 1, "");
 
                             System.Windows.Forms.ListViewItem firstmAmVCalibration = listViewExStandardModeConfig.CreateListItem("");
@@ -1132,14 +1124,14 @@ namespace cyviRel
                             Int32 hardwareChannelHighmAmVEngUnits;
                             header.GetHardwareChannelmAmVEngUnitsRange(channel, out hardwareChanneLowmAmVEngUnits, out hardwareChannelHighmAmVEngUnits);
                             ushort analogEngUnits = 0;
-                            header.GetHardwareChannelmAmVEngUnits(channel, ref analogEngUnits);
+                            header.GetHardwareChannelmAmVEngUnits(channel, out analogEngUnits);
                             analogResult = hardwareChanneLowmAmVEngUnits;
                             analogResult /= 1000;
-                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstmAmVCalibration, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_low_value_prompt));
+                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstmAmVCalibration, WordFiles.Words.GetTextPrompt((int)textIndex.Low));
                             cellStandardModeChannelCalmAmVEngUnitsLow[channel] = listViewExStandardModeConfig.CreateListDecimalSubItem(ref firstmAmVCalibration, analogResult, analogEngUnitsLow, analogEngUnitsHigh, "0.000", 1, "");
                             analogResult = hardwareChannelHighmAmVEngUnits;
                             analogResult /= 1000;
-                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstmAmVCalibration, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_high_value_prompt));
+                            cell = listViewExStandardModeConfig.CreateListSubItem(ref firstmAmVCalibration, WordFiles.Words.GetTextPrompt((int)textIndex.High));
                             cellStandardModeChannelCalmAmVEngUnitsHigh[channel] = listViewExStandardModeConfig.CreateListDecimalSubItem(ref firstmAmVCalibration, analogResult, analogEngUnitsLow, analogEngUnitsHigh, "0.000", 1, "");
 
                             break;
@@ -1165,12 +1157,12 @@ namespace cyviRel
             Int32 ii;
             for (ii = 0; ii < fileCount; ii++)
             {
-                header.GetRecordingStatus(ii, ref currentRecordingStatus[ii]);
+                header.GetRecordingStatus(ii, out currentRecordingStatus[ii]);
             }
 
-            System.Windows.Forms.ListViewItem subgroupItem3 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_file), 3);
+            System.Windows.Forms.ListViewItem subgroupItem3 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)textIndex.Recordings), 3);
             listViewExStandardModeConfig.CreateListSeperatorItemSpacers(ref subgroupItem3, 3);
-            cellStandardModeFilesUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem3, WordFiles.Words.GetText((int)WordFiles.LUWords.lu_upload), false, 1, "Check to upload these parameters");
+            cellStandardModeFilesUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem3, WordFiles.Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExStandardModeConfig.MakeCellPrintable(cellStandardModeFilesUpload, false);
 
             channelCount = header.GetLoggerHardwareChannelHeaderCount();
@@ -1186,24 +1178,24 @@ namespace cyviRel
 
             for (channel = 0; channel < channelCount; channel++)
             {
-                header.GetHardwareChannelType(channel, ref hardwareChannelType);
-                fileChannelNameCombo[channel] = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_channel, channel+1);
+                header.GetHardwareChannelType(channel, out hardwareChannelType);
+                fileChannelNameCombo[channel] = WordFiles.Words.GetTextD((int)textIndex.Channeld, channel+1);
                 fileChannelNameCombo[channel] += "   -   ";
                 switch (hardwareChannelType)
                 {
-                    case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
-                        fileChannelNameCombo[channel] += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_active);
+                    case valbeLia.HardwareChannelType.mA420:
+                        fileChannelNameCombo[channel] += WordFiles.Words.GetText((int)textIndex.mA420);
                         break;
-                    case valbeLia.HardwareChannelType.GcrChannelTypePressure:
-                        fileChannelNameCombo[channel] += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_pressure);
+                    case valbeLia.HardwareChannelType.Pressure:
+                        fileChannelNameCombo[channel] += WordFiles.Words.GetText((int)textIndex.Analogue);
                         break;
-                    case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
-                        fileChannelNameCombo[channel] += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_digital);
+                    case valbeLia.HardwareChannelType.Digital:
+                        fileChannelNameCombo[channel] += WordFiles.Words.GetText((int)textIndex.Digital);
                         break;
                 }
                 fileChannelNameValue[channel] = channel;
             }
-            fileChannelNameCombo[channel] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+            fileChannelNameCombo[channel] = WordFiles.Words.GetText((int)textIndex.Disabled);
             fileChannelNameValue[channel] = -1;
 
             cellStandardModeFileChannelCombos = new long[fileCount];
@@ -1219,34 +1211,34 @@ namespace cyviRel
                 cellStandardModeFileChannelCombos[ii] = -1;
                 cellStandardModeFileLoggingModeCombos[ii] = -1;
                 cellStandardModeFileRecordingStateButton[ii] = -1;
-                if (header.GetFileType(ii, ref fileType) && (fileType != valbeLia.FileLoggingTypes.Transient))
+                if (header.GetFileType(ii, out fileType) && (fileType != valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
-                    channelString = WordFiles.Words.GetTextDPrompt((int)WordFiles.LUPDDs.lupdd_channel, ii+1);
+                    channelString = WordFiles.Words.GetTextDPrompt((int)textIndex.Filed, ii+1);
                     channelItem = listViewExStandardModeConfig.CreateListItem("");
                     cell = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, channelString, 1, "");
                     listViewExStandardModeConfig.MakeCellEditable(cell, false);
-                    header.GetRecordingStatus(ii, ref recordingStatus);
+                    header.GetRecordingStatus(ii, out recordingStatus);
                     header.GetHardwareChannel(ii, out hardwareChannel);
                     combo = hardwareChannel;
 
                     // A disabled file shows "None" whatever channel number is still stored for it.
-                    if (recordingStatus == valbeLia.RecordingStatus.FILE_RECORDING_DISABLED)
+                    if (recordingStatus == valbeLia.RecordingStatus.Disabled)
                     {
                         combo = -1;
                     }
                     cellStandardModeFileChannelCombos[ii] = listViewExStandardModeConfig.CreateListComboSubItem(ref channelItem, fileChannelNameCombo, fileChannelNameValue, combo, 2, "Select Main Recording Memory Type");
-                    header.GetLoggingModeForLoggerConfiguration(ii, ref loggingMode);
+                    header.GetLoggingModeForLoggerConfiguration(ii, out loggingMode);
                     // The mode list follows the type of the stored channel. Types not listed fall
                     // back to the digital list.
-                    header.GetHardwareChannelType(hardwareChannel, ref hardwareChannelType);
+                    header.GetHardwareChannelType(hardwareChannel, out hardwareChannelType);
                     switch (hardwareChannelType)
                     {
                         default:
-                        case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                        case valbeLia.HardwareChannelType.Digital:
                             cellStandardModeFileLoggingModeCombos[ii] = listViewExStandardModeConfig.CreateListComboSubItem(ref channelItem, loggingModeStringsDigital, loggingModeValuesDigital, (int)loggingMode, 1, "Select Logging Mode");
                             break;
-                        case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
-                        case valbeLia.HardwareChannelType.GcrChannelTypePressure:
+                        case valbeLia.HardwareChannelType.mA420:
+                        case valbeLia.HardwareChannelType.Pressure:
                             cellStandardModeFileLoggingModeCombos[ii] = listViewExStandardModeConfig.CreateListComboSubItem(ref channelItem, loggingModeStringsAnalogue, loggingModeValuesAnalogue, (int)loggingMode, 1, "Select Logging Mode");
                             break;
                     }
@@ -1274,12 +1266,12 @@ namespace cyviRel
             Int32 ii;
             for (ii = 0; ii < fileCount; ii++)
             {
-                header.GetRecordingStatus(ii, ref currentRecordingStatus[ii]);
+                header.GetRecordingStatus(ii, out currentRecordingStatus[ii]);
             }
 
-            System.Windows.Forms.ListViewItem subgroupItem3 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_transient_recording), 3);
+            System.Windows.Forms.ListViewItem subgroupItem3 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)textIndex.TransientRecordings), 3);
             listViewExStandardModeConfig.CreateListSeperatorItemSpacers(ref subgroupItem3, 3);
-            cellStandardModeTransientFilesUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem3, WordFiles.Words.GetText((int)WordFiles.LUWords.lu_upload), false, 1, "Check to upload these parameters");
+            cellStandardModeTransientFilesUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem3, WordFiles.Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExStandardModeConfig.MakeCellPrintable(cellStandardModeTransientFilesUpload, false);
 
             channelCount = header.GetLoggerHardwareChannelHeaderCount();
@@ -1290,14 +1282,14 @@ namespace cyviRel
             valbeLia.HardwareChannelType hardwareChannelType = default(valbeLia.HardwareChannelType);
             for (Int32 transientNumber = 0; transientNumber < channelCount; transientNumber++)
             {
-                header.GetHardwareChannelType(transientNumber, ref hardwareChannelType);
+                header.GetHardwareChannelType(transientNumber, out hardwareChannelType);
                 switch (hardwareChannelType)
                 {
-                    case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                    case valbeLia.HardwareChannelType.Digital:
                         break;
-                    case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
+                    case valbeLia.HardwareChannelType.mA420:
                         break;
-                    case valbeLia.HardwareChannelType.GcrChannelTypePressure:
+                    case valbeLia.HardwareChannelType.Pressure:
                         transientFileNumber++;
                         break;
                 }
@@ -1313,36 +1305,36 @@ namespace cyviRel
             Int32 transientFileCount = 0;
             for (channel = 0; channel < channelCount; channel++)
             {
-                header.GetHardwareChannelType(channel, ref hardwareChannelType);
+                header.GetHardwareChannelType(channel, out hardwareChannelType);
 
                 switch (hardwareChannelType)
                 {
-                    case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                    case valbeLia.HardwareChannelType.Digital:
                         continue;
-                    case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
+                    case valbeLia.HardwareChannelType.mA420:
                         continue;
-                    case valbeLia.HardwareChannelType.GcrChannelTypePressure:
+                    case valbeLia.HardwareChannelType.Pressure:
                         break;
                 }
 
-                fileChannelNameCombo[transientFileCount] = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_channel, channel+1);
+                fileChannelNameCombo[transientFileCount] = WordFiles.Words.GetTextD((int)textIndex.Channeld, channel+1);
                 fileChannelNameCombo[transientFileCount] += "   -   ";
                 switch (hardwareChannelType)
                 {
-                    case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                    case valbeLia.HardwareChannelType.Digital:
                         // This switch is only reached for pressure channels, because the first
                         // switch already skipped the other types.
                         continue;
-                    case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
+                    case valbeLia.HardwareChannelType.mA420:
                         continue;
-                    case valbeLia.HardwareChannelType.GcrChannelTypePressure:
-                        fileChannelNameCombo[transientFileCount] += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_pressure);
+                    case valbeLia.HardwareChannelType.Pressure:
+                        fileChannelNameCombo[transientFileCount] += WordFiles.Words.GetText((int)textIndex.Analogue);
                         fileChannelNameValue[transientFileCount] = channel;
                         transientFileCount++;
                         break;
                 }
             }
-            fileChannelNameCombo[transientFileCount] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+            fileChannelNameCombo[transientFileCount] = WordFiles.Words.GetText((int)textIndex.Disabled);
             fileChannelNameValue[transientFileCount] = -1;
 
             cellStandardModeTransientFileChannelCombos = new long[fileCount];
@@ -1371,21 +1363,21 @@ namespace cyviRel
                 cellStandardModeTransientFileRecordingTheshold1[ii] = -1;
                 cellStandardModeTransientFileRecordingTheshold1Prompt[ii] = -1;
 
-                if (header.GetFileType(ii, ref fileType) && (fileType == valbeLia.FileLoggingTypes.Transient))
+                if (header.GetFileType(ii, out fileType) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
-                    channelString = WordFiles.Words.GetTextDPrompt((int)WordFiles.LUPDDs.lupdd_channel, ii+1);
+                    channelString = WordFiles.Words.GetTextDPrompt((int)textIndex.Filed, ii+1);
                     channelItem = listViewExStandardModeConfig.CreateListItem("");
                     cell = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, channelString, 1, "");
                     listViewExStandardModeConfig.MakeCellEditable(cell, false);
-                    header.GetRecordingStatus(ii, ref recordingStatus);
+                    header.GetRecordingStatus(ii, out recordingStatus);
                     header.GetHardwareChannel(ii, out hardwareChannel);
                     combo = hardwareChannel;
-                    if (recordingStatus == valbeLia.RecordingStatus.FILE_RECORDING_DISABLED)
+                    if (recordingStatus == valbeLia.RecordingStatus.Disabled)
                     {
                         combo = -1;
                     }
                     cellStandardModeTransientFileChannelCombos[ii] = listViewExStandardModeConfig.CreateListComboSubItem(ref channelItem, fileChannelNameCombo, fileChannelNameValue, combo, 2, "Select Main Recording Memory Type");
-                    header.GetTransientLoggingMode(ii, ref loggingMode);
+                    header.GetTransientLoggingMode(ii, out loggingMode);
                     cellStandardModeTransientFileLoggingModeCombos[ii] = listViewExStandardModeConfig.CreateListComboSubItem(ref channelItem, loggingModeTransientStrings, loggingModeTransientValues, (int)loggingMode, 1, "Select Logging Mode");
 
                     long cellText = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, "", 1, "");
@@ -1395,7 +1387,7 @@ namespace cyviRel
                     UInt16 transientDuration;
                     header.GetTransientDuration(ii, out transientDuration);
                     channelItem = listViewExStandardModeConfig.CreateListItem("");
-                    cellStandardModeTransientFileRecordingDurationPrompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_duration), 1, "");
+                    cellStandardModeTransientFileRecordingDurationPrompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, WordFiles.Words.GetTextPrompt((int)textIndex.DurationSeconds), 1, "");
                     listViewExStandardModeConfig.MakeCellEditable(cellStandardModeTransientFileRecordingDurationPrompt[ii], false);
                     // The duration is limited to 1..UInt16.MaxValue because it is stored as
                     // UInt16.
@@ -1403,7 +1395,7 @@ namespace cyviRel
 
                     double transientROC;
                     header.GetTransientROC(ii, out transientROC);
-                    cellStandardModeTransientFileRecordingROCPrompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_rate_of_change), 1, "");
+                    cellStandardModeTransientFileRecordingROCPrompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, WordFiles.Words.GetTextPrompt((int)textIndex.ROCms), 1, "");
                     listViewExStandardModeConfig.MakeCellEditable(cellStandardModeTransientFileRecordingROCPrompt[ii], false);
                     cellStandardModeTransientFileRecordingROC[ii] = listViewExStandardModeConfig.CreateListDecimalSubItem(ref channelItem, transientROC, 1, 65535, "");
 
@@ -1412,7 +1404,7 @@ namespace cyviRel
                     channelItem = listViewExStandardModeConfig.CreateListItem("");
                     cell = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, "", 2, "");
                     listViewExStandardModeConfig.MakeCellEditable(cell, false);
-                    cellStandardModeTransientFileRecordingTheshold1Prompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_per_second), 1, "");
+                    cellStandardModeTransientFileRecordingTheshold1Prompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref channelItem, WordFiles.Words.GetTextPrompt((int)textIndex.SlowDiffm), 1, "");
                     listViewExStandardModeConfig.MakeCellEditable(cellStandardModeTransientFileRecordingTheshold1Prompt[ii], false);
                     cellStandardModeTransientFileRecordingTheshold1[ii] = listViewExStandardModeConfig.CreateListDecimalSubItem(ref channelItem, transientThreashold1, 1, 65535, "");
 
@@ -1439,31 +1431,31 @@ namespace cyviRel
             Int32 ii;
             for (ii = 0; ii < fileCount; ii++)
             {
-                if (header.GetFileType(ii, ref fileType) && ((fileType == valbeLia.FileLoggingTypes.Normal) || (fileType == valbeLia.FileLoggingTypes.Alarm)))
+                if (header.GetFileType(ii, out fileType) && ((fileType == valbeLia.FileLoggingTypes.StandardLoggingFile) || (fileType == valbeLia.FileLoggingTypes.GprsLoggerFile)))
                 {
-                    header.GetRecordingStatus(ii, ref recordingStatus);
+                    header.GetRecordingStatus(ii, out recordingStatus);
                     tempString = "";
                     switch (recordingStatus)
                     {
-                        case valbeLia.RecordingStatus.FILE_RECORDING_LOCKED:
-                            tempString += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_started_locked);
+                        case valbeLia.RecordingStatus.Stopped:
+                            tempString += WordFiles.Words.GetText((int)textIndex.Stopped);
                             break;
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STARTED:
-                            tempString += WordFiles.Words.GetTextButton((int)WordFiles.LUWords.lu_stop);
+                        case valbeLia.RecordingStatus.Waiting:
+                            tempString += WordFiles.Words.GetTextButton((int)textIndex.Waiting);
                             break;
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STOPPED:
-                            tempString += WordFiles.Words.GetTextButton((int)WordFiles.LUWords.lu_start);
+                        case valbeLia.RecordingStatus.Recording:
+                            tempString += WordFiles.Words.GetTextButton((int)textIndex.Recording);
                             break;
                         default:
-                        case valbeLia.RecordingStatus.FILE_RECORDING_DISABLED:
-                            tempString += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+                        case valbeLia.RecordingStatus.Disabled:
+                            tempString += WordFiles.Words.GetText((int)textIndex.Disabled);
                             break;
                     }
                     listViewExStandardModeConfig.SetCellText(cellStandardModeFileRecordingStateButton[ii], tempString);
                     switch (recordingStatus)
                     {
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STARTED:
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STOPPED:
+                        case valbeLia.RecordingStatus.Waiting:
+                        case valbeLia.RecordingStatus.Recording:
                             break;
                         default:
                             listViewExStandardModeConfig.MakeCellEditable(cellStandardModeFileRecordingStateButton[ii], false);
@@ -1488,31 +1480,31 @@ namespace cyviRel
             Int32 ii;
             for (ii = 0; ii < fileCount; ii++)
             {
-                if (header.GetFileType(ii, ref fileType) && (fileType == valbeLia.FileLoggingTypes.Transient))
+                if (header.GetFileType(ii, out fileType) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                 {
-                    header.GetRecordingStatus(ii, ref recordingStatus);
+                    header.GetRecordingStatus(ii, out recordingStatus);
                     tempString = "";
                     switch (recordingStatus)
                     {
-                        case valbeLia.RecordingStatus.FILE_RECORDING_LOCKED:
-                            tempString += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_started_locked);
+                        case valbeLia.RecordingStatus.Stopped:
+                            tempString += WordFiles.Words.GetText((int)textIndex.Stopped);
                             break;
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STARTED:
-                            tempString += WordFiles.Words.GetTextButton((int)WordFiles.LUWords.lu_stop);
+                        case valbeLia.RecordingStatus.Waiting:
+                            tempString += WordFiles.Words.GetTextButton((int)textIndex.Waiting);
                             break;
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STOPPED:
-                            tempString += WordFiles.Words.GetTextButton((int)WordFiles.LUWords.lu_start);
+                        case valbeLia.RecordingStatus.Recording:
+                            tempString += WordFiles.Words.GetTextButton((int)textIndex.Recording);
                             break;
                         default:
-                        case valbeLia.RecordingStatus.FILE_RECORDING_DISABLED:
-                            tempString += WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+                        case valbeLia.RecordingStatus.Disabled:
+                            tempString += WordFiles.Words.GetText((int)textIndex.Disabled);
                             break;
                     }
                     listViewExStandardModeConfig.SetCellText(cellStandardModeTransientFileRecordingStateButton[ii], tempString);
                     switch (recordingStatus)
                     {
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STARTED:
-                        case valbeLia.RecordingStatus.FILE_RECORDING_STOPPED:
+                        case valbeLia.RecordingStatus.Waiting:
+                        case valbeLia.RecordingStatus.Recording:
                             break;
                         default:
                             listViewExStandardModeConfig.MakeCellEditable(cellStandardModeTransientFileRecordingStateButton[ii], false);
@@ -1531,16 +1523,16 @@ namespace cyviRel
             valbeLia.HardwareChannelType hardwareChannelType = default(valbeLia.HardwareChannelType);
             valbeLia.LoggingModes loggingMode = default(valbeLia.LoggingModes);
 
-            header.GetHardwareChannelType(hardwareChannel, ref hardwareChannelType);
-            header.GetLoggingModeForLoggerConfiguration(fileNumber, ref loggingMode);
+            header.GetHardwareChannelType(hardwareChannel, out hardwareChannelType);
+            header.GetLoggingModeForLoggerConfiguration(fileNumber, out loggingMode);
             switch (hardwareChannelType)
             {
                 default:
-                case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                case valbeLia.HardwareChannelType.Digital:
                     listViewExStandardModeConfig.UpdateComboBoxItem(cellStandardModeFileLoggingModeCombos[fileNumber], loggingModeStringsDigital, loggingModeValuesDigital, (int)loggingMode);
                     break;
-                case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
-                case valbeLia.HardwareChannelType.GcrChannelTypePressure:
+                case valbeLia.HardwareChannelType.mA420:
+                case valbeLia.HardwareChannelType.Pressure:
                     listViewExStandardModeConfig.UpdateComboBoxItem(cellStandardModeFileLoggingModeCombos[fileNumber], loggingModeStringsAnalogue, loggingModeValuesAnalogue, (int)loggingMode);
                     break;
             }
@@ -1554,9 +1546,9 @@ namespace cyviRel
         {
             long cellA;
 
-            System.Windows.Forms.ListViewItem subgroupItem4 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_configuration), 3);
+            System.Windows.Forms.ListViewItem subgroupItem4 = listViewExStandardModeConfig.CreateListSeperatorItem(WordFiles.Words.GetText((int)textIndex.LoggerDisplay), 3);
             listViewExStandardModeConfig.CreateListSeperatorItemSpacers(ref subgroupItem4, 3);
-            cellStandardModeDisplayUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem4, WordFiles.Words.GetText((int)WordFiles.LUWords.lu_upload), false, 1, "Check to upload these parameters");
+            cellStandardModeDisplayUpload = listViewExStandardModeConfig.CreateListSeperatorCheckItem(ref subgroupItem4, WordFiles.Words.GetText((int)textIndex.Upload), false, 1, "Check to upload these parameters");
             listViewExStandardModeConfig.MakeCellPrintable(cellStandardModeDisplayUpload, false);
             cellStandardModeDisplay1ChannelCombos = new long[8];
             cellStandardModeDisplay1ModeCombos = new long[8];
@@ -1570,8 +1562,8 @@ namespace cyviRel
             valbeLia.HardwareChannelType hardwareChannelType = default(valbeLia.HardwareChannelType);
             for (ii = 0; ii < channelCount; ii++)
             {
-                header.GetHardwareChannelType(ii, ref hardwareChannelType);
-                displayLeftChannelCombo[ii] = WordFiles.Words.GetTextD((int)WordFiles.LUWords.lu_channel, ii+1);
+                header.GetHardwareChannelType(ii, out hardwareChannelType);
+                displayLeftChannelCombo[ii] = WordFiles.Words.GetTextD((int)textIndex.Channeld, ii+1);
                 displayLeftChannelValue[ii] = ii;
             }
 
@@ -1585,36 +1577,36 @@ namespace cyviRel
                 leftMode = header.GetDisplayModeLeft(ii);
                 rightMode = header.GetDisplayModeRight(ii);
                 displayItem = listViewExStandardModeConfig.CreateListItem("");
-                cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref displayItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_left_display_prompt), 1, "");
+                cellA = listViewExStandardModeConfig.CreateListPromptSubItem(ref displayItem, WordFiles.Words.GetTextPrompt((int)textIndex.Left), 1, "");
                 listViewExStandardModeConfig.MakeCellEditable(cellA, false);
                 cellStandardModeDisplay1ChannelCombos[ii] = listViewExStandardModeConfig.CreateListComboSubItem(ref displayItem, displayLeftChannelCombo, displayLeftChannelValue, leftChannel, 1, "Select Left Display Channel");
                 // A pressure channel gets the pressure mode list; every other type gets the flow
                 // list.
-                header.GetHardwareChannelType(leftChannel, ref hardwareChannelType);
+                header.GetHardwareChannelType(leftChannel, out hardwareChannelType);
                 switch (hardwareChannelType)
                 {
                     default:
-                    case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
-                    case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                    case valbeLia.HardwareChannelType.mA420:
+                    case valbeLia.HardwareChannelType.Digital:
                         cellStandardModeDisplay1ModeCombos[ii] = CreateStandardDisplayLeftFlowChannelModeCombo(ref displayItem, leftMode);
                         break;
-                    case valbeLia.HardwareChannelType.GcrChannelTypePressure:
+                    case valbeLia.HardwareChannelType.Pressure:
                         cellStandardModeDisplay1ModeCombos[ii] = CreateStandardDisplayLeftPressureChannelModeCombo(ref displayItem, leftMode);
                         break;
                 }
 
-                cellStandardModeDisplay2RightPrompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref displayItem, WordFiles.Words.GetTextPrompt((int)WordFiles.LUPrompts.lup_right_display_prompt), 1, "");
+                cellStandardModeDisplay2RightPrompt[ii] = listViewExStandardModeConfig.CreateListPromptSubItem(ref displayItem, WordFiles.Words.GetTextPrompt((int)textIndex.Right), 1, "");
                 listViewExStandardModeConfig.MakeCellEditable(cellStandardModeDisplay2RightPrompt[ii], false);
                 cellStandardModeDisplay2ChannelCombos[ii] = listViewExStandardModeConfig.CreateListComboSubItem(ref displayItem, displayLeftChannelCombo, displayLeftChannelValue, rightChannel, 1, "Select Right Display Channel");
-                header.GetHardwareChannelType(rightChannel, ref hardwareChannelType);
+                header.GetHardwareChannelType(rightChannel, out hardwareChannelType);
                 switch (hardwareChannelType)
                 {
                     default:
-                    case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
-                    case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
+                    case valbeLia.HardwareChannelType.mA420:
+                    case valbeLia.HardwareChannelType.Digital:
                         cellStandardModeDisplay2ModeCombos[ii] = CreateStandardDisplayRightFlowChannelModeCombo(ref displayItem, rightMode, leftMode);
                         break;
-                    case valbeLia.HardwareChannelType.GcrChannelTypePressure:
+                    case valbeLia.HardwareChannelType.Pressure:
                         cellStandardModeDisplay2ModeCombos[ii] = CreateStandardDisplayRightPressureChannelModeCombo(ref displayItem, rightMode, leftMode);
                         break;
                 }
@@ -1723,17 +1715,17 @@ namespace cyviRel
             Int32 comboNumber = 6;
             displayLeftModeCombo = new string[comboNumber];
             displayLeftModeValue = new Int32[comboNumber];
-            displayLeftModeCombo[0] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+            displayLeftModeCombo[0] = WordFiles.Words.GetText((int)textIndex.Disabled);
             displayLeftModeValue[0] = 0;
-            displayLeftModeCombo[1] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_daily);
+            displayLeftModeCombo[1] = WordFiles.Words.GetText((int)textIndex.Time);
             displayLeftModeValue[1] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_DAILY;
-            displayLeftModeCombo[2] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_monthly);
+            displayLeftModeCombo[2] = WordFiles.Words.GetText((int)textIndex.Date);
             displayLeftModeValue[2] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_MONTHLY;
-            displayLeftModeCombo[3] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_history);
+            displayLeftModeCombo[3] = WordFiles.Words.GetText((int)textIndex.Value);
             displayLeftModeValue[3] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_HISTORY;
-            displayLeftModeCombo[4] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_threshold_continuous);
+            displayLeftModeCombo[4] = WordFiles.Words.GetText((int)textIndex.Minimum);
             displayLeftModeValue[4] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_THRESHOLD_CONT;
-            displayLeftModeCombo[5] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_threshold_intermittent);
+            displayLeftModeCombo[5] = WordFiles.Words.GetText((int)textIndex.Maximum);
             displayLeftModeValue[5] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_THRESHOLD_INTER;
 
             listViewExStandardModeConfig.UpdateComboBoxItem(cell, displayLeftModeCombo, displayLeftModeValue, mode);
@@ -1767,9 +1759,9 @@ namespace cyviRel
                 Int32 comboNumber = 2;
                 rightModeCombo = new string[comboNumber];
                 rightModeValue = new Int32[comboNumber];
-                rightModeCombo[0] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+                rightModeCombo[0] = WordFiles.Words.GetText((int)textIndex.Disabled);
                 rightModeValue[0] = 0;
-                rightModeCombo[1] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_history);
+                rightModeCombo[1] = WordFiles.Words.GetText((int)textIndex.Value);
                 rightModeValue[1] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_HISTORY;
                 switch (mode)
                 {
@@ -1786,7 +1778,7 @@ namespace cyviRel
                 Int32 comboNumber = 1;
                 rightModeCombo = new string[comboNumber];
                 rightModeValue = new Int32[comboNumber];
-                rightModeCombo[0] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+                rightModeCombo[0] = WordFiles.Words.GetText((int)textIndex.Disabled);
                 rightModeValue[0] = 0;
                 mode = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_NONE;
             }
@@ -1818,21 +1810,21 @@ namespace cyviRel
             Int32 comboNumber = 8;
             displayLeftModeCombo = new string[comboNumber];
             displayLeftModeValue = new Int32[comboNumber];
-            displayLeftModeCombo[0] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+            displayLeftModeCombo[0] = WordFiles.Words.GetText((int)textIndex.Disabled);
             displayLeftModeValue[0] = 0;
-            displayLeftModeCombo[1] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_daily);
+            displayLeftModeCombo[1] = WordFiles.Words.GetText((int)textIndex.Time);
             displayLeftModeValue[1] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_DAILY;
-            displayLeftModeCombo[2] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_monthly);
+            displayLeftModeCombo[2] = WordFiles.Words.GetText((int)textIndex.Date);
             displayLeftModeValue[2] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_MONTHLY;
-            displayLeftModeCombo[3] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_history);
+            displayLeftModeCombo[3] = WordFiles.Words.GetText((int)textIndex.Value);
             displayLeftModeValue[3] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_HISTORY;
-            displayLeftModeCombo[4] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_today);
+            displayLeftModeCombo[4] = WordFiles.Words.GetText((int)textIndex.MNF);
             displayLeftModeValue[4] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_TODAY;
-            displayLeftModeCombo[5] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_yesterday);
+            displayLeftModeCombo[5] = WordFiles.Words.GetText((int)textIndex.MeterLow);
             displayLeftModeValue[5] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_YESTERDAY;
-            displayLeftModeCombo[6] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_instant);
+            displayLeftModeCombo[6] = WordFiles.Words.GetText((int)textIndex.MeterHigh);
             displayLeftModeValue[6] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_INSTANTANEOUS;
-            displayLeftModeCombo[7] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_rate);
+            displayLeftModeCombo[7] = WordFiles.Words.GetText((int)textIndex.Total24);
             displayLeftModeValue[7] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_RATE;
 
             listViewExStandardModeConfig.UpdateComboBoxItem(cell, displayLeftModeCombo, displayLeftModeValue, mode);
@@ -1866,9 +1858,9 @@ namespace cyviRel
                 Int32 comboNumber2 = 2;
                 rightModeCombo = new string[comboNumber2];
                 rightModeValue = new Int32[comboNumber2];
-                rightModeCombo[0] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+                rightModeCombo[0] = WordFiles.Words.GetText((int)textIndex.Disabled);
                 rightModeValue[0] = 0;
-                rightModeCombo[1] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_display_history);
+                rightModeCombo[1] = WordFiles.Words.GetText((int)textIndex.Value);
                 rightModeValue[1] = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_HISTORY;
                 switch (mode)
                 {
@@ -1885,7 +1877,7 @@ namespace cyviRel
                 Int32 comboNumber2 = 1;
                 rightModeCombo = new string[comboNumber2];
                 rightModeValue = new Int32[comboNumber2];
-                rightModeCombo[0] = WordFiles.Words.GetText((int)WordFiles.LUWords.lu_none);
+                rightModeCombo[0] = WordFiles.Words.GetText((int)textIndex.Disabled);
                 rightModeValue[0] = 0;
                 mode = (int)valbeLia.DisplayItemModes.LOGGER_DISPLAY_ITEM_NONE;
             }
@@ -1961,22 +1953,22 @@ namespace cyviRel
                     // and meter pulses; 4-20 mA channels add their engineering and raw ranges.
                     for (byte ll = 0; ll < channelCount; ll++)
                     {
-                        header.CreateUploadSensorByteArray(ref byteArray1, ll);
+                        header.CreateUploadSensorByteArray(out byteArray1, ll);
                         gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray1, byteArray1.Length, ref gcrHeaderInitialHeaderSize);
-                        header.GetHardwareChannelType(ll, ref hardwareChannelType);
+                        header.GetHardwareChannelType(ll, out hardwareChannelType);
                         switch (hardwareChannelType)
                         {
-                            case valbeLia.HardwareChannelType.GcrChannelTypeDigital:
-                                header.CreateUploadDigitalUnitsPulseByteArray(ref byteArray2, ll);
+                            case valbeLia.HardwareChannelType.Digital:
+                                header.CreateUploadDigitalUnitsPulseByteArray(out byteArray2, ll);
                                 gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray2, byteArray2.Length, ref gcrHeaderInitialHeaderSize);
-                                header.CreateUploadMeterReadPulsesByteArray(ref byteArray3, ll);
+                                header.CreateUploadMeterReadPulsesByteArray(out byteArray3, ll);
                                 gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray3, byteArray3.Length, ref gcrHeaderInitialHeaderSize);
                                 doUpload = true;
                                 break;
-                            case valbeLia.HardwareChannelType.GcrChannelType420mAmps:
-                                header.CreateUploadmAMvEngUnitsByteArray(ref byteArray4, ll);
+                            case valbeLia.HardwareChannelType.mA420:
+                                header.CreateUploadmAMvEngUnitsByteArray(out byteArray4, ll);
                                 gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray4, byteArray4.Length, ref gcrHeaderInitialHeaderSize);
-                                header.CreateUploadmAMvRawByteArray(ref byteArray5, ll);
+                                header.CreateUploadmAMvRawByteArray(out byteArray5, ll);
                                 gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray5, byteArray5.Length, ref gcrHeaderInitialHeaderSize);
                                 doUpload = true;
                                 break;
@@ -1992,21 +1984,21 @@ namespace cyviRel
                 byte[] byteArray1 = null, byteArray2 = null, byteArray3 = null, byteArray4 = null;
                 for (byte kk = 0; kk < recordingStartCount; kk++)
                 {
-                    header.GetFileType(kk, ref fileType);
-                    if (fileType != valbeLia.FileLoggingTypes.Transient)
+                    header.GetFileType(kk, out fileType);
+                    if (fileType != valbeLia.FileLoggingTypes.TransientLoggingFile)
                     {
                         // Before the time blocks are built, every non-transient file gets a sample
                         // rate of 1.
                         header.SetDataSampleRate(kk, 1, 0, 0, 0);
                     }
 
-                    header.CreateUploadStartRecordTimeByteArray(ref byteArray1, kk);
+                    header.CreateUploadStartRecordTimeByteArray(out byteArray1, kk);
                     gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray1, byteArray1.Length, ref gcrHeaderInitialHeaderSize);
-                    header.CreateUploadStopRecordTimeByteArray(ref byteArray2, kk);
+                    header.CreateUploadStopRecordTimeByteArray(out byteArray2, kk);
                     gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray2, byteArray2.Length, ref gcrHeaderInitialHeaderSize);
-                    header.CreateUploadSampleRateByteArray(ref byteArray3, kk);
+                    header.CreateUploadSampleRateByteArray(out byteArray3, kk);
                     gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray3, byteArray3.Length, ref gcrHeaderInitialHeaderSize);
-                    header.CreateUploadBlockCyclicByteArray(ref byteArray4, kk);
+                    header.CreateUploadBlockCyclicByteArray(out byteArray4, kk);
                     gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray4, byteArray4.Length, ref gcrHeaderInitialHeaderSize);
                 }
                 doUpload = true;
@@ -2018,11 +2010,11 @@ namespace cyviRel
                 byte[] byteArray1 = null, byteArray2 = null;
                 for (byte kk = 0; kk < recordingStartCount; kk++)
                 {
-                    if (header.GetFileType(kk, ref fileType) && (fileType != valbeLia.FileLoggingTypes.Transient))
+                    if (header.GetFileType(kk, out fileType) && (fileType != valbeLia.FileLoggingTypes.TransientLoggingFile))
                     {
-                        header.CreateUploadHardwareChannelByteArray(ref byteArray1, kk);
+                        header.CreateUploadHardwareChannelByteArray(out byteArray1, kk);
                         gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray1, byteArray1.Length, ref gcrHeaderInitialHeaderSize);
-                        header.CreateUploadLoggingModeByteArray(ref byteArray2, kk);
+                        header.CreateUploadLoggingModeByteArray(out byteArray2, kk);
                         gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray2, byteArray2.Length, ref gcrHeaderInitialHeaderSize);
                         doUpload = true;
                     }
@@ -2035,15 +2027,15 @@ namespace cyviRel
                 byte[] byteArray1 = null, byteArray2 = null, byteArray3 = null, byteArray4 = null;
                 for (byte kk = 0; kk < recordingStartCount; kk++)
                 {
-                    if (header.GetFileType(kk, ref fileType) && (fileType == valbeLia.FileLoggingTypes.Transient))
+                    if (header.GetFileType(kk, out fileType) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                     {
-                        header.CreateUploadHardwareChannelByteArray(ref byteArray1, kk);
+                        header.CreateUploadHardwareChannelByteArray(out byteArray1, kk);
                         gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray1, byteArray1.Length, ref gcrHeaderInitialHeaderSize);
-                        header.CreateUploadLoggingModeByteArray(ref byteArray2, kk);
+                        header.CreateUploadLoggingModeByteArray(out byteArray2, kk);
                         gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray2, byteArray2.Length, ref gcrHeaderInitialHeaderSize);
-                        header.CreateUploadTransientROCThresholByteArray(ref byteArray3, kk);
+                        header.CreateUploadTransientROCThresholByteArray(out byteArray3, kk);
                         gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray3, byteArray3.Length, ref gcrHeaderInitialHeaderSize);
-                        header.CreateUploadTransientROCDurationByteArray(ref byteArray4, kk);
+                        header.CreateUploadTransientROCDurationByteArray(out byteArray4, kk);
                         gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, byteArray4, byteArray4.Length, ref gcrHeaderInitialHeaderSize);
                         doUpload = true;
                     }
@@ -2070,7 +2062,7 @@ namespace cyviRel
             {
                 for (fileNumber = 0; fileNumber < recordingStartCount; fileNumber++)
                 {
-                    header.CreateUploadFileRecordingStateFileByteArray(ref fileRecordingStateByteArray, fileNumber);
+                    header.CreateUploadFileRecordingStateFileByteArray(out fileRecordingStateByteArray, fileNumber);
                     gcrUploadCmdStrBldr.UpdateGCRUploadString(gcrHeaderUploadByteArray, ref gcrHeaderUploadByteArrayIndex, fileRecordingStateByteArray, fileRecordingStateByteArray.Length, ref gcrHeaderInitialHeaderSize);
                     doUpload = true;
                 }
@@ -2111,7 +2103,7 @@ namespace cyviRel
             }
             else if (doUpload == false)
             {
-                MessageBox.Show(WordFiles.Words.GetText((int)WordFiles.LUWords.lu_no_upload_string_created), WordFiles.Words.GetText((int)WordFiles.LUWords.lu_error), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(WordFiles.Words.GetText((int)textIndex.NothingSelectedToUpload), WordFiles.Words.GetText((int)textIndex.Error), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
             return doUpload;
@@ -2139,7 +2131,7 @@ namespace cyviRel
             {
                 for (ii = 0; ii < recordingStartCount; ii++)
                 {
-                    if (header.GetFileType(ii, ref fileType) && (fileType != valbeLia.FileLoggingTypes.Transient))
+                    if (header.GetFileType(ii, out fileType) && (fileType != valbeLia.FileLoggingTypes.TransientLoggingFile))
                     {
                         restart = true;
                     }
@@ -2150,7 +2142,7 @@ namespace cyviRel
             {
                 for (ii = 0; ii < recordingStartCount; ii++)
                 {
-                    if (header.GetFileType(ii, ref fileType) && (fileType == valbeLia.FileLoggingTypes.Transient))
+                    if (header.GetFileType(ii, out fileType) && (fileType == valbeLia.FileLoggingTypes.TransientLoggingFile))
                     {
                         restart = true;
                     }

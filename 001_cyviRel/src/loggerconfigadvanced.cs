@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using valbeLia;
-using logger_data;
 using WordFiles;
 using UnitStore;
 using ConfigurationStore;
@@ -65,14 +64,14 @@ namespace cyviRel
             this.header = configHeader;
 
             // The PIT pulse divider section is shown, edited and uploaded only under the
-            // CUSTOM4000 protocol. Every other protocol, including unknown ones, hides it.
+            // silo protocol. Every other protocol hides it.
             Configuration.SWProtocol swProtocol = Configuration.GetInstance().GetSWProtocol();
             switch (swProtocol)
             {
-                case Configuration.SWProtocol.CUSTOM3000:
+                case Configuration.SWProtocol.gcrrlog:
                     displayPITPulseDivider = false;
                     break;
-                case Configuration.SWProtocol.CUSTOM4000:
+                case Configuration.SWProtocol.silo:
                     displayPITPulseDivider = true;
                     break;
                 default:
@@ -90,34 +89,34 @@ namespace cyviRel
             string loggingModeText;
             switch (loggingMode)
             {
-                case LoggingModes.loggingModeContinuous:
+                case LoggingModes.Cumulative:
                     loggingModeText = Words.GetText(163);
                     break;
-                case LoggingModes.loggingModeContinuousStop:
+                case LoggingModes.Event:
                     loggingModeText = Words.GetText(486);
                     break;
-                case LoggingModes.loggingModeHalt:
+                case LoggingModes.Instantaneous:
                     loggingModeText = Words.GetText(165);
                     break;
-                case LoggingModes.loggingModeCycle:
+                case LoggingModes.Maximum:
                     loggingModeText = Words.GetText(166);
                     break;
-                case LoggingModes.loggingModeEventStream:
+                case LoggingModes.Minimum:
                     loggingModeText = Words.GetText(167);
                     break;
-                case LoggingModes.loggingModeLiquidEventHalt:
+                case LoggingModes.MaximumCount:
                     loggingModeText = Words.GetText(305);
                     break;
-                case LoggingModes.loggingModeVerifiedLiquidEventHalt:
+                case LoggingModes.MinimumCount:
                     loggingModeText = Words.GetText(306);
                     break;
-                case LoggingModes.loggingModeDynamicLiquidEventHalt:
+                case LoggingModes.MaximumEvent:
                     loggingModeText = Words.GetText(307);
                     break;
-                case LoggingModes.loggingModeVerifiedDynamicLiquidEventHalt:
+                case LoggingModes.MinimumEvent:
                     loggingModeText = Words.GetText(308);
                     break;
-                case LoggingModes.loggingModeNone:
+                case LoggingModes.Average:
                     loggingModeText = Words.GetText(168);
                     break;
                 default:
@@ -251,7 +250,7 @@ namespace cyviRel
                     if (cellReference == cellAdvancedModeDisplayChannelUnitsCombos[channel])
                     {
                         ushort currentUnit = 0;
-                        header.GetHardwareChannelUnits(channel, ref currentUnit);
+                        header.GetHardwareChannelUnits(channel, out currentUnit);
                         if (listViewExAdvancedModeConfig.GetUserEventComboSelection(out cellText, out settingsComboSelection))
                         {
                             // Writes to the header and ticks the section only when the choice
@@ -293,13 +292,13 @@ namespace cyviRel
                         int modeLeft = header.GetDisplayModeLeft(row);
                         int modeRight = header.GetDisplayModeRight(row);
                         // A new left channel can change between pressure and flow, so the left
-                        // mode list is rebuilt for the new channel's type. Internal channels are
-                        // treated as pressure and all others as flow.
+                        // mode list is rebuilt for the new channel's type. Pressure channels get
+                        // the pressure list and all others the flow list.
                         if (cellReference == cellAdvancedModeDisplay1ChannelCombos[row])
                         {
                             HardwareChannelType channelType = default(HardwareChannelType);
-                            header.GetHardwareChannelType(channelLeftNo, ref channelType);
-                            if (channelType == HardwareChannelType.eInternal)
+                            header.GetHardwareChannelType(channelLeftNo, out channelType);
+                            if (channelType == HardwareChannelType.Pressure)
                             {
                                 UpdateAdvancedDisplayLeftPressureChannelModeCombo(cellAdvancedModeDisplay1ModeCombos[row], modeLeft);
                             }
@@ -315,8 +314,8 @@ namespace cyviRel
                             (cellReference == cellAdvancedModeDisplay1ModeCombos[row]))
                         {
                             HardwareChannelType channelType = default(HardwareChannelType);
-                            header.GetHardwareChannelType(channelRightNo, ref channelType);
-                            if (channelType == HardwareChannelType.eInternal)
+                            header.GetHardwareChannelType(channelRightNo, out channelType);
+                            if (channelType == HardwareChannelType.Pressure)
                             {
                                 UpdateAdvancedDisplayRightPressureChannelModeCombo(cellAdvancedModeDisplay2ModeCombos[row], modeRight, modeLeft);
                             }
@@ -373,12 +372,12 @@ namespace cyviRel
             {
                 for (byte sensor = 0; sensor < channelCount; sensor++)
                 {
-                    header.GetHardwareChannelType(sensor, ref channelType);
+                    header.GetHardwareChannelType(sensor, out channelType);
                     double inputValue;
                     long inputValueLong;
                     switch (channelType)
                     {
-                        case HardwareChannelType.eDigital:
+                        case HardwareChannelType.Digital:
                             listViewExAdvancedModeConfig.GetCellDecimal(cellAdvancedModeDigitalChannelCal[sensor], out inputValue);
                             // Pulse calibration is held in thousandths as an unsigned integer, and
                             // the cast truncates. Example: 2.5 becomes 2500. A negative cell value
@@ -398,7 +397,7 @@ namespace cyviRel
                             header.SetHardwareChannelMeterPulses(sensor, inputValueLong);
  
                             break;
-                        case HardwareChannelType.e420mA:
+                        case HardwareChannelType.mA420:
 
                             listViewExAdvancedModeConfig.GetCellDecimal(cellAdvancedModeChannelCalmAmVEngUnitsLow[sensor], out inputValue);
                             // Engineering unit limits are stored as thousandths in an int, and the
@@ -602,7 +601,7 @@ namespace cyviRel
                 for (int sensorNoCount = 0; sensorNoCount < sensorTypes; sensorNoCount++)
                 {
                     Units.sensorTypeStruct sensorTypeStruct = new Units.sensorTypeStruct();
-                    Units.GetInstance().GetSensorType(sensorNoCount, ref sensorTypeStruct);
+                    Units.GetInstance().GetSensorType(sensorNoCount, out sensorTypeStruct);
                     strSensorNames[sensorNoCount] = sensorTypeStruct.sensorTypeName;
                     intSensorCodes[sensorNoCount] = sensorTypeStruct.sensorTypeCode;
                 }
@@ -622,7 +621,7 @@ namespace cyviRel
 
                 for (int channel = 0; channel < channelCount; channel++)
                 {
-                    header.GetHardwareChannelType(channel, ref channelType);
+                    header.GetHardwareChannelType(channel, out channelType);
                     cellAdvancedModeDigitalChannelCal[channel] = -1;
                     cellAdvancedModeTotalizer[channel] = -1;
                     cellAdvancedModeChannelCalmAmVEngUnitsLow[channel] = -1;
@@ -639,7 +638,7 @@ namespace cyviRel
                     {
                         default:
                             break;
-                        case HardwareChannelType.eDigital:
+                        case HardwareChannelType.Digital:
                             cellText = Words.GetTextD(83, (channel + 1));
                             cellText += " - ";
                             cellText += Words.GetTextPrompt(116);
@@ -664,7 +663,7 @@ namespace cyviRel
 
                             listViewExAdvancedModeConfig.CreateListSubItem(ref item, Words.GetTextPrompt(178), 1);
                             long meterPulses = 0;
-                            header.GetHardwareChannelMeterPulses(channel, ref meterPulses);
+                            header.GetHardwareChannelMeterPulses(channel, out meterPulses);
                             // Totalizer in units = meter pulses × pulse calibration / 1,000,000.
                             // Example: 4000 × 2500 / 1,000,000 = 10.0. The double avoids overflow
                             // in the product.
@@ -677,7 +676,7 @@ namespace cyviRel
                             cellAdvancedModeTotalizer[channel] = listViewExAdvancedModeConfig.CreateListDecimalSubItem(ref item, pulseTotalizer, 0.0, 999999999.0, "000000000.0000");
                             listViewExAdvancedModeConfig.UpdateCellDecimalColor(cellAdvancedModeTotalizer[channel], System.Drawing.Color.Black, System.Drawing.Color.Red);
                             break;
-                        case HardwareChannelType.e420mA:
+                        case HardwareChannelType.mA420:
                             pulseMin = -10000;
                             pulseMax = 10000;
                             cellText = Words.GetTextD(83, (channel + 1));
@@ -713,7 +712,7 @@ namespace cyviRel
                             header.GetHardwareChannelmAmVEngUnitsRange(channel, out emALow, out emAHigh);
 
                             ushort emAUnits = 0;
-                            header.GetHardwareChannelmAmVEngUnits(channel, ref emAUnits);
+                            header.GetHardwareChannelmAmVEngUnits(channel, out emAUnits);
 
                             // Engineering limits are stored in thousandths and shown to three
                             // decimals. Example: 12345 is shown as 12.345.
@@ -778,17 +777,17 @@ namespace cyviRel
                 {
                     ListViewItem itemUnit = listViewExAdvancedModeConfig.CreateListItem(displayName);
 
-                    header.GetHardwareChannelType(channel, ref channelType);
+                    header.GetHardwareChannelType(channel, out channelType);
                     string type;
                     switch (channelType)
                     {
-                        case HardwareChannelType.eInternal:
+                        case HardwareChannelType.Pressure:
                             type = Words.GetText(115);
                             break;
-                        case HardwareChannelType.e420mA:
+                        case HardwareChannelType.mA420:
                             type = Words.GetText(117);
                             break;
-                        case HardwareChannelType.eDigital:
+                        case HardwareChannelType.Digital:
                             type = Words.GetText(116);
                             break;
                         default:
@@ -834,7 +833,7 @@ namespace cyviRel
             int[] cyviRelUnitCodes = new int[unitCount];
             for (int count = 0; count < unitCount; count++)
             {
-                Units.GetInstance().GetUnit(count, Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, ref unitStructure);
+                Units.GetInstance().GetUnit(count, Configuration.GetInstance().GetConfiguration().Units.unitsBaseType, sensorType, out unitStructure);
                 cyviRelUnitNames[count] = unitStructure.unitName;
                 // The combo value is the position in this list, and that position is what gets
                 // saved to the header.
@@ -849,7 +848,7 @@ namespace cyviRel
         private void UpdateAdvancedModeConfigDisplayUnitsGroup(int channel)
         {
             ushort unit = 0;
-            header.GetHardwareChannelUnits(channel, ref unit);
+            header.GetHardwareChannelUnits(channel, out unit);
             UpdateAdvancedModeConfigUnitsCombo(channel, cellAdvancedModeDisplayChannelUnitsCombos[channel], unit);
         }
         /// <summary>
@@ -900,21 +899,21 @@ namespace cyviRel
             int[] unitCodesNone = { 4096 };
 
             HardwareChannelType channelType = default(HardwareChannelType);
-            header.GetHardwareChannelType(channel, ref channelType);
+            header.GetHardwareChannelType(channel, out channelType);
 
             ushort unitCode = 0;
-            header.GetHardwareChannelUnits(channel, ref unitCode);
+            header.GetHardwareChannelUnits(channel, out unitCode);
 
             switch (channelType)
             {
-                case HardwareChannelType.eInternal:
+                case HardwareChannelType.Pressure:
                     if ((unitCode < unitCodesPressure[0]) || (unitCode > unitCodesPressure[unitCodesPressure.Length - 1]))
                     {
                         unitCode = (ushort)unitCodesPressure[0];
                     }
                     listViewExAdvancedModeConfig.UpdateComboBoxItem(cellcombo, unitNamesPressure, unitCodesPressure, unitCode);
                     break;
-                case HardwareChannelType.eDigital:
+                case HardwareChannelType.Digital:
                     switch (Configuration.GetInstance().GetConfiguration().Units.unitsBaseType)
                     {
                         // An unknown base type is treated as metric flow.
@@ -935,7 +934,7 @@ namespace cyviRel
                             break;
                     }
                     break;
-                case HardwareChannelType.e420mA:
+                case HardwareChannelType.mA420:
                     byte sensorType;
                     header.GetHardwareChannelSensor(channel, out sensorType);
 
@@ -1007,7 +1006,7 @@ namespace cyviRel
             HardwareChannelType channelType = default(HardwareChannelType);
             for (int sensor = 0; sensor < channelCount; sensor++)
             {
-                header.GetHardwareChannelType(sensor, ref channelType);
+                header.GetHardwareChannelType(sensor, out channelType);
                 cellChannelNames[sensor] = Words.GetTextD(83, (sensor + 1));
                 cellChannelCodes[sensor] = sensor;
             }
@@ -1024,8 +1023,8 @@ namespace cyviRel
                 // The stored channel number selects the entry. Its type then decides whether the
                 // pressure or flow mode list is used.
                 cellAdvancedModeDisplay1ChannelCombos[row] = listViewExAdvancedModeConfig.CreateListComboSubItem(ref displayItem, cellChannelNames, cellChannelCodes, channelLeftNo, 1);
-                header.GetHardwareChannelType(channelLeftNo, ref channelType);
-                if (channelType == HardwareChannelType.eInternal)
+                header.GetHardwareChannelType(channelLeftNo, out channelType);
+                if (channelType == HardwareChannelType.Pressure)
                 {
                     cellAdvancedModeDisplay1ModeCombos[row] = CreateAdvancedDisplayLeftPressureChannelModeCombo(ref displayItem, modeLeft);
                 }
@@ -1038,8 +1037,8 @@ namespace cyviRel
                 listViewExAdvancedModeConfig.MakeCellEditable(cellAdvancedModeDisplay2RightPrompt[row], false);
 
                 cellAdvancedModeDisplay2ChannelCombos[row] = listViewExAdvancedModeConfig.CreateListComboSubItem(ref displayItem, cellChannelNames, cellChannelCodes, channelRightNo, 1, "Select Right Display Channel");
-                header.GetHardwareChannelType(channelRightNo, ref channelType);
-                if (channelType == HardwareChannelType.eInternal)
+                header.GetHardwareChannelType(channelRightNo, out channelType);
+                if (channelType == HardwareChannelType.Pressure)
                 {
                     cellAdvancedModeDisplay2ModeCombos[row] = CreateAdvancedDisplayRightPressureChannelModeCombo(ref displayItem, modeRight, modeLeft);
                 }
@@ -1422,27 +1421,27 @@ namespace cyviRel
                     for (sensor = 0; sensor < channelCount; sensor++)
                     {
                         byte[] hardwareChannelByteArray=null;
-                        header.CreateUploadSensorByteArray(ref hardwareChannelByteArray, sensor);
+                        header.CreateUploadSensorByteArray(out hardwareChannelByteArray, sensor);
                         uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, hardwareChannelByteArray, hardwareChannelByteArray.Length, ref byteCount);
 
-                        header.GetHardwareChannelType(sensor, ref channelType);
+                        header.GetHardwareChannelType(sensor, out channelType);
                         switch (channelType)
                         {
-                            case HardwareChannelType.eDigital:
+                            case HardwareChannelType.Digital:
                                 byte[] unitsPulsesByteArray = null;
-                                header.CreateUploadDigitalUnitsPulseByteArray(ref unitsPulsesByteArray, sensor);
+                                header.CreateUploadDigitalUnitsPulseByteArray(out unitsPulsesByteArray, sensor);
                                 uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, unitsPulsesByteArray, unitsPulsesByteArray.Length, ref byteCount);
                                 byte[] pulseLifeTimeCountByteArray = null;
-                                header.CreateUploadMeterReadPulsesByteArray(ref pulseLifeTimeCountByteArray, sensor);
+                                header.CreateUploadMeterReadPulsesByteArray(out pulseLifeTimeCountByteArray, sensor);
                                 uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, pulseLifeTimeCountByteArray, pulseLifeTimeCountByteArray.Length, ref byteCount);
                                 didGCRRecorderUpload = true;
                                 break;
-                            case HardwareChannelType.e420mA:
+                            case HardwareChannelType.mA420:
                                 byte[] mAmVEngByteArray = null;
-                                header.CreateUploadmAMvEngUnitsByteArray(ref mAmVEngByteArray, sensor);
+                                header.CreateUploadmAMvEngUnitsByteArray(out mAmVEngByteArray, sensor);
                                 uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, mAmVEngByteArray, mAmVEngByteArray.Length, ref byteCount);
                                 byte[] mAmVRawByteArray = null;
-                                header.CreateUploadmAMvRawByteArray(ref mAmVRawByteArray, sensor);
+                                header.CreateUploadmAMvRawByteArray(out mAmVRawByteArray, sensor);
                                 uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, mAmVRawByteArray, mAmVRawByteArray.Length, ref byteCount);
                                 didGCRRecorderUpload = true;
                                 break;
@@ -1457,25 +1456,25 @@ namespace cyviRel
                 if (fileUploadList[rec])
                 {
                     byte[] recordStartTimeByteArray = null;
-                    header.CreateUploadStartRecordTimeByteArray(ref recordStartTimeByteArray, rec);
+                    header.CreateUploadStartRecordTimeByteArray(out recordStartTimeByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, recordStartTimeByteArray, recordStartTimeByteArray.Length, ref byteCount);
                     byte[] recordStopTimeByteArray = null;
-                    header.CreateUploadStopRecordTimeByteArray(ref recordStopTimeByteArray, rec);
+                    header.CreateUploadStopRecordTimeByteArray(out recordStopTimeByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, recordStopTimeByteArray, recordStopTimeByteArray.Length, ref byteCount);
                     byte[] sampleRateByteArray = null;
-                    header.CreateUploadSampleRateByteArray(ref sampleRateByteArray, rec);
+                    header.CreateUploadSampleRateByteArray(out sampleRateByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, sampleRateByteArray, sampleRateByteArray.Length, ref byteCount);
                     byte[] blockCyclicByteArray = null;
-                    header.CreateUploadBlockCyclicByteArray(ref blockCyclicByteArray, rec);
+                    header.CreateUploadBlockCyclicByteArray(out blockCyclicByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, blockCyclicByteArray, blockCyclicByteArray.Length, ref byteCount);
                     byte[] hardwareChannelByteArray = null;
-                    header.CreateUploadHardwareChannelByteArray(ref hardwareChannelByteArray, rec);
+                    header.CreateUploadHardwareChannelByteArray(out hardwareChannelByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, hardwareChannelByteArray, hardwareChannelByteArray.Length, ref byteCount);
                     byte[] loggingModeByteArray = null;
-                    header.CreateUploadLoggingModeByteArray(ref loggingModeByteArray, rec);
+                    header.CreateUploadLoggingModeByteArray(out loggingModeByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, loggingModeByteArray, loggingModeByteArray.Length, ref byteCount);
                     byte[] scratchPadByteArray = null;
-                    header.CreateUploadFileScratchPadByteArray(ref scratchPadByteArray, rec);
+                    header.CreateUploadFileScratchPadByteArray(out scratchPadByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, scratchPadByteArray, scratchPadByteArray.Length, ref byteCount);
                     didGCRRecorderUpload = true;
                 }
@@ -1483,7 +1482,7 @@ namespace cyviRel
                 if ((fileUploadList[rec]) || (restartRequired))
                 {
                     byte[] recordingStateByteArray = null;
-                    header.CreateUploadFileRecordingStateFileByteArray(ref recordingStateByteArray, rec);
+                    header.CreateUploadFileRecordingStateFileByteArray(out recordingStateByteArray, rec);
                     uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, recordingStateByteArray, recordingStateByteArray.Length, ref byteCount);
                     didGCRRecorderUpload = true;
                 }
@@ -1511,7 +1510,7 @@ namespace cyviRel
                     // One units record per hardware channel.
                     for (int channel = 0; channel < channelCount; channel++)
                     {
-                        header.CreateUploadUnitsByteArray(ref unitsChannelByteArray, channel);
+                        header.CreateUploadUnitsByteArray(out unitsChannelByteArray, channel);
                         uploadCommandStringBuilder.UpdateGCRUploadString(gcrCommand, ref inputIndex, unitsChannelByteArray, unitsChannelByteArray.Length, ref byteCount);
                         didGCRRecorderUpload = true;
                     }

@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using sybevanFPCommon;
 
 namespace cyviRel
 {

@@ -2,14 +2,18 @@
 // started with "modem". It answers the logger protocol written down at the top of
 // 003_norvetor/src/serialComms/SerialCommsBase.cs from the headers and recordings it holds:
 // two recording files (pressure and a digital total, one sample a minute, made from its own
-// clock and a simple signal), a belvozo, talvovik, syririo, telemetry header and pritalix. An
-// upload changes the talvovik (identity, clock, stop/restart/disable of a file). As a modem it
+// clock and a simple signal, whose latest values are the channels' last readings), a belvozo,
+// talvovik, syririo, telemetry header and pritalix. An upload changes the talvovik (identity,
+// clock, stop/restart/disable of a file, a channel's calibration) and the syririo (manual
+// control pressure, which it takes as its target and present pressure). As a modem it
 // dials (CONNECT, then the bytes go to the logger), hangs up, and keeps SMS: +CMGS stores a
 // sent one (printed as "SMS <pdu>"), +CMGL lists the received ones, +CMGD deletes one.
-// Usage: LoggerStandIn.exe <port> [modem] [badchecksum=N] [nack=N] [silent]
+// It prints each data request ("data <file> <from> <length>").
+// Usage: LoggerStandIn.exe <port> [modem] [badchecksum=N] [nack=N] [silent] [failafter=N]
 //   badchecksum=N  the first N reply frames go out with a wrong checksum
 //   nack=N         the first N commands are answered with a nack
 //   silent         logger commands get no answer
+//   failafter=N    the replies to logger commands after the first N go out with a wrong checksum
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
@@ -29,7 +33,7 @@ namespace LoggerStandIn
 
         static SerialPort port;
         static bool modem, silent, connected, echo = true, verbose = true, smsBody;
-        static int badChecksums, nacks;
+        static int badChecksums, nacks, failAfter = -1;
         static StringBuilder modemLine = new StringBuilder();
         static SortedDictionary<int, string> receivedSms = new SortedDictionary<int, string>();
         static int nextSmsReference = 1;
@@ -54,6 +58,7 @@ namespace LoggerStandIn
                 if (arg == "silent") silent = true;
                 if (arg.StartsWith("badchecksum=")) badChecksums = int.Parse(arg.Substring(12));
                 if (arg.StartsWith("nack=")) nacks = int.Parse(arg.Substring(5));
+                if (arg.StartsWith("failafter=")) failAfter = int.Parse(arg.Substring(10));
             }
             Settings.SettingsManager.Initialize("LoggerStandIn");
             SetUpHeaders();
@@ -230,6 +235,11 @@ namespace LoggerStandIn
             {
                 return;
             }
+            if (failAfter == 0)
+            {
+                badChecksums = int.MaxValue;
+            }
+            failAfter--;
             if (nacks > 0 || !ChecksumGood(frame))
             {
                 nacks--;
@@ -267,9 +277,11 @@ namespace LoggerStandIn
                     Reply(alarmsHeader, null);
                     break;
                 case 'a':
+                    Console.WriteLine("data " + body[1] + " 0 all");
                     Reply(FileHeaderBytes(body[1]), FileData(body[1], 0, int.MaxValue));
                     break;
                 case 'd':
+                    Console.WriteLine("data " + body[1] + " " + BitConverter.ToUInt32(body, 2) + " " + BitConverter.ToUInt32(body, 6));
                     Reply(FileHeaderBytes(body[1]), FileData(body[1], (int)BitConverter.ToUInt32(body, 2), (int)BitConverter.ToUInt32(body, 6)));
                     break;
                 case 'w':
@@ -423,9 +435,51 @@ namespace LoggerStandIn
                     case SYBEVANUploadCommands.Disable_File:
                         logger.SetRecordingStatus(frame[position], RecordingStatus.Disabled);
                         break;
+                    case SYBEVANUploadCommands.Analogue_Calibration:
+                        SetCalibration(frame, position);
+                        break;
+                    case ManualControlPressure:
+                        // Manual control pressure, in decimetres: the target and present
+                        // pressure of the syririo follow it.
+                        Array.Copy(frame, position, controllerHeader, 46, 2);
+                        Array.Copy(frame, position, controllerHeader, 38, 2);
+                        Array.Copy(frame, position, controllerHeader, 40, 2);
+                        break;
                 }
                 position += length;
             }
+        }
+
+        const SYBEVANUploadCommands ManualControlPressure = (SYBEVANUploadCommands)269;
+
+        /// <summary>
+        /// The channel, point count, full scale, shift, decimal points, a spare byte, then the
+        /// five X and five Y words.
+        /// </summary>
+        static void SetCalibration(byte[] frame, int position)
+        {
+            int channel = frame[position];
+            GCRLoggerHardwareChannelHeaderStruct header = logger.loggerChannelHeaders[channel];
+            header.analogueCalibrationPointCount = BitConverter.ToUInt16(frame, position + 1);
+            header.analogueCalibrationFSD = BitConverter.ToUInt16(frame, position + 3);
+            header.analogueCalibrationShiftValue = BitConverter.ToUInt16(frame, position + 5);
+            header.decimalPoints = frame[position + 7];
+            ushort[] words = new ushort[10];
+            for (int i = 0; i < 10; i++)
+            {
+                words[i] = BitConverter.ToUInt16(frame, position + 9 + 2 * i);
+            }
+            header.analogueCalibrationX0 = words[0];
+            header.analogueCalibrationX1 = words[1];
+            header.analogueCalibrationX2 = words[2];
+            header.analogueCalibrationX3 = words[3];
+            header.analogueCalibrationX4 = words[4];
+            header.analogueCalibrationY0 = words[5];
+            header.analogueCalibrationY1 = words[6];
+            header.analogueCalibrationY2 = words[7];
+            header.analogueCalibrationY3 = words[8];
+            header.analogueCalibrationY4 = words[9];
+            logger.loggerChannelHeaders[channel] = header;
         }
 
         static byte[] Unescape(List<byte> bytes, int from, int to)
@@ -492,6 +546,7 @@ namespace LoggerStandIn
             logger.SetLoggingMode(0, LoggingModes.Average);
             logger.SetHardwareChannel(1, 0);
             logger.SetLoggingMode(1, LoggingModes.Cumulative);
+            logger.SetHardwareChannelCal(1, 1, 1);
             for (int file = 0; file < 8; file++)
             {
                 logger.loggerFileDataHeaders[file].fileNumber = (byte)file;
@@ -560,6 +615,10 @@ namespace LoggerStandIn
                 logger.loggerFileDataHeaders[file].dataStartAddress = 0;
                 logger.loggerFileDataHeaders[file].dataPointerAddress = (uint)(samples * SampleSize(file));
             }
+            // The pressure channel reads the pressure file's signal now, the digital channel the
+            // pulses of the last minute.
+            logger.loggerChannelHeaders[1].lastReading = (short)Signal(0, now);
+            logger.loggerChannelHeaders[0].lastReading = (short)(Signal(1, now) - Signal(1, now.AddMinutes(-1)));
         }
 
         static byte[] FileData(int file, int from, int length)
