@@ -71,6 +71,9 @@ namespace Tests
             }
             WordFiles.Words.SetWordFileName("CyviRelWordsXML");
             WordFiles.Words.GetInstance().LoadWords(false);
+            // the units are loaded once, perhaps by an earlier test before these files were there
+            UnitStore.Units.SetUnitsFileName("units.xml");
+            typeof(UnitStore.Units).GetMethod("LoadUnits", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(UnitStore.Units.GetInstance(), null);
 
             string database = TestSettings.NewFolder();
             string tree = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<DatabaseTree>\n";
@@ -126,11 +129,12 @@ namespace Tests
             ((Button)Field(dialog, button)).PerformClick();
         }
 
-        // Answers the next modal dialogs in turn, as a user would.
+        // Answers the next modal dialogs in turn, as a user would; any further one is cancelled and fails the test.
         private sealed class Answers : IDisposable
         {
             private readonly Queue<Action<Form>> answers;
             private readonly List<Form> answered = new List<Form>();
+            private string unexpected = "";
             private readonly Timer timer = new Timer();
 
             public Answers(params Action<Form>[] answers)
@@ -145,6 +149,12 @@ namespace Tests
                         answered.Add(dialog);
                         this.answers.Dequeue()(dialog);
                     }
+                    else if (dialog != null)
+                    {
+                        answered.Add(dialog);
+                        unexpected += dialog.Text + " ";
+                        dialog.DialogResult = DialogResult.Cancel;
+                    }
                 };
                 timer.Start();
             }
@@ -154,6 +164,7 @@ namespace Tests
                 timer.Stop();
                 timer.Dispose();
                 Assert.Empty(answers);
+                Assert.Equal("", unexpected);
             }
         }
 
@@ -525,7 +536,10 @@ namespace Tests
                     form.CreateGraphTabPage();
                     form.LoadDataFile("test", file, db, file == sound ? "Sound" : "Leaking");
                     data = GraphPage(form).GetCurrentGraphData();
-                    form.DisplayCurrentGraphPipeTest();
+                    using (new Answers())
+                    {
+                        form.DisplayCurrentGraphPipeTest();
+                    }
                     PipeTestTabPage pipeTest = (PipeTestTabPage)form.workTabControl.SelectedTab;
                     Assert.Equal(WordFiles.Words.GetText(file == sound ? 556 : 553), pipeTest.graphViewTabPage.listViewEx1.Items[0].SubItems[1].Text);
                 }
@@ -536,7 +550,10 @@ namespace Tests
                 shifted.graphData.dataBlocks[0].data[5].yValue = 500;
                 PipeTestTabPage page = new PipeTestTabPage(form, "test");
                 form.AddWorkPage(page);
-                page.LoadData(ref shifted, 30);
+                using (new Answers())
+                {
+                    page.LoadData(ref shifted, 30);
+                }
                 long sample = 60 * timeConvert.TimeCoversions.tickSecond;
                 Assert.Equal(data.graphData.dataInfo.startTimeUTCTicks + 30 * sample, (long)Field(page, "pressurisationStopTime"));
             });
