@@ -1773,8 +1773,8 @@ namespace cyviRel
                 {
                     header.CreateUploadPITPulseDividerByteArray(out byte[] byteSubArray);
                     commandStringBuilder.UpdateGCRUploadString(byteArray, ref parameterStringIndex, byteSubArray, byteSubArray.Length, ref parameterStringCount);
+                    changesMade = true;
                 }
-                changesMade = true;
             }
 
             // CosMic specific
